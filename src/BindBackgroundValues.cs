@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class BindBackgroundValues : MonoBehaviour {
+	
+	void OnEnable () {
+	}
+
+	void Update () {
+	}
+}

@@ -1,0 +1,7 @@
+/*
+ * Parameterless factory that returns an IJsonWrapper.
+ */
+namespace LitJson
+{
+    public delegate IJsonWrapper WrapperFactory ();
+}

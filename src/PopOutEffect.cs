@@ -1,0 +1,58 @@
+using System.Collections;
+using UnityEngine;
+
+public class PopOutEffect : Effect
+{
+    public override void Play(Hashtable args = null)
+    {
+        IsPlaying = true;
+        enabled = true;
+
+        InitFromHashtable(args);
+
+        iTween.ScaleTo(gameObject, iTween.Hash(
+                                      "scale", Vector3.zero,
+                                      "time", m_duration,
+                                      "delay", m_delay,
+                                      "easetype", iTween.EaseType.easeInBack,
+                                      "oncomplete", "Stop",
+                                      "oncompletetarget", gameObject)
+        );
+
+        OnEffectStarted(this);
+    }
+
+    public override void Stop()
+    {
+        if (!enabled || !IsPlaying)
+            return;
+
+        iTween.Stop(gameObject);
+        enabled = false;
+        IsPlaying = false;
+
+        OnEffectEnded(this);
+    }
+
+    public override void Pause()
+    {
+        if (!enabled || !IsPlaying)
+            return;
+
+        iTween.Pause(gameObject);
+        IsPlaying = false;
+
+        OnEffectPaused(this);
+    }
+
+    public override void Resume()
+    {
+        if (!enabled || IsPlaying)
+            return;
+
+        iTween.Resume(gameObject);
+        IsPlaying = true;
+
+        OnEffectResumed(this);
+    }
+}

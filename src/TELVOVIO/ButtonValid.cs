@@ -1,0 +1,21 @@
+using UnityEngine;
+using TELVOVIO.Engine;
+
+namespace TELVOVIO
+{
+	using UI;
+
+	[ExecuteInEditMode]
+	public class ButtonValid : BaseMonoBehaviour
+	{
+		private static ButtonValidParameters buttonParameters = null;
+		
+		void OnEnable()
+		{
+		}
+		
+		void Update()
+		{
+		}
+	}
+}

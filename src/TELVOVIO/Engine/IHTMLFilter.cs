@@ -1,0 +1,10 @@
+/*
+ * Turns a raw HTML string into a filtered string.
+ */
+namespace TELVOVIO.Engine
+{
+    public interface IHTMLFilter
+    {
+        string filterHtml(string rawHtml);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+namespace TELVOVIO.Engine
+{
+	public class LocalModel : BaseScriptableObject, Model
+	{
+	}
+}
