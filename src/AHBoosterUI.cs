@@ -59,7 +59,7 @@ public class AHBoosterUI : BoosterUI
         // OnClickAchatBooster is called only when ShowBooster returns true; outside a running game
         // nothing happens.
         if (Detective.GameRunning)
-            if (TELVOVIO.Engine.PopupBooster.ShowBooster(m_booster.m_type, m_onBuyBooster, m_onBoosterPopupClose))
+            if (PopupBooster.ShowBooster(m_booster.m_type, m_onBuyBooster, m_onBoosterPopupClose))
                 GameManager.Instance.pauseButton.OnClickAchatBooster();
     }
 }

@@ -5,8 +5,7 @@ using System.Collections.Generic;
 using TELVOVIO;
 using TELVOVIO.Engine;
 using TELVOVIO.ClanOfTheCloud;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_GameObjects;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_GameDelegates;
+using static TELVOVIO.ClanOfTheCloud.CloudBuilder_GameObjects;
 using LitJson;
 
 public class AvatarChooseLoading : Singleton<AvatarChooseLoading>

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using CasualUtilities;
 
 // this effects makes an object enter the screen lake a comet in a game of baseball putting
 public class CrashInEffect : Effect

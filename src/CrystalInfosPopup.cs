@@ -4,9 +4,8 @@ using UnityEngine;
 using TELVOVIO;
 using TELVOVIO.Engine;
 using TELVOVIO.ClanOfTheCloud;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_Models;
+using static TELVOVIO.ClanOfTheCloud.CloudBuilder_Models;
 using LitJson;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_GameObjects;
 
 public class CrystalInfosPopup : BaseMonoBehaviour
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using CasualUtilities;
 // this effect moves an object like a watch which fell out of the screen
 public class FallOutOfScreenEffect : Effect 
 {

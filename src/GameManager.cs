@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using CasualUtilities;
 using TELVOVIO.Engine;
+using Booster = CasualUtilities.Booster;
 
 ///<summary>
 /// This class manages the game running. Mainly used as an init point.

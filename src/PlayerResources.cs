@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using TELVOVIO;
 using TELVOVIO.ClanOfTheCloud;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_Models;
+using static TELVOVIO.ClanOfTheCloud.CloudBuilder_Models;
 using TELVOVIO.Engine;
 using UnityEngine;
 

@@ -8,6 +8,7 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 using TELVOVIO.Engine;
 using UnityEngine;
+using TELVOVIO;
 
 public class PopupBooster : BaseMonoBehaviour
 {       

@@ -1,8 +1,6 @@
-using ClanOfTheCloud;
 using System.Collections.Generic;
 using TELVOVIO.Engine;
 using UnityEngine;
-using Parse;
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 using TELVOVIO;

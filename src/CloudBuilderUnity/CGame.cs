@@ -2,7 +2,7 @@ using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using AOT;
 using System;
-using TELVOVIO.RalroVel;
+using TELVOVIO.ClanOfTheCloud;
 
 namespace CloudBuilderUnity {
 

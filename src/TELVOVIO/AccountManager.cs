@@ -892,7 +892,7 @@ namespace TELVOVIO
 									onNewVersionFound();
 
 								EventDelegate openVersionUpdateEvent = new EventDelegate(OpenAppStore);
-								var popupVersionChecking = PopUpTools.CreateActionBox(LocalizationManager.Get(localizationKeys.VersionCheckingPopupTitle), LocalizationManager.Get(localizationKeys.VersionCheckingPopupMessage), new List<EventDelegate>() { openVersionUpdateEvent }, localizationKeys.Install);
+								var popupVersionChecking = PopUpTools.CreateActionBox(LocalizationManager.Get(localizationKeys.VersionCheckingPopupTitle), LocalizationManager.Get(localizationKeys.VersionCheckingPopupMessage), new List<EventDelegate>() { openVersionUpdateEvent }, localizationKeys.Install, null);
 								PopUpTools.SetCornerTexture(popupVersionChecking);
 								return;
 							}
@@ -1767,7 +1767,7 @@ namespace TELVOVIO
 			private SuccessDelegate OnCheckCurrentContestSuccess;
 			public List<ClanOfTheCloud.CloudBuilder_Models.ContestKey> callbackContestsList;
 
-			public void CheckCurrentContest(SuccessDelegate onSuccess, ErrorDelegate onError)
+			public void CheckCurrentContest(SuccessDelegate onSuccess, ErrorDelegate onError = null)
 			{
 				if (checkCurrentContestPending)
 				{
@@ -2287,7 +2287,7 @@ namespace TELVOVIO
 				}
 			}
 
-			public void CheckEnerdjinnsRegen(SuccessDelegate onSuccess, ErrorDelegate onError)
+			public void CheckEnerdjinnsRegen(SuccessDelegate onSuccess = null, ErrorDelegate onError = null)
 			{
 				if(OfflineModeManager.IsOffline() || OfflineModeManager.IsAnonymous() || OfflineModeManager.IsTraining())
                 {
@@ -3150,6 +3150,7 @@ namespace TELVOVIO
 			#endregion Wheel
 
 			#region Choose Dream
+			public enum eChosenDream { NONE = 0 }
 			public void SetDream(Dream dream, SuccessDelegate onSuccess, ErrorDelegate onError)
 			{
 					CheckCurrentContest(delegate ()

@@ -7,6 +7,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using TELVOVIO.Engine;
 
 namespace TELVOVIO{
     public class BuildDefinition : ScriptableObject 

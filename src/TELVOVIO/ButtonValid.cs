@@ -3,7 +3,6 @@ using TELVOVIO.Engine;
 
 namespace TELVOVIO
 {
-	using UI;
 
 	[ExecuteInEditMode]
 	public class ButtonValid : BaseMonoBehaviour

@@ -1,10 +1,8 @@
 using UnityEngine;
 using TELVOVIO.Engine;
-using LittleWizard;
-using LittleWizard.Shop;
 
 namespace TELVOVIO.Engine{
-	[ManagerAttribute(DontDestroyOnLoad = false)]
+	[ManagerAttribute]
 	public class AnalyticsManager : Singleton<AnalyticsManager> {
         private string acquisitionChannel = string.Empty; //Campaign source
         private string mediaSource = string.Empty; //UA Campaign name 

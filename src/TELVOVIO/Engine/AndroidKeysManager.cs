@@ -4,7 +4,7 @@ using System;
 
 namespace TELVOVIO.Engine
 {
-	[ManagerAttribute(DontDestroyOnLoad = false)]
+	[ManagerAttribute]
 	public class AndroidKeysManager : Singleton<AndroidKeysManager> 
 	{
 		[Serializable]

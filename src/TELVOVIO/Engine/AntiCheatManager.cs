@@ -7,7 +7,7 @@ using TELVOVIO.ClanOfTheCloud;
 
 namespace TELVOVIO.Engine
 {
-	[ManagerAttribute(DontDestroyOnLoad = true)]
+	[ManagerAttribute]
 	public class AntiCheatManager : Singleton<AntiCheatManager> 
 	{
 		[Serializable]

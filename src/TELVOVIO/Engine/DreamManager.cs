@@ -2,13 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
 using TELVOVIO.ClanOfTheCloud;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_BatchModels;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_GameObjects;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_UserDelegates;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_UserObjects;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_Delegates;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_GameDelegates;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_Objects;
+using static TELVOVIO.ClanOfTheCloud.CloudBuilder_BatchModels;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace TELVOVIO.Engine

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using TELVOVIO.ClanOfTheCloud;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_BatchModels;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_Errors;
 using LitJson;
 
 namespace TELVOVIO.Engine

@@ -3,7 +3,6 @@ namespace TELVOVIO.Engine
 	using System.Collections.Generic;
 	using UnityEngine;
 	using LitJson;
-	using TELVOVIO.AccountAPI;
 
 	public class ErrorHandler : BaseMonoBehaviour
 	{
@@ -76,7 +75,7 @@ namespace TELVOVIO.Engine
 			PopUp l_pop = null; 
 			if(pOnValidDelegates != null)
 			{
-				l_pop = PopUpTools.CreateActionBox(pTitle.ToUpper(), pMessage, pOnValidDelegates, string.Empty);
+				l_pop = PopUpTools.CreateActionBox(pTitle.ToUpper(), pMessage, pOnValidDelegates, string.Empty, null);
 			}
 			else
 			{

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System;
 using LitJson;
 using TELVOVIO.ClanOfTheCloud;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_Game;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_GameDelegates;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_GameObjects;
+using static TELVOVIO.ClanOfTheCloud.CloudBuilder_GameObjects;
 
 using TELVOVIO;
 

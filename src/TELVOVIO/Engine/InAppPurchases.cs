@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using TELVOVIO;
 using TELVOVIO.Engine;
 using TELVOVIO.ClanOfTheCloud;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_StoreObjects;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_Objects;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_StoreDelegates;
+using static TELVOVIO.ClanOfTheCloud.CloudBuilder_StoreObjects;
+using static TELVOVIO.ClanOfTheCloud.CloudBuilder_StoreDelegates;
 using LitJson;
 using UnityEngine;
 

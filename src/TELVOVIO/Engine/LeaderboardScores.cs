@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using TELVOVIO.ClanOfTheCloud.CloudBuilder_Objects;
+using static TELVOVIO.ClanOfTheCloud.CloudBuilder_Objects;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace TELVOVIO.Engine {

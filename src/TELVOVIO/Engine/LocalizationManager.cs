@@ -7,7 +7,6 @@ namespace TELVOVIO.Engine
 {
 	using TELVOVIO.ClanOfTheCloud;
     using TELVOVIO.engine;
-    using TELVOVIO.ClanOfTheCloud.CloudBuilder_GameObjects;
 
     [Manager]
 	[ExecuteInEditMode]
@@ -187,7 +186,7 @@ namespace TELVOVIO.Engine
 
 		public string GetRemoteKey(string a_text)
 		{
-			if (m_remoteLocalization != null && m_remoteLocalization.Values.Contains(a_text))
+			if (m_remoteLocalization != null && System.Linq.Enumerable.Contains(System.Linq.Enumerable.Cast<LitJson.JsonData>(((System.Collections.IDictionary)m_remoteLocalization).Values), a_text))
 			{
 				foreach (string item in m_remoteLocalization.Keys)
 				{

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using LitJson;
-using TELVOVIO.AccountAPI;
 
 namespace TELVOVIO.Engine
 {

@@ -301,7 +301,7 @@ namespace TELVOVIO.Engine
 			{
 				if (!OfflineModeManager.IsTraining())
 				{
-					if (AccountManager.Instance.userAccount.chosenDream > AccountManager.eChosenDream.NONE)
+					if (AccountManager.Instance.userAccount.chosenDream > (int)AccountManager.eChosenDream.NONE)
 						AccountManager.Instance.bAlreadySeeChooseDream = true;
 					if (!AccountManager.Instance.bAlreadySeeChooseDream)
 					{

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.IO;
 using System.Security.Cryptography;
 using LitJson;
+using CodeStage.AntiCheat.ObscuredTypes;
 
 using System.Collections.Generic;
 using System.Linq;
@@ -453,6 +454,10 @@ namespace TELVOVIO.Engine
 				return true;
 
 			return Singleton<OfflineModeManager>.Instance.djinnHouse;
+		}
+
+		public static bool IsTalteTro() {
+			return GameVersionParameters.Get().isTalteTro;
 		}
 
 		// OFFLINE MODE

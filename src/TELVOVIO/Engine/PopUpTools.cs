@@ -391,7 +391,7 @@ namespace TELVOVIO.Engine
 			}
 		}
 
-		public static void SetCornerTexture(PopUp pItem, Texture2D texture)
+		public static void SetCornerTexture(PopUp pItem, Texture2D texture = null)
 		{
 			if (pItem.m_cornerTexture != null)
 			{
@@ -648,7 +648,7 @@ namespace TELVOVIO.Engine
 			return box;
 		}
 
-		public static PopUp CreateYesNoBox(string aMessage, List<EventDelegate> aYesActions, List<EventDelegate> aNoActions)
+		public static PopUp CreateYesNoBox(string aMessage, List<EventDelegate> aYesActions, List<EventDelegate> aNoActions = null)
 		{
 			GameObject prefab = Resources.Load("YesNoPopUpPanel") as GameObject;
 			PopUp box = CreateBox(prefab);

@@ -4,9 +4,6 @@ namespace TELVOVIO.Engine
 	using System.Collections.Generic;
 	using System;
 	using CodeStage.AntiCheat.ObscuredTypes;
-	using TELVOVIO.ClanOfTheCloud.CloudBuilder_Models;
-	using TELVOVIO.ClanOfTheCloud.CloudBuilder_BatchObjects;
-	using TELVOVIO.ClanOfTheCloud.CloudBuilder_Objects;
 	using UnityEngine;
 
 	public class ScoreScreenActions : BaseMonoBehaviour

@@ -1,6 +1,6 @@
 using CodeStage.AntiCheat.ObscuredTypes;
 
-namespace TELVOVIO.RalroVel
+namespace TELVOVIO.ClanOfTheCloud
 {
 	public class CloudBuilder_UserObjects
 	{

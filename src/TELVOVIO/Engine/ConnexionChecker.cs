@@ -1,0 +1,57 @@
+/*
+ * Checks that the backend answers. Ping waits until the cloud setup is complete, then sends the
+ * clan ping and measures the round trip: on the answer, ping holds it in seconds and the success
+ * callback runs; on an error, or when the setup is still not complete after timeout seconds, the
+ * error callback runs.
+ */
+using System.Collections;
+using TELVOVIO.ClanOfTheCloud;
+using UnityEngine;
+
+namespace TELVOVIO.Engine
+{
+	public class ConnexionChecker : BaseMonoBehaviour
+	{
+		public float ping = -1f;
+		public float timeout = 10f;
+
+		public void Ping(SuccessDelegate onSuccess, ErrorDelegate onError)
+		{
+			StartCoroutine(Pinging(onSuccess, onError));
+		}
+
+		private IEnumerator Pinging(SuccessDelegate onSuccess, ErrorDelegate onError)
+		{
+			float startTime = Time.realtimeSinceStartup;
+			while (CloudBuilderManager.Instance == null || !CloudBuilderManager.Instance.setupIsComplete)
+			{
+				if (Time.realtimeSinceStartup - startTime > timeout)
+				{
+					if (onError != null)
+					{
+						onError("ConnexionChecker: the cloud setup is not complete");
+					}
+					yield break;
+				}
+				yield return null;
+			}
+
+			float sendTime = Time.realtimeSinceStartup;
+			CloudBuilder_Clan.Ping(delegate(CloudBuilder_ClanObjects.PingResult _pingResult)
+			{
+				ping = Time.realtimeSinceStartup - sendTime;
+				if (onSuccess != null)
+				{
+					onSuccess();
+				}
+			},
+			delegate(string _errorMessage)
+			{
+				if (onError != null)
+				{
+					onError(_errorMessage);
+				}
+			});
+		}
+	}
+}
