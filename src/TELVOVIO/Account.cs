@@ -25,7 +25,7 @@ namespace TELVOVIO
 			#region ProfileProperty
 			public bool hasProfile;
 			public ObscuredString registerBy;
-			public ObscuredString email;
+			public ObscuredString email = string.Empty;
 			public ObscuredString pseudo;
 			public ObscuredString firstName;
 			public ObscuredString lastName;

@@ -27,6 +27,11 @@ namespace CloudBuilderStub
 				case "CClan_isUserLogged":
 					return (IntPtr)(user != null ? 1 : 0);
 				case "CClan_Ping":
+					if (PingsUnanswered)
+					{
+						Error(call, "ConnectionFailed", "The server cannot be reached");
+						break;
+					}
 					JsonData ping = Obj();
 					ping["version"] = "1";
 					ping["utc"] = Now();

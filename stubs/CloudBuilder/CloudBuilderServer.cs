@@ -6,7 +6,8 @@
  * as JSON in CloudBuilderState.json of the data directory given to Start. The answers themselves
  * are in CloudBuilderRequests.cs.
  *
- * Seed (CloudBuilderSeed.json beside this assembly), applied over the state at every start:
+ * Seed (CloudBuilderSeed.json of the data directory, else the one beside this assembly), applied
+ * over the state at every start:
  *   "global": { domain: { key: value } }  the key-values the game reads with CGame_KeyValueRead;
  *       an object or array value is stored as its JSON text (the game parses the string it reads),
  *       a number or string as it is; a string "@days:N" anywhere in it becomes the ISO date of
@@ -30,6 +31,9 @@ namespace CloudBuilderStub
 
 		/// <summary>For tests only: when true, CStoreManager_LaunchPurchase answers paid instead of cancelled.</summary>
 		public static bool PurchasesArePaid = false;
+
+		/// <summary>For tests only: when true, CClan_Ping fails as it does when the server cannot be reached.</summary>
+		public static bool PingsUnanswered = false;
 
 		/// <summary>The state file of the running server.</summary>
 		public static string StatePath { get; private set; }
@@ -66,7 +70,9 @@ namespace CloudBuilderStub
 			if (!state.ContainsKey("purchases"))
 				state["purchases"] = Arr();
 			startDay = DateTime.UtcNow.Date;
-			string seedPath = Path.Combine(Path.GetDirectoryName(typeof(CloudBuilderServer).Assembly.Location), "CloudBuilderSeed.json");
+			string seedPath = Path.Combine(dataDirectory, "CloudBuilderSeed.json");
+			if (!File.Exists(seedPath))
+				seedPath = Path.Combine(Path.GetDirectoryName(typeof(CloudBuilderServer).Assembly.Location), "CloudBuilderSeed.json");
 			seed = Dates(JsonMapper.ToObject(File.ReadAllText(seedPath)));
 			JsonData global = Get(seed, "global");
 			foreach (string domain in global.Keys)

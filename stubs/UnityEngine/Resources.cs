@@ -22,7 +22,8 @@
 // All but "name" may be left out; the root's name defaults to the file's. A field value that is
 // a string starting with "/" points into the same view: "/" is the root, "/A/B" its child A's
 // child B (the GameObject, its Transform, or its component of the field's type). Fields left
-// unset are filled as Unity's serialization does (see Serialization.Fill).
+// unset are filled as Unity's serialization does (see Serialization.Fill); a reference given
+// null stays empty.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -22,6 +22,9 @@ namespace UnityEngine
 		static readonly Dictionary<Type, List<FieldInfo>> s_fields = new Dictionary<Type, List<FieldInfo>>();
 		static readonly Dictionary<string, Type> s_types = new Dictionary<string, Type>();
 		static readonly Dictionary<Type, ScriptableObject> s_defaults = new Dictionary<Type, ScriptableObject>();
+		// The references that the host or a JSON file set to null: Fill leaves them so (those of a
+		// scene are forgotten once it is built).
+		internal static readonly List<KeyValuePair<object, MemberInfo>> s_keptNull = new List<KeyValuePair<object, MemberInfo>>();
 
 		// A type by its name or full name, from any loaded assembly (the game's are not this one).
 		public static Type FindType(string name)
@@ -243,7 +246,7 @@ namespace UnityEngine
 				}
 				else if (typeof(Object).IsAssignableFrom(type))
 				{
-					if ((Object)value == null)
+					if ((Object)value == null && !s_keptNull.Exists(kept => ReferenceEquals(kept.Key, target) && kept.Value == field))
 					{
 						object placeholder = Placeholder(type, field.Name, component, scene);
 						if (placeholder != null)
@@ -431,6 +434,8 @@ namespace UnityEngine
 				try
 				{
 					SetMember(target, member, FromJson(property.Value, MemberType(member), viewRoot));
+					if (property.Value.ValueKind == JsonValueKind.Null)
+						s_keptNull.Add(new KeyValuePair<object, MemberInfo>(target, member));
 				}
 				catch (Exception e)
 				{

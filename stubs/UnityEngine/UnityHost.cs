@@ -99,7 +99,8 @@ namespace UnityEngine
 			s_scenes.Add(new Scene { name = name, build = build });
 		}
 
-		public static void LoadFirstScene() { LoadLevelNow(s_scenes[0].name); }
+		// The scene the game starts with: as in Unity, it gets no OnLevelWasLoaded.
+		public static void LoadFirstScene() { LoadLevelNow(s_scenes[0].name, true); }
 
 		// True once the game has called Application.Quit (OnApplicationQuit is then sent).
 		public static bool QuitRequested { get { return s_quitRequested; } }
@@ -116,12 +117,15 @@ namespace UnityEngine
 		}
 
 		// Sets a field (any access level) or property of an object while building a scene. A string
-		// given for a reference is a path: "/Root/Child" in the scene, else a Resources path.
+		// given for a reference is a path: "/Root/Child" in the scene, else a Resources path. A
+		// reference set to null stays null, as one that the scene leaves empty.
 		public static void Set(object target, string member, object value)
 		{
 			MemberInfo info = Serialization.FindMember(target.GetType(), member);
 			if (info == null)
 				throw new ArgumentException(target.GetType().Name + " has no field " + member);
+			if (value == null)
+				Serialization.s_keptNull.Add(new KeyValuePair<object, MemberInfo>(target, info));
 			Serialization.SetMember(target, info, Serialization.Convert(value, Serialization.MemberType(info), null));
 		}
 
@@ -429,7 +433,7 @@ namespace UnityEngine
 
 		internal static int SceneIndex(string name) { return s_scenes.FindIndex(s => s.name == name); }
 
-		static void LoadLevelNow(string name)
+		static void LoadLevelNow(string name, bool first = false)
 		{
 			int index = SceneIndex(name);
 			foreach (GameObject go in RootObjects())
@@ -456,12 +460,14 @@ namespace UnityEngine
 			{
 				s_buildObjects = null;
 				s_buildComponents = null;
+				Serialization.s_keptNull.Clear();
 			}
 			foreach (GameObject go in built.ToArray())
 				if (!go.m_destroyed && go.activeInHierarchy)
 					foreach (Component c in go.m_components.ToArray())
 						Wake(c);
-			SendToAll("OnLevelWasLoaded", index);
+			if (!first)
+				SendToAll("OnLevelWasLoaded", index);
 			// What the new scene destroyed at once (a second singleton) goes before it starts.
 			ProcessDestroys();
 		}

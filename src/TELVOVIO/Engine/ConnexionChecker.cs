@@ -1,8 +1,9 @@
 /*
  * Checks that the backend answers. Ping waits until the cloud setup is complete, then sends the
- * clan ping and measures the round trip: on the answer, ping holds it in seconds and the success
- * callback runs; on an error, or when the setup is still not complete after timeout seconds, the
- * error callback runs.
+ * clan ping through AccountManager.ServerTime, which shares one ping among its callers (the library
+ * hands every ping answer to the last callback given), and measures the round trip: on the answer,
+ * ping holds it in seconds and the success callback runs; on an error, or when the setup is still
+ * not complete after timeout seconds, the error callback runs.
  */
 using System.Collections;
 using TELVOVIO.ClanOfTheCloud;
@@ -37,7 +38,7 @@ namespace TELVOVIO.Engine
 			}
 
 			float sendTime = Time.realtimeSinceStartup;
-			CloudBuilder_Clan.Ping(delegate(CloudBuilder_ClanObjects.PingResult _pingResult)
+			AccountManager.Instance.ServerTime(delegate(System.DateTime _serverTime)
 			{
 				ping = Time.realtimeSinceStartup - sendTime;
 				if (onSuccess != null)

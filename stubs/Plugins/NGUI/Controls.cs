@@ -147,9 +147,11 @@ public class UIInput : MonoBehaviour
 		current = previous;
 	}
 
+	// The label is the input's own, shown or not.
 	void UpdateLabel()
 	{
-		UILabel label = GetComponentInChildren<UILabel>();
+		UILabel[] labels = GetComponentsInChildren<UILabel>(true);
+		UILabel label = labels.Length > 0 ? labels[0] : null;
 		if (label != null)
 			label.text = string.IsNullOrEmpty(m_value) ? m_defaultText : m_value;
 	}
