@@ -2,8 +2,8 @@
 // scripts find by name ("Game Manager", "Grid", "BoosterListUI", "Overlay", the UI root's
 // "Camera", the main camera) or reach through their fields; the round's data (GameSettings and its
 // sub-settings, the item and booster prefab views) is in Resources/Game. Start runs in the order
-// the roots are made, so the sounds and the UI that listen to the round come before the Game
-// Manager that starts it.
+// the components are added, so the sounds (then DCSyncher, which mutes them as the game settings
+// say) and the UI that listen to the round come before the Game Manager that starts it.
 using System.Collections.Generic;
 using CasualUtilities;
 using TELVOVIO.Engine;
@@ -32,6 +32,7 @@ namespace Player
 			foreach (string sound in new string[] { "ObjectFillGrid", "CounterStart", "CounterEnd", "Combo1", "Combo2", "Combo3", "Combo4", "WrongItem", "GameOver", "ObjectHint", "BoosterJoker", "BoosterReset" })
 				collections.Add(Add<SoundsCollection>(sounds.gameObject, sound));
 			Set(sounds, "m_initSoundsCollectionsList", collections);
+			sounds.gameObject.AddComponent<DCSyncher>();
 
 			GameObject ui = UIRootObject();
 			Add<UITexture>(ui, "Overlay").enabled = false;

@@ -225,6 +225,8 @@ namespace Player
 			Set(resources, "crystalInfosPopupPrefab", "CrystalInfosPopup");
 
 			Profile profile = BuildProfile(go);
+			AddServices(go);
+			AddSettings(go);
 			Set(menu, "profil", profile);
 			Set(menu, "OnSuccessLogout", new List<EventDelegate> { new EventDelegate(menu.ShowLogin), new EventDelegate(login.OnLogoutComplete) });
 			EventDelegate.Add(avatarButton.gameObject.AddComponent<UIButton>().onClick, profile.OnClickProfileButton);
@@ -234,7 +236,7 @@ namespace Player
 			Set(purchases, "purchaseOverlay", Add(purchases.gameObject, "PurchaseOverlay"));
 			purchases.purchaseOverlay.SetActive(false);
 			Null(purchases, "soundBuyedPack");
-			foreach (string name in new string[] { "MenuPanel", "ShopPanel", "ShopOverlay", "DiscoveryPanel", "ClickBlocker", "Profile/ProfilePanel" })
+			foreach (string name in new string[] { "MenuPanel", "ShopOverlay", "DiscoveryPanel", "ClickBlocker", "Profile/ProfilePanel" })
 				go.transform.Find(name).gameObject.SetActive(false);
 		}
 
@@ -302,6 +304,7 @@ namespace Player
 			Null(profile, "carteFidelitePanel", "socialPanel", "socialDreamModel", "txtLoginDays", "tabBackground", "btnCarteFidelite");
 			foreach (Tweener hidden in new Tweener[] { godfatherPanel, profile.emailBadFormat, profile.emailAlreadyExists, profile.avatarChoosePanel })
 				hidden.gameObject.SetActive(false);
+			AddProfile(profile);
 			return profile;
 		}
 	}

@@ -53,6 +53,7 @@ public class Detective : TELVOVIO.Engine.Singleton<Detective>
 		GameInitialized = false;
 		GameOver = false;
 		GameRunning = false;
+		GamePause = false;
 		ResetEvents();
 	}
 

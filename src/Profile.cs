@@ -1029,7 +1029,7 @@ public class Profile : MonoBehaviour
 
     public void SetGodfather(string _godfatherCode)
     {
-        AccountManager.Instance.SetGodfatherRegistering(_godfatherCode, "com.example.game.APP_ID_PLACEHOLDER", 
+        AccountManager.Instance.SetGodfatherRegistering(_godfatherCode, "com.ralverex.ralverex.YOUR_DOMAIN_ID", 
             delegate()
             {
                 CheckDisplayTab2Godfather(true);

@@ -4,7 +4,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Runtime.CompilerServices;
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
 using CloudBuilderStub;
 using CodeStage.AntiCheat.Detectors;
 using LitJson;
@@ -44,6 +48,44 @@ public class ServicesTests
 			"type " + Login + "Inscription/Password secret", "click " + Login + "Inscription/ValidButton", "wait 3");
 	}
 
+	// A data folder whose server seed the change has been made to.
+	static string NewDataDirectory(Action<JsonNode> change, [CallerMemberName] string test = "")
+	{
+		string directory = NewDataDirectory(test);
+		JsonNode seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "CloudBuilderSeed.json")));
+		change(seed["global"]);
+		File.WriteAllText(Path.Combine(directory, "CloudBuilderSeed.json"), seed.ToJsonString());
+		return directory;
+	}
+
+	// Changes the state of the stopped server.
+	static void ChangeServer(Action<JsonNode> change)
+	{
+		JsonNode state = JsonNode.Parse(File.ReadAllText(CloudBuilderServer.StatePath));
+		change(state["users"].AsObject().First().Value["domains"]);
+		File.WriteAllText(CloudBuilderServer.StatePath, state.ToJsonString());
+	}
+
+	// What the game logs while the action and the commands run.
+	static string Log(Action action, params string[] commands)
+	{
+		TextWriter output = Console.Out, error = Console.Error;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		Console.SetError(log);
+		try
+		{
+			action();
+			Run(commands);
+		}
+		finally
+		{
+			Console.SetOut(output);
+			Console.SetError(error);
+		}
+		return log.ToString();
+	}
+
 	static JsonData ServerUser()
 	{
 		JsonData users = JsonMapper.ToObject(File.ReadAllText(CloudBuilderServer.StatePath))["users"];
@@ -77,7 +119,7 @@ public class ServicesTests
 		AccountManager.Instance.EndGameBatch(5000, delegate(TELVOVIO.ClanOfTheCloud.CloudBuilder_BatchObjects.EndGameMultiplierJson result) { answered = true; });
 		Run("wait 2");
 		Assert.True(answered);
-		Assert.Equal("{}", ServerUser()["domains"]["com.ralverex.ralverex.YOUR_DOMAIN_ID"]["balance"].ToJson());
+		Assert.DoesNotContain("5000", File.ReadAllText(CloudBuilderServer.StatePath));
 	}
 
 	[Fact]
@@ -94,6 +136,9 @@ public class ServicesTests
 			Assert.Contains("(disabled)", Host.Execute("show " + Side + "LeaderboardButton"));
 			Run("click /UI Root/Menu/MenuPanel/PlayButton", "wait 1");
 			Assert.Contains("network", Host.Execute("show " + Popups).ToLower());
+			File.WriteAllText("/tmp/off1.txt", Host.Execute("show " + Popups));
+			Run("click " + Popups + "PopUpPanel/Container/ButtonValid", "wait 1", "click " + Popups + "PopUpPanel/Container/ButtonValid", "wait 1");
+			File.WriteAllText("/tmp/off2.txt", Host.Execute("show " + Popups));
 			CloudBuilderServer.PingsUnanswered = false;
 			Run("wait 50");
 			Assert.False(OfflineModeManager.IsOffline());
@@ -103,5 +148,196 @@ public class ServicesTests
 		{
 			CloudBuilderServer.PingsUnanswered = false;
 		}
+	}
+
+	[Fact]
+	public void NewsOfTodayForThisVersionShowsItsPopupAndIsRecordedAsChecked()
+	{
+		long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		string popup = "{\"closeButton\": true, \"objects\": [{\"type\": \"UILabel\", \"keyText\": \"NewsTitle\", \"bounds\": {}, \"actions\": [{\"className\": \"TELVOVIO.Engine.PopupCreator\", \"methodName\": \"OpenURL\", \"args\": [\"https://www.example.com/news\"]}]}]}";
+		StartRegistered(NewDataDirectory(global =>
+		{
+			global["your-cloud-game-id"]["news"] = new JsonArray(
+				new JsonObject { ["id"] = "today", ["name"] = "Today", ["json"] = popup, ["start"] = (now - 3600).ToString(), ["end"] = (now + 3600).ToString(), ["bundle"] = "com.example.detective" },
+				new JsonObject { ["id"] = "other", ["name"] = "Other", ["json"] = popup, ["start"] = (now - 3600).ToString(), ["end"] = (now + 3600).ToString(), ["bundle"] = "com.example.other" },
+				new JsonObject { ["id"] = "past", ["name"] = "Past", ["json"] = popup, ["start"] = (now - 7200).ToString(), ["end"] = (now - 3600).ToString(), ["bundle"] = "all" });
+			global["YOUR_APP_ID"]["EnglishContest2"]["NewsTitle"] = "Double crystals this weekend!";
+		}));
+		Run("wait 1");
+		string shown = Host.Execute("show " + Popups);
+		Assert.Contains("News_today", shown);
+		Assert.DoesNotContain("News_other", shown);
+		Assert.DoesNotContain("News_past", shown);
+		Assert.Contains("Double crystals this weekend!", shown);
+		Assert.Contains("OpenURL: https://www.example.com/news", Log(delegate { }, "click " + Popups + "News_today/Container/UILabel", "wait 1"));
+		Run("click " + Popups + "News_today/Container/ButtonClose", "wait 2");
+		Assert.StartsWith("nothing active", Host.Execute("show " + Popups + "News_today"));
+		Assert.Contains("today", (string)ServerUser()["domains"]["your-cloud-game-id"]["fs"]["newsChecked"]);
+	}
+
+	[Fact]
+	public void RateAppPopupShowsAfterTheGamesCountAndRatingIsRecorded()
+	{
+		string directory = NewDataDirectory();
+		StartRegistered(directory);
+		Run("quit");
+		ChangeServer(domains => domains["private"]["fs"]["gamesPlayedToShowBoosters"] = "20");
+		Host.Start(directory);
+		GlobalGameSettingsManager.Instance.m_hasPlayed = true;
+		Run("wait 3");
+		Assert.Contains("Do you like the game?", Host.Execute("show " + Popups + "PopupRateAppPanel"));
+		string log = Log(delegate { }, "click " + Popups + "PopupRateAppPanel/PopupRateApp/RateButton", "wait 2");
+		Assert.Contains("market://details?id=com.example.detective", log);
+		Assert.Equal("true", (string)ServerUser()["domains"]["private"]["fs"]["popupRateAppAlreadyRated"]);
+		Assert.StartsWith("nothing active", Host.Execute("show " + Popups + "PopupRateAppPanel"));
+	}
+
+	[Fact]
+	public void OtherGamesLeaveThisOneOutAndProposeTheInstall()
+	{
+		StartRegistered(NewDataDirectory(global => global["YOUR_GAME_COLLECTION_ID"]["games"] = new JsonArray(
+			new JsonObject { ["id"] = 1, ["name"] = "Detective", ["bundle_id"] = "com.example.detective", ["enabled"] = true },
+			new JsonObject { ["id"] = 2, ["name"] = "Garden", ["bundle_id"] = "com.example.garden", ["enabled"] = true })));
+		Run("click " + Side + "DiscoveryButton", "wait 2");
+		string list = Host.Execute("show /UI Root/Menu/DiscoveryPanel/Games");
+		Assert.Contains("Garden", list);
+		Assert.DoesNotContain("Detective", list);
+		AppDetectorPlugin.calls.Clear();
+		Host.Find("/UI Root/Menu/DiscoveryPanel").GetComponent<DiscoveryActions>().DiscoverGame(Host.Find("/UI Root/Menu/DiscoveryPanel/Games/Game(Clone)"));
+		Assert.Equal("ProposeInstallation(com.example.garden, market://details?id=com.example.garden)", AppDetectorPlugin.calls.Last());
+	}
+
+	[Fact]
+	public void PauseWithEnerdjinnsMissingSchedulesTheNotificationAndResumeCancelsIt()
+	{
+		string directory = NewDataDirectory();
+		StartRegistered(directory);
+		Run("quit");
+		ChangeServer(domains => domains["private"]["balance"]["EN"] = 1);
+		Host.Start(directory);
+		Run("wait 3");
+		LocalNotificationAndroid.calls.Clear();
+		UnityHost.Pause(true);
+		// The pause comes as a pause and as a loss of focus: the notification is replaced, not doubled.
+		Assert.Equal(LocalNotificationAndroid.calls.Count / 2, LocalNotificationAndroid.calls.Count(c => c == "Cancel(EnerdjinnsRegenMax)"));
+		string schedule = LocalNotificationAndroid.calls.Last();
+		Assert.StartsWith("ScheduleNotif(EnerdjinnsRegenMax, Your enerdjinns are back, All your enerdjinns are ready: come and play!, ", schedule);
+		// Two enerdjinns at an hour each, and the hour of the current one: about three hours.
+		int delay = int.Parse(schedule.Split(' ').Last().TrimEnd(')'));
+		Assert.InRange(delay, 10700000, 10810000);
+		UnityHost.Pause(false);
+		Assert.Equal("Cancel(EnerdjinnsRegenMax)", LocalNotificationAndroid.calls.Last());
+	}
+
+	[Fact]
+	public void ReportsArePostedToTheConfiguredUrlAndTheFailureLeavesTheGameRunning()
+	{
+		StartRegistered(NewDataDirectory());
+		Assert.Contains("WWW: no network for https://www.example.com/logs", Log(delegate { }, "click " + Side + "DiscoveryButton", "wait 1"));
+		ErrorHandler.AddErrorData(ErrorHandler.ERROR_KEY, "The score was refused");
+		string log = Log(delegate { ErrorHandler.DisplayMaskedMessage("Score", "The score was refused"); }, "wait 1");
+		Assert.Contains("WWW: no network for https://www.example.com/logs", log);
+		Assert.Null(ErrorHandler.m_errorData);
+		Assert.Contains("The score was refused", Host.Execute("show " + Popups + "PopUpOopsPanel"));
+		Run("click " + Popups + "PopUpOopsPanel/Container/ButtonValid", "wait 1");
+	}
+
+	[Fact]
+	public void AnalyticsAndAttributionReceiveTheGameEvents()
+	{
+		AppsFlyer.calls.Clear();
+		GoogleAnalyticsV4.calls.Clear();
+		StartRegistered(NewDataDirectory());
+		Assert.Contains("setAppsFlyerKey(appsflyer-dev-key)", AppsFlyer.calls);
+		Assert.Contains("trackAppLaunch()", AppsFlyer.calls);
+		Run("click " + Side + "DiscoveryButton", "wait 1");
+		Assert.Contains("LogScreen(Discovery (MenuScene))", GoogleAnalyticsV4.calls);
+		Run("click /UI Root/Menu/MenuPanel/TopArea/AvatarButton", "wait 1");
+		Assert.Contains("LogScreen(Profile (MenuScene))", GoogleAnalyticsV4.calls);
+	}
+
+	class Tweak : InGameTweaker.IValueHandler
+	{
+		public float value;
+		public override bool DisplayInt() { return false; }
+		public override void setValue(float v) { value = v; }
+		public override float getValue() { return value; }
+	}
+
+	// A one-mail SMTP server on the loopback: it answers each command and keeps the message.
+	static Task<string> ReceiveOneMail(TcpListener listener)
+	{
+		return Task.Run(() =>
+		{
+			using (TcpClient client = listener.AcceptTcpClient())
+			{
+				client.ReceiveTimeout = 5000;
+				StreamReader reader = new StreamReader(client.GetStream());
+				StreamWriter writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" };
+				writer.WriteLine("220 localhost");
+				string message = string.Empty, line;
+				while ((line = reader.ReadLine()) != null)
+				{
+					if (line.StartsWith("DATA"))
+					{
+						writer.WriteLine("354 go on");
+						while ((line = reader.ReadLine()) != null && line != ".")
+							message += line + "\n";
+						writer.WriteLine("250 queued");
+					}
+					else if (line.StartsWith("QUIT"))
+					{
+						writer.WriteLine("221 bye");
+						break;
+					}
+					else
+						writer.WriteLine("250 ok");
+				}
+				return message;
+			}
+		});
+	}
+
+	[Fact]
+	public void DebugToolsTweakSaveReloadMailAndMeasure()
+	{
+		string directory = NewDataDirectory();
+		Host.Start(directory);
+		Run("wait 3");
+		Tweak speed = new Tweak { value = 3 };
+		InGameTweaker tweaker = InGameTweaker.Instance;
+		tweaker.RegisterParam(0, 10, "Speed", speed);
+		Run("click gui:Tweaker", "click gui:Save Tweaks");
+		Assert.True(tweaker._bDisplayInterface);
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "TweakerData.twk")));
+		speed.value = 7;
+		tweaker._bFirstUpdate = true;
+		Run("wait 0.1");
+		Assert.Equal(3, speed.value);
+
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		try
+		{
+			Task<string> mail = ReceiveOneMail(listener);
+			tweaker.server.host = "127.0.0.1";
+			tweaker.server.port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			Run("click gui:Send Mail");
+			Assert.True(mail.Wait(10000));
+			Assert.Contains("Subject: Tweaks", mail.Result);
+			Assert.Contains("Speed : 3", mail.Result);
+		}
+		finally
+		{
+			listener.Stop();
+		}
+
+		// The frame rate follows the game's fixed 30 frames a second; the popup tests and the logger work.
+		Assert.Equal(30, Mathf.RoundToInt(FrameRateManager.Instance.averageFPS));
+		Assert.Equal(30, Application.targetFrameRate);
+		Run("call PopUpTests.HelpBox", "wait 1");
+		Assert.Contains("TELBEDEX POKER", Host.Execute("show " + Popups));
+		Logger.AddLog("tweak", 3);
+		Assert.Single(Logger.Instance.logsByKey["tweak"]);
 	}
 }

@@ -3,7 +3,9 @@
  * clan ping through AccountManager.ServerTime, which shares one ping among its callers (the library
  * hands every ping answer to the last callback given), and measures the round trip: on the answer,
  * ping holds it in seconds and the success callback runs; on an error, or when the setup is still
- * not complete after timeout seconds, the error callback runs.
+ * not complete after timeout seconds, the error callback runs. Offline, the wrapped ping refuses at
+ * once (no other ping is then in flight), so it asks the library itself, which tells when the server
+ * answers again.
  */
 using System.Collections;
 using TELVOVIO.ClanOfTheCloud;
@@ -38,6 +40,22 @@ namespace TELVOVIO.Engine
 			}
 
 			float sendTime = Time.realtimeSinceStartup;
+			if (OfflineModeManager.IsOffline())
+			{
+				CloudBuilderUnity.CClan.Ping(delegate(CloudBuilderUnity.eErrorCode _errorCode, string _jsonResult)
+				{
+					ping = Time.realtimeSinceStartup - sendTime;
+					if (_errorCode == CloudBuilderUnity.eErrorCode.NoError && onSuccess != null)
+					{
+						onSuccess();
+					}
+					else if (_errorCode != CloudBuilderUnity.eErrorCode.NoError && onError != null)
+					{
+						onError(_jsonResult);
+					}
+				});
+				yield break;
+			}
 			AccountManager.Instance.ServerTime(delegate(System.DateTime _serverTime)
 			{
 				ping = Time.realtimeSinceStartup - sendTime;

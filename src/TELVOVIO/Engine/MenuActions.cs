@@ -650,6 +650,7 @@ namespace TELVOVIO.Engine
 			UpdateAvatarButton();
 			UpdateLeaderboardButton();
 			UpdateSideMenuButtons();
+			AccountManager.Instance.UpdateCarteFidelite(profil.DisplayCarteFidelite);
 		}
 
 		public void UpdateSideMenuButtons()

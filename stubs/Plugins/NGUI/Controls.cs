@@ -88,6 +88,15 @@ public class UIToggle : MonoBehaviour
 		}
 	}
 
+	/// As NGUI does, the starting value is reported once through onChange.
+	void Start()
+	{
+		UIToggle previous = current;
+		current = this;
+		EventDelegate.Execute(onChange);
+		current = previous;
+	}
+
 	void OnClick()
 	{
 		if (enabled)

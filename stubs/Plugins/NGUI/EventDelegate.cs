@@ -13,6 +13,14 @@ public class EventDelegate
 	public bool oneShot;
 	public MonoBehaviour target;
 	public string methodName;
+	/// The arguments of a method that takes some, one an object, as the inspector sets them.
+	public Parameter[] parameters;
+
+	[Serializable]
+	public class Parameter
+	{
+		public UnityEngine.Object obj;
+	}
 
 	[NonSerialized] Callback m_callback;
 
@@ -58,7 +66,12 @@ public class EventDelegate
 				ParameterInfo[] parameters = method.GetParameters();
 				object[] args = new object[parameters.Length];
 				for (int i = 0; i < parameters.Length; ++i)
-					args[i] = parameters[i].HasDefaultValue ? parameters[i].DefaultValue : null;
+				{
+					args[i] = this.parameters != null && i < this.parameters.Length ? this.parameters[i].obj : parameters[i].HasDefaultValue ? parameters[i].DefaultValue : null;
+					// A GameObject given for a component argument passes its component of that type.
+					if (args[i] is GameObject && typeof(Component).IsAssignableFrom(parameters[i].ParameterType))
+						args[i] = ((GameObject)args[i]).GetComponent(parameters[i].ParameterType);
+				}
 				method.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
 				return true;
 			}

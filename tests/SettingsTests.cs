@@ -1,0 +1,166 @@
+// Settings, options, tutorial, web links, back key, scene buttons and language, as a guest
+// player reaches them from the menu through the player host.
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using Player;
+using TELVOVIO.Engine;
+using UnityEngine;
+using Xunit;
+
+public class SettingsTests
+{
+	const string Popups = "/UnifiedUIRoot(Clone)/Camera/";
+	const string Settings = Popups + "PopUpPanel/Container/";
+	const string Options = Settings + "OptionMenu(Clone)/Options/";
+	const string Tutorial = Popups + "TutorialScreenActionsPortraitPrefab/Popup/";
+
+	static string NewDataDirectory([CallerMemberName] string test = "")
+	{
+		string directory = Path.Combine(AppContext.BaseDirectory, "player-data", test);
+		if (Directory.Exists(directory))
+			Directory.Delete(directory, true);
+		Directory.CreateDirectory(directory);
+		return directory;
+	}
+
+	// What the game prints while the commands run (the URLs, the movie).
+	static string Run(params string[] commands)
+	{
+		TextWriter console = Console.Out;
+		StringWriter printed = new StringWriter();
+		Console.SetOut(printed);
+		try
+		{
+			foreach (string command in commands)
+				printed.WriteLine(Host.Execute(command));
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return printed.ToString();
+	}
+
+	// A guest in the menu, the dream popup closed, the settings open.
+	static void OpenSettings(string directory)
+	{
+		Host.Start(directory);
+		Run("wait 3", "click /UI Root/Menu/LoginPanel/Choice/GuestButton", "wait 3", "key Escape", "wait 1",
+			"click /UI Root/Menu/MenuPanel/SideButtons/SettingsButton", "wait 2");
+	}
+
+	[Fact]
+	public void SettingsTogglesChangeTheSoundsAndAreKeptAfterANewStart()
+	{
+		string directory = NewDataDirectory();
+		OpenSettings(directory);
+		Run("click " + Settings + "MainMenu(Clone)/Grid/OptionsButton", "wait 2", "click " + Options + "Music", "click " + Options + "SoundEffects");
+		Assert.False(GlobalGameSettingsManager.Instance.m_enableMusic);
+		Assert.True(AudioSourceManager.Instance.mute);
+		Run("click " + Settings + "ButtonValid", "wait 2", "click " + Settings + "ButtonValid", "wait 2");
+		Assert.StartsWith("nothing active", Host.Execute("show " + Settings));
+		Run("quit");
+		OpenSettings(directory);
+		Assert.True(AudioSourceManager.Instance.mute);
+		Run("click " + Settings + "MainMenu(Clone)/Grid/OptionsButton", "wait 2");
+		Assert.Equal("Music (off)\n  Label \"Music\"", Host.Execute("show " + Options + "Music"));
+		Assert.Equal("BoosterDescription (on)\n  Label \"Booster descriptions\"", Host.Execute("show " + Options + "BoosterDescription"));
+	}
+
+	[Fact]
+	public void OptionsFromTheMenuParametersAreSavedInPlayerPrefs()
+	{
+		OpenSettings(NewDataDirectory());
+		Run("click " + Settings + "MainMenu(Clone)/Grid/OptionsButton", "wait 2");
+		Assert.Equal("Option(Clone) (off)\n  Label \"Notifications\"", Host.Execute("show " + Options + "Option(Clone)"));
+		Run("click " + Options + "Option(Clone)");
+		Assert.Equal("1", PlayerPrefs.GetString("OptionNotifications"));
+		Run("click " + Options + "Option(Clone)");
+		Assert.False(PlayerPrefs.HasKey("OptionNotifications"));
+	}
+
+	[Fact]
+	public void TutorialPagesMoveWithTheDotsAndClosingReturnsToTheSettings()
+	{
+		// The game's data with a tutorial of three pages.
+		string resources = UnityHost.ResourcesDirectory, copy = NewDataDirectory() + "-resources";
+		foreach (string file in Directory.GetFiles(resources, "*", SearchOption.AllDirectories))
+		{
+			string target = Path.Combine(copy, Path.GetRelativePath(resources, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(target));
+			File.Copy(file, target, true);
+		}
+		File.WriteAllText(Path.Combine(copy, "DreamcatcherParameters", "TutorialScreenParameters.json"), "{ \"type\": \"TutorialScreenParameters\", \"m_content\": [ "
+			+ "{ \"m_textLocalizationKey\": \"TutorialPageFind\" }, { \"m_textLocalizationKey\": \"SettingsHelpText\" }, { \"m_textLocalizationKey\": \"SettingsMusic\" } ] }");
+		UnityHost.ResourcesDirectory = copy;
+		try
+		{
+			OpenSettings(NewDataDirectory());
+			Run("click " + Settings + "MainMenu(Clone)/Grid/TutorialButton", "wait 2");
+			Assert.Contains("Text \"Find the items before the clock runs out.\"", Host.Execute("show " + Tutorial + "Pages/Page 1"));
+			Transform dots = Host.Find(Tutorial + "Pagination").transform;
+			Assert.Equal("Pagination\n  Point(Clone) [point_on]\n  Point(Clone) [point_off]\n  Point(Clone) [point_off]", Host.Execute("show " + Tutorial + "Pagination"));
+			Assert.StartsWith("nothing active", Host.Execute("show " + Tutorial + "ValidateButton"));
+			dots.GetChild(3).SendMessage("OnClick");
+			Run("wait 1");
+			Assert.Equal("Pagination\n  Point(Clone) [point_off]\n  Point(Clone) [point_off]\n  Point(Clone) [point_on]", Host.Execute("show " + Tutorial + "Pagination"));
+			dots.GetChild(2).SendMessage("OnClick");
+			Run("wait 1");
+			Assert.Equal("Pagination\n  Point(Clone) [point_off]\n  Point(Clone) [point_on]\n  Point(Clone) [point_off]", Host.Execute("show " + Tutorial + "Pagination"));
+			dots.GetChild(3).SendMessage("OnClick");
+			Run("wait 1", "click " + Tutorial + "ValidateButton", "wait 2");
+			Assert.StartsWith("nothing active", Host.Execute("show " + Tutorial));
+			Assert.Contains("OptionsButton", Host.Execute("show " + Settings + "MainMenu(Clone)"));
+		}
+		finally
+		{
+			UnityHost.ResourcesDirectory = resources;
+		}
+	}
+
+	[Fact]
+	public void WebLinksOpenTheServerUrlsAfterTheYesNoBox()
+	{
+		OpenSettings(NewDataDirectory());
+		Assert.Contains("OpenURL: https://www.example.com/terms", Run("click " + Settings + "MainMenu(Clone)/Grid/TermsButton", "wait 2"));
+		Assert.Contains("OpenURL: https://www.example.com/privacy", Run("click " + Settings + "MainMenu(Clone)/Grid/PrivacyButton", "wait 2"));
+		Assert.DoesNotContain("OpenURL", Run("click " + Settings + "MainMenu(Clone)/Grid/ClanOfTheCloudButton", "wait 2"));
+		Assert.Contains("online services website", Host.Execute("show " + Popups + "YesNoPopUpPanel"));
+		Assert.Contains("OpenURL: https://www.example.com/backend", Run("click " + Popups + "YesNoPopUpPanel/Container/ButtonValid", "wait 2"));
+	}
+
+	[Fact]
+	public void BackKeyClosesTheNewestPanelOneAtATime()
+	{
+		OpenSettings(NewDataDirectory());
+		Run("click " + Settings + "MainMenu(Clone)/Grid/OptionsButton", "wait 2", "key Escape", "wait 2");
+		Assert.StartsWith("nothing active", Host.Execute("show " + Settings + "OptionMenu(Clone)"));
+		Assert.Contains("OptionsButton", Host.Execute("show " + Settings + "MainMenu(Clone)"));
+		Run("key Escape", "wait 2");
+		Assert.StartsWith("nothing active", Host.Execute("show " + Settings));
+		Assert.Contains("PlayButton", Host.Execute("show /UI Root/Menu/MenuPanel"));
+	}
+
+	[Fact]
+	public void SceneButtonsLoadTheirSceneAndTheMoviePlaysOnce()
+	{
+		Movie.alreadyViewed = false;
+		Host.Start(NewDataDirectory());
+		string printed = Run("wait 3", "click /UI Root/Menu/LoginPanel/Choice/GuestButton", "wait 3", "key Escape", "wait 1", "call MenuActions.ShowMenu", "wait 1");
+		Assert.Equal(1, printed.Split("movie: Intro.mp4").Length - 1);
+		Run("click /SceneButtons/ReplayButton", "wait 1");
+		Assert.Equal("MenuScene", Application.loadedLevelName);
+		Run("click /SceneButtons/StartMenuButton", "wait 1");
+		Assert.Equal("gameScene", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void TextsComeFromTheCsvInTheLanguagePickedAndTheContestTextsFromTheServer()
+	{
+		OpenSettings(NewDataDirectory());
+		Assert.Equal("English", Localization.language);
+		Assert.Equal("OptionsButton\n  Label \"Options\"", Host.Execute("show " + Settings + "MainMenu(Clone)/Grid/OptionsButton"));
+		Assert.Equal("Contest of the month", LocalizationManager.Instance.GetRemoteLocalization("Contest2Title"));
+	}
+}
