@@ -9,7 +9,6 @@ namespace Player
 	{
 		static void AddProfile(Profile profile)
 		{
-			GameObject p = profile.profilePanel.gameObject;
 			foreach (UILabel label in new UILabel[] { profile.ProfileName, profile.ProfileEmail, profile.ProfilePassword })
 			{
 				UILabel field = label;

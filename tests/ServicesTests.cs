@@ -135,10 +135,10 @@ public class ServicesTests
 			Assert.Contains("(disabled)", Host.Execute("show " + Side + "DiscoveryButton"));
 			Assert.Contains("(disabled)", Host.Execute("show " + Side + "LeaderboardButton"));
 			Run("click /UI Root/Menu/MenuPanel/PlayButton", "wait 1");
-			Assert.Contains("network", Host.Execute("show " + Popups).ToLower());
-			File.WriteAllText("/tmp/off1.txt", Host.Execute("show " + Popups));
+			string popups = Host.Execute("show " + Popups);
+			Assert.Contains("OFFLINE", popups);
+			Assert.Contains("Title \"OPERATION FAILED\"\n      Message \"No network connection", popups);
 			Run("click " + Popups + "PopUpPanel/Container/ButtonValid", "wait 1", "click " + Popups + "PopUpPanel/Container/ButtonValid", "wait 1");
-			File.WriteAllText("/tmp/off2.txt", Host.Execute("show " + Popups));
 			CloudBuilderServer.PingsUnanswered = false;
 			Run("wait 50");
 			Assert.False(OfflineModeManager.IsOffline());
@@ -337,6 +337,7 @@ public class ServicesTests
 		Assert.Equal(30, Application.targetFrameRate);
 		Run("call PopUpTests.HelpBox", "wait 1");
 		Assert.Contains("TELBEDEX POKER", Host.Execute("show " + Popups));
+		Run("click " + Popups + "PopUpPanel/Container/ButtonValid", "wait 1");
 		Logger.AddLog("tweak", 3);
 		Assert.Single(Logger.Instance.logsByKey["tweak"]);
 	}
