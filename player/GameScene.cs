@@ -58,6 +58,7 @@ namespace Player
 			Add<Detective>(null, "Detective");
 			Add<Timer>(null, "Timer");
 			Add<Combo>(null, "Combo");
+			AddInGameBoosters(manager);
 		}
 	}
 }

@@ -215,7 +215,8 @@ namespace Player
 			Null(menu, "loaderPanel", "prefabPopupInstallDjinnhouse", "prefabPopupChooseDream", "prefabPopupFinConcours", "EnerdjinnsGoOut", "TokensGoOut",
 				"ParticuleGoOut", "ParticuleGoOutSound", "BoosterGoOutSound", "BoosterGoOutEndSound");
 			Null(menu.movie, "fader");
-			Null(shop, "m_boosterItem", "m_boosterBackground", "m_boosterName", "boosterPopupPrefab", "selectBoosterSound");
+			Null(shop, "m_boosterBackground", "m_boosterName", "boosterPopupPrefab", "selectBoosterSound");
+			AddBoosterShop(shop);
 			Null(resources, "AccountCrystalsParticles", "prefabTicketPopup", "backgroundPacks");
 			foreach (string name in new string[] { "loaderNativePurchase", "buyingPackOverlay" })
 			{

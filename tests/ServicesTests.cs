@@ -143,6 +143,7 @@ public class ServicesTests
 			Run("wait 50");
 			Assert.False(OfflineModeManager.IsOffline());
 			Assert.DoesNotContain("(disabled)", Host.Execute("show " + Side + "DiscoveryButton"));
+			Assert.Contains("[ico_connexion]", Host.Execute("show /UI Root/Menu/MenuPanel/TopArea/Ping"));
 		}
 		finally
 		{

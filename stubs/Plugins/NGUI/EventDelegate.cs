@@ -20,6 +20,24 @@ public class EventDelegate
 	public class Parameter
 	{
 		public UnityEngine.Object obj;
+		/// When set, the argument is this field or property of obj (of its component that has it, for a GameObject).
+		public string field;
+
+		public object value
+		{
+			get
+			{
+				if (string.IsNullOrEmpty(this.field) || obj == null)
+					return obj;
+				foreach (object owner in obj is GameObject ? (object[])((GameObject)obj).GetComponents<Component>() : new object[] { obj })
+				{
+					MemberInfo[] members = owner.GetType().GetMember(this.field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					if (members.Length > 0)
+						return members[0] is FieldInfo ? ((FieldInfo)members[0]).GetValue(owner) : ((PropertyInfo)members[0]).GetValue(owner);
+				}
+				return null;
+			}
+		}
 	}
 
 	[NonSerialized] Callback m_callback;
@@ -67,7 +85,7 @@ public class EventDelegate
 				object[] args = new object[parameters.Length];
 				for (int i = 0; i < parameters.Length; ++i)
 				{
-					args[i] = this.parameters != null && i < this.parameters.Length ? this.parameters[i].obj : parameters[i].HasDefaultValue ? parameters[i].DefaultValue : null;
+					args[i] = this.parameters != null && i < this.parameters.Length ? this.parameters[i].value : parameters[i].HasDefaultValue ? parameters[i].DefaultValue : null;
 					// A GameObject given for a component argument passes its component of that type.
 					if (args[i] is GameObject && typeof(Component).IsAssignableFrom(parameters[i].ParameterType))
 						args[i] = ((GameObject)args[i]).GetComponent(parameters[i].ParameterType);

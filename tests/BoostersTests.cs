@@ -1,0 +1,171 @@
+// Boosters, purchases and the player's resources as the player host runs them: a guest who has
+// played the games that open the boosters (set in the server state, as a test may), with the
+// booster tokens given, in the menu's shop, in a round and on the score screen.
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Text.Json.Nodes;
+using CloudBuilderStub;
+using Player;
+using TELVOVIO.Engine;
+using UnityEngine;
+using Xunit;
+
+public class BoostersTests
+{
+	const string Popups = "/UnifiedUIRoot(Clone)/Camera/";
+	const string Shop = "/UI Root/Menu/ShopPanel/";
+	const string Resources = "/UI Root/Menu/MenuPanel/TopArea/Resources/";
+
+	static string Run(params string[] commands)
+	{
+		string answers = string.Empty;
+		foreach (string command in commands)
+			answers += Host.Execute(command) + "\n";
+		return answers;
+	}
+
+	// A guest who has played the games and holds the tokens, back in the menu.
+	static void LogIn(int gamesPlayed, int tokens, [CallerMemberName] string test = "")
+	{
+		string directory = Path.Combine(AppContext.BaseDirectory, "boosters-data", test);
+		if (Directory.Exists(directory))
+			Directory.Delete(directory, true);
+		Host.Start(directory);
+		Run("wait 3", "click /UI Root/Menu/LoginPanel/Choice/GuestButton", "wait 5", "quit");
+		JsonNode state = JsonNode.Parse(File.ReadAllText(CloudBuilderServer.StatePath));
+		JsonNode domain = state["users"].AsObject().First().Value["domains"]["private"];
+		domain["fs"]["gamesPlayedToShowBoosters"] = gamesPlayed.ToString();
+		domain["balance"]["BT"] = tokens;
+		File.WriteAllText(CloudBuilderServer.StatePath, state.ToJsonString());
+		Host.Start(directory);
+		Run("wait 5");
+	}
+
+	static JsonNode ServerBalance()
+	{
+		return JsonNode.Parse(File.ReadAllText(CloudBuilderServer.StatePath))["users"].AsObject().First().Value["domains"]["private"]["balance"];
+	}
+
+	// Clicks the active object of that name under the path that shows the text, as `click` does.
+	static void Click(string parent, string name, string text)
+	{
+		foreach (Transform child in Host.Find(parent).transform)
+			if (child.name == name && child.gameObject.activeInHierarchy && child.GetComponentsInChildren<UILabel>().Concat<Component>(child.GetComponentsInChildren<UISprite>()).Any(c => c is UILabel ? ((UILabel)c).text == text : ((UISprite)c).spriteName == text))
+			{
+				child.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				Run("wait 0.1");
+				return;
+			}
+		throw new InvalidOperationException("no " + name + " with " + text);
+	}
+
+	// The shop button that the round's bar shows beside an unselected booster.
+	static void ClickShopButton(string type)
+	{
+		AHBoosterUI booster = Host.Find("/UI Root/BoosterListUI").GetComponentsInChildren<AHBoosterUI>().First(ui => ui.boosterType == type);
+		booster.m_shopButton.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		Run("wait 0.1");
+	}
+
+	// Play shows the shop; the boosters named are selected and the round starts past its tutorial.
+	static void PlayWith(params string[] boosters)
+	{
+		Run("click /UI Root/Menu/MenuPanel/PlayButton", "wait 3");
+		foreach (string booster in boosters)
+			Click(Shop + "Boosters", "Booster(Clone)", booster);
+		Run("call MenuActions.LaunchGame", "wait 8", "click " + Popups + "TutorialScreenActionsPortraitPrefab/Popup/ValidateButton", "wait 5");
+	}
+
+	[Fact]
+	public void TheShopListsTheBoostersWithServerPricesAndLaunchingSpendsTheirTokens()
+	{
+		LogIn(3, 30);
+		Run("click /UI Root/Menu/MenuPanel/PlayButton", "wait 3");
+		string shop = Host.Execute("show " + Shop + "Boosters");
+		Assert.Contains("Name \"Clue\"\n    Price \"10\"", shop);
+		Assert.Contains("Name \"Joker\"\n    Price \"20\"", shop);
+		Click(Shop + "Boosters", "Booster(Clone)", "Joker");
+		Assert.Contains("Finds the wanted items for you.", Host.Execute("show " + Shop + "BoosterDescription"));
+		Assert.True(BoosterManager.Instance.IsSelected("Joker"));
+		Click(Shop + "Boosters", "Booster(Clone)", "Joker");
+		Assert.Equal("BoosterDescription \"Pick boosters for your next game.\"", Host.Execute("show " + Shop + "BoosterDescription"));
+		Click(Shop + "Boosters", "Booster(Clone)", "Clue");
+		Run("call MenuActions.LaunchGame", "wait 8");
+		Assert.Equal("gameScene", Application.loadedLevelName);
+		Assert.Equal(20, (int)ServerBalance()["BT"]);
+		Assert.Equal(2, (int)ServerBalance()["EN"]);
+	}
+
+	[Fact]
+	public void InTheRoundTheSelectedBoostersWorkAndTheOthersAreInactive()
+	{
+		LogIn(3, 60);
+		PlayWith("Clue", "Joker", "Max combo", "Reset");
+		string bar = Host.Execute("show /UI Root/BoosterListUI");
+		Assert.Contains("Icon [Booster_Chrono]\n  ShopButton", bar);
+		Assert.Contains("Icon [Booster_Joker]\n  BoosterUI", bar);
+		Run("wait 3.5");
+		Assert.Contains(Grid.Instance.GetAllItemsOfType(Detective.CurrentItemType), item => item.gameObject.GetComponent(Effect.Identify(EffectID.Blink)) != null);
+		Click("/UI Root/BoosterListUI", "BoosterUI", "Booster_MaxCombo");
+		Assert.Equal(1f, (float)Combo.Ratio, 3);
+		int remaining = Detective.RemainingToFind;
+		Click("/UI Root/BoosterListUI", "BoosterUI", "Booster_Joker");
+		Run("wait 2");
+		Assert.True(Detective.RemainingToFind < remaining || Score.Value > 0);
+		Run("wait 10");
+		Assert.True(Grid.Instance.FillRatio > 0.5f);
+		Click("/UI Root/BoosterListUI", "BoosterUI", "Booster_Reset");
+		Run("wait 2");
+		float start = GameManager.Instance.Settings.Grid.StartFillPercentage;
+		Assert.InRange(Grid.Instance.FillRatio, start - 1f / 81, start);
+	}
+
+	[Fact]
+	public void BuyingABoosterInTheRoundTakesItsPriceAndMakesItUsable()
+	{
+		LogIn(3, 25);
+		PlayWith();
+		ClickShopButton("Joker");
+		Assert.Contains("Joker", Host.Execute("show " + Popups + "BoosterPopup"));
+		Run("click " + Popups + "BoosterPopup/Container/ButtonValid", "wait 2");
+		Assert.Equal(5, (int)ServerBalance()["BT"]);
+		Assert.False(GameManager.Instance.BoostersManager.Boosters.Find(b => b.m_type == "Joker").Inactive);
+		Assert.True(BoosterManager.Instance.IsSelected("Joker"));
+	}
+
+	[Fact]
+	public void MoreTimeOnTimeOutPaysItsPriceAndAddsTheFailureBoosterSecondsOnce()
+	{
+		LogIn(3, 30);
+		PlayWith();
+		Run("wait 92");
+		Assert.Contains("Price \"10\"", Host.Execute("show " + Popups + "PopupBoosterFailure"));
+		Run("click " + Popups + "PopupBoosterFailure/PlayButton", "wait 6");
+		Assert.Equal(20, (int)ServerBalance()["BT"]);
+		Assert.InRange(Timer.RemainingTime, 14f, 20f);
+		Assert.False(Detective.GameOver);
+		Run("wait 20");
+		Assert.True(Detective.GameOver);
+		Assert.DoesNotContain("PopupBoosterFailure", Host.Execute("show " + Popups));
+	}
+
+	[Fact]
+	public void TheScoreScreenDoublesTheCrystalsForTokensThenShowsTheMultiplier()
+	{
+		LogIn(3, 30);
+		PlayWith();
+		GameManager.Instance.BoostersManager.Boosters.Find(b => b.m_type == "Joker").Inactive = false;
+		Click("/UI Root/BoosterListUI", "BoosterUI", "Booster_Joker");
+		Run("wait 92", "click " + Popups + "PopupBoosterFailure/CancelButton", "wait 12");
+		int crystals = AccountManager.Instance.userAccount.dorrolixCrystals;
+		Assert.True(crystals > 0);
+		Assert.Contains("Price \"20\"", Host.Execute("show " + Popups + "PopupDoubleCrystals"));
+		Run("click " + Popups + "PopupDoubleCrystals/OkButton", "wait 8");
+		Assert.Equal(10, (int)ServerBalance()["BT"]);
+		Assert.Equal(2 * crystals, (int)AccountManager.Instance.userAccount.dorrolixCrystals);
+		Assert.Contains("CrystalCount \"" + 2 * crystals + "\"", Host.Execute("show " + Popups + "ScoreScreenPrefab"));
+		Assert.Contains("Title \"[b]GAME 5[/b]\"", Host.Execute("show " + Popups + "PopupMultiplier"));
+	}
+}
