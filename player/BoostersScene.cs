@@ -26,6 +26,24 @@ namespace Player
 			Set(shop, "m_boosterItem", item.gameObject);
 		}
 
+		// The packs panel of the PlayerResources view, which the popups of a round add too, stands at
+		// the scene's root; its reward overlay goes to the HUD, whose buttons open the packs and the
+		// crystal infos.
+		static void AddPacks(PlayerResources resources)
+		{
+			PlayerResources view = ((GameObject)Resources.Load("PlayerResources")).GetComponent<PlayerResources>();
+			GameObject purchases = (GameObject)Object.Instantiate(view.panelPopupPacks);
+			purchases.name = "InAppPurchases";
+			GameObject overlay = (GameObject)Object.Instantiate(view.buyingPackOverlay);
+			overlay.name = "BuyingPackOverlay";
+			overlay.transform.SetParent(resources.transform, false);
+			Set(resources, "buyingPackOverlay", overlay);
+			InAppPurchases packs = purchases.GetComponent<InAppPurchases>();
+			EventDelegate.Add(resources.transform.Find("Booster/BoosterCollider").GetComponent<UIButton>().onClick, delegate { packs.AskForBoosterTokens(false); });
+			EventDelegate.Add(resources.transform.Find("Energy/EnergyCollider").GetComponent<UIButton>().onClick, delegate { packs.AskForEnerdjinnsBonus(false); });
+			EventDelegate.Add(resources.transform.Find("Crystal/CrystalCollider").GetComponent<UIButton>().onClick, resources.OpenCrystalInfos);
+		}
+
 		// The round's booster bar copies a hidden item of the scene (the BoosterUI view, kept under
 		// the Game Manager so that paths in the bar find the copies): its shop
 		// button opens the purchase popup, and a purchase or a close calls the Game Manager with

@@ -201,8 +201,11 @@ namespace Player
 			// The shop shown before a game, the discovery panel, what the menu hides or shows
 			Tweener shopPanel = Panel(go, "ShopPanel");
 			Set(menu, "shopPanel", shopPanel);
-			Set(menu, "okLabel", Label(shopPanel.gameObject, "OkLabel", "Play"));
 			ShopActions shop = shopPanel.gameObject.AddComponent<ShopActions>();
+			// Its OK button sends the chosen boosters to analytics, then launches the game.
+			UIButton ok = Button(shopPanel.gameObject, "OkButton", null, shop.SendAnalytics);
+			EventDelegate.Add(ok.onClick, menu.LaunchGame);
+			Set(menu, "okLabel", Label(ok.gameObject, "OkLabel", "Play"));
 			Set(shop, "tweener", shopPanel);
 			Set(shop, "m_boosterDesc", Label(shopPanel.gameObject, "BoosterDescription"));
 			Set(shop, "txtBoosterTokens", Label(shopPanel.gameObject, "BoosterTokens"));
@@ -218,7 +221,7 @@ namespace Player
 			Null(shop, "m_boosterBackground", "m_boosterName", "boosterPopupPrefab", "selectBoosterSound");
 			AddBoosterShop(shop);
 			Null(resources, "AccountCrystalsParticles", "prefabTicketPopup", "backgroundPacks");
-			foreach (string name in new string[] { "loaderNativePurchase", "buyingPackOverlay" })
+			foreach (string name in new string[] { "loaderNativePurchase" })
 			{
 				Set(resources, name, Add(resources.gameObject, name));
 				resources.transform.Find(name).gameObject.SetActive(false);
@@ -232,11 +235,7 @@ namespace Player
 			Set(menu, "OnSuccessLogout", new List<EventDelegate> { new EventDelegate(menu.ShowLogin), new EventDelegate(login.OnLogoutComplete) });
 			EventDelegate.Add(avatarButton.gameObject.AddComponent<UIButton>().onClick, profile.OnClickProfileButton);
 
-			InAppPurchases purchases = Add<InAppPurchases>(null, "InAppPurchases");
-			Set(purchases, "containerPack", Panel(purchases.gameObject, "ContainerPack"));
-			Set(purchases, "purchaseOverlay", Add(purchases.gameObject, "PurchaseOverlay"));
-			purchases.purchaseOverlay.SetActive(false);
-			Null(purchases, "soundBuyedPack");
+			AddPacks(resources);
 			foreach (string name in new string[] { "MenuPanel", "ShopOverlay", "DiscoveryPanel", "ClickBlocker", "Profile/ProfilePanel" })
 				go.transform.Find(name).gameObject.SetActive(false);
 		}

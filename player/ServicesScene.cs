@@ -19,10 +19,14 @@ namespace Player
 			foreach (string name in new string[] { "MenuPanel/TopArea/Ping", "MenuPanel/TopArea/PingLabel" })
 				menu.transform.Find(name).gameObject.AddComponent<Tweener>();
 
-			// The other games: one item view per game, made from the hidden model item.
+			// The other games: one item view per game, made from the hidden model item; a click on a copy
+			// calls DiscoverGame with that copy, as the item's button was wired in the scene.
 			GameObject panel = menu.transform.Find("DiscoveryPanel").gameObject;
 			DiscoveryActions discovery = panel.AddComponent<DiscoveryActions>();
 			GameObject game = Add(panel, "Game", typeof(UIWidget), typeof(ModelView), typeof(UIButton));
+			EventDelegate choose = new EventDelegate(discovery, "DiscoverGame");
+			choose.parameters = new EventDelegate.Parameter[] { new EventDelegate.Parameter { obj = game } };
+			game.GetComponent<UIButton>().onClick.Add(choose);
 			Add(game, "Icon", typeof(UITexture), typeof(PictureLoader));
 			Label(game, "Name");
 			Set(discovery, "prefabGame", game);

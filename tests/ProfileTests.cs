@@ -129,9 +129,9 @@ public class ProfileTests
 		Run("click " + Panel + "TabButton2", "wait 2", "click " + Popups + "YesNoPopUpPanel/Container/ButtonValid", "wait 1",
 			"type " + Profile + "GodfatherPanel/Code WRONG1", "click " + Profile + "GodfatherPanel/ValidButton", "wait 2");
 		Assert.Contains("This sponsor code is unknown.", Host.Execute("show " + Popups + "PopUpPanel"));
-		Run("call PopUp.CloseButton", "wait 1", "click " + Panel + "TabButton1", "click " + Panel + "TabButton2", "wait 2",
-			"click " + Popups + "YesNoPopUpPanel/Container/ButtonValid", "wait 1",
-			"type " + Profile + "GodfatherPanel/Code " + code, "click " + Profile + "GodfatherPanel/ValidButton", "wait 2");
+		// The popup's buttons are "No" then "Yes", both named after their view: "Yes" shows the form again.
+		Host.Find(Popups + "PopUpPanel/Container/Buttons").transform.GetChild(1).gameObject.SendMessage("OnClick");
+		Run("wait 1", "type " + Profile + "GodfatherPanel/Code " + code, "click " + Profile + "GodfatherPanel/ValidButton", "wait 2");
 		Logout();
 		Run("click " + Login + "Choice/LoginButton", "type " + Login + "Login/Email a@example.com", "type " + Login + "Login/Password secret",
 			"click " + Login + "Login/ValidButton", "wait 3", "click /UI Root/Menu/MenuPanel/TopArea/AvatarButton", "wait 2", "click " + Panel + "TabButton2", "wait 2");
@@ -238,6 +238,11 @@ public class ProfileTests
 			Assert.Equal(1, log.ToString().Split("CGame.CenteredScore() EXECUTING").Length - 1);
 			Run("click " + Popups + "GameLeaderboardPanel/CloseButton", "wait 30", "click /UI Root/Menu/MenuPanel/SideButtons/LeaderboardButton", "wait 2");
 			Assert.Equal(2, log.ToString().Split("CGame.CenteredScore() EXECUTING").Length - 1);
+			// From the score screen after a round, where Jane's best score stays 350.
+			Run("click " + Popups + "GameLeaderboardPanel/CloseButton", "wait 1", "click /UI Root/Menu/MenuPanel/PlayButton", "wait 8",
+				"click " + Popups + "TutorialScreenActionsPortraitPrefab/Popup/ValidateButton", "wait 100", "click " + Popups + "PopupMultiplier/OkButton", "wait 4",
+				"click " + Popups + "ScoreScreenPrefab/End/LeaderboardButton", "wait 2");
+			Assert.Contains("Item7\n    Rank \"10\"\n    Pseudo \"Janie\"\n    Score \"350\"", Host.Execute("show " + Popups + "GameLeaderboardPanel/Items"));
 		}
 		finally
 		{

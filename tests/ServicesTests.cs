@@ -204,7 +204,7 @@ public class ServicesTests
 		Assert.Contains("Garden", list);
 		Assert.DoesNotContain("Detective", list);
 		AppDetectorPlugin.calls.Clear();
-		Host.Find("/UI Root/Menu/DiscoveryPanel").GetComponent<DiscoveryActions>().DiscoverGame(Host.Find("/UI Root/Menu/DiscoveryPanel/Games/Game(Clone)"));
+		Run("click /UI Root/Menu/DiscoveryPanel/Games/Game(Clone)");
 		Assert.Equal("ProposeInstallation(com.example.garden, market://details?id=com.example.garden)", AppDetectorPlugin.calls.Last());
 	}
 
@@ -248,13 +248,27 @@ public class ServicesTests
 	{
 		AppsFlyer.calls.Clear();
 		GoogleAnalyticsV4.calls.Clear();
-		StartRegistered(NewDataDirectory());
+		string directory = NewDataDirectory();
+		StartRegistered(directory);
 		Assert.Contains("setAppsFlyerKey(appsflyer-dev-key)", AppsFlyer.calls);
 		Assert.Contains("trackAppLaunch()", AppsFlyer.calls);
 		Run("click " + Side + "DiscoveryButton", "wait 1");
 		Assert.Contains("LogScreen(Discovery (MenuScene))", GoogleAnalyticsV4.calls);
 		Run("click /UI Root/Menu/MenuPanel/TopArea/AvatarButton", "wait 1");
 		Assert.Contains("LogScreen(Profile (MenuScene))", GoogleAnalyticsV4.calls);
+
+		// With the boosters open and tokens held: the music turned off, a booster chosen, the game started.
+		Run("quit");
+		ChangeServer(domains => { domains["private"]["fs"]["gamesPlayedToShowBoosters"] = "3"; domains["private"]["balance"]["BT"] = 30; });
+		Host.Start(directory);
+		string settings = Popups + "PopUpPanel/Container/";
+		Run("wait 3", "click " + Popups + "CrystalInfosPopup/Container/ButtonClose", "wait 1", "click " + Side + "SettingsButton", "wait 2",
+			"click " + settings + "MainMenu(Clone)/Grid/OptionsButton", "wait 2", "click " + settings + "OptionMenu(Clone)/Options/Music",
+			"click " + settings + "ButtonValid", "wait 2", "click " + settings + "ButtonValid", "wait 2", "click /UI Root/Menu/MenuPanel/PlayButton", "wait 3", "tap 360 640");
+		Assert.Contains("LogEvent(setting, Music, change, 0)", GoogleAnalyticsV4.calls);
+		Run("click /UI Root/Menu/ShopPanel/Boosters/Booster(Clone)", "click /UI Root/Menu/ShopPanel/OkButton", "wait 8");
+		Assert.Contains("LogEvent(booster, Menu, Clue, 10)", GoogleAnalyticsV4.calls);
+		Assert.Contains("LogEvent(gameStart, nbClicks, , 1)", GoogleAnalyticsV4.calls);
 	}
 
 	class Tweak : InGameTweaker.IValueHandler

@@ -140,6 +140,24 @@ public class SettingsTests
 		Run("key Escape", "wait 2");
 		Assert.StartsWith("nothing active", Host.Execute("show " + Settings));
 		Assert.Contains("PlayButton", Host.Execute("show /UI Root/Menu/MenuPanel"));
+		// The shop, then the leaderboard over it: the leaderboard closes first.
+		Run("call MenuActions.ShowShop", "wait 2", "click /UI Root/Menu/MenuPanel/SideButtons/LeaderboardButton", "wait 2", "key Escape", "wait 2");
+		Assert.StartsWith("nothing active", Host.Execute("show " + Popups + "GameLeaderboardPanel"));
+		Assert.Contains("Boosters", Host.Execute("show /UI Root/Menu/ShopPanel"));
+		Run("key Escape", "wait 2");
+		Assert.StartsWith("nothing active", Host.Execute("show /UI Root/Menu/ShopPanel"));
+	}
+
+	[Fact]
+	public void TheTutorialOfAFirstGameIsNotShownAgainAfterTheRound()
+	{
+		Host.Start(NewDataDirectory());
+		Run("wait 3", "click /UI Root/Menu/LoginPanel/Choice/GuestButton", "wait 5", "click /UI Root/Menu/MenuPanel/PlayButton", "wait 8");
+		Assert.Contains("How to play", Host.Execute("show " + Tutorial));
+		Run("click " + Tutorial + "ValidateButton", "wait 100", "click " + Popups + "PopupMultiplier/OkButton", "wait 4",
+			"click " + Popups + "ScoreScreenPrefab/End/ReplayButtonIOS", "wait 4", "click /UI Root/Menu/MenuPanel/PlayButton", "wait 8");
+		Assert.Equal("gameScene", Application.loadedLevelName);
+		Assert.StartsWith("nothing active", Host.Execute("show " + Popups + "TutorialScreenActionsPortraitPrefab"));
 	}
 
 	[Fact]

@@ -821,7 +821,7 @@ namespace CloudBuilderStub
 			}
 			if (!PurchasesArePaid)
 			{
-				Error(call, "UserCanceledPurchase", "The purchase was not paid");
+				Error(call, "PurchaseNotPaid", "The purchase was not paid");
 				return;
 			}
 			AddToBalance(user, "private", Get(product, "reward"), 0);

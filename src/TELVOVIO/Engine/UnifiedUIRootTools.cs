@@ -67,6 +67,8 @@ namespace TELVOVIO.Engine
                 CreateUnifiedUIRoot();
             }
 
+            // The camera is switched on at once, so the new overlay is active before its caller fills it.
+            m_uiCamera.SetActive(true);
             GameObject child = NGUITools.AddChild(m_uiCamera, pChild);
             m_childList.Add(child);
             return child;
