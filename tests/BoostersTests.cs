@@ -168,4 +168,80 @@ public class BoostersTests
 		Assert.Contains("CrystalCount \"" + 2 * crystals + "\"", Host.Execute("show " + Popups + "ScoreScreenPrefab"));
 		Assert.Contains("Title \"[b]GAME 5[/b]\"", Host.Execute("show " + Popups + "PopupMultiplier"));
 	}
+
+	[Fact]
+	public void WithTooFewTokensTheBoosterPopupOpensThePacks()
+	{
+		LogIn(3, 5);
+		PlayWith();
+		ClickShopButton("Joker");
+		Run("click " + Popups + "BoosterPopup/Container/ButtonValid", "wait 3");
+		Assert.Contains("Amount \"x100\"", Host.Execute("show " + Popups + "PacksPanel/ContainerPack"));
+		Assert.Equal(5, (int)ServerBalance()["BT"]);
+	}
+
+	// The token gift comes once, when the games asked are played with no token; before, no bar.
+	[Fact]
+	public void TheBoosterBarWaitsForTheGamesAskedThenGivesItsTokensOnce()
+	{
+		LogIn(1, 0);
+		Assert.DoesNotContain("Booster", Host.Execute("show " + Resources));
+		LogIn(2, 0);
+		Assert.Contains("Here are 100 booster tokens", Host.Execute("show " + Popups + "ShortPopUpPanel"));
+		Assert.Contains("Label \"100\"", Host.Execute("show " + Resources + "Booster"));
+		Assert.Equal(100, (int)ServerBalance()["BT"]);
+		foreach (PopUp popup in Host.Find("/UnifiedUIRoot(Clone)").GetComponentsInChildren<PopUp>())
+			popup.Close();
+	}
+
+	// Too few tokens for the boosters picked: no round, the token packs of the store open instead;
+	// the store answers unpaid, so only a purchase a test makes paid credits the tokens.
+	[Fact]
+	public void LaunchingWithTooFewTokensOffersThePacksThatOnlyAPaidPurchaseCredits()
+	{
+		LogIn(3, 10);
+		Run("click /UI Root/Menu/MenuPanel/PlayButton", "wait 3");
+		Click(Shop + "Boosters", "Booster(Clone)", "Joker");
+		Run("call MenuActions.LaunchGame", "wait 5");
+		Assert.Equal("MenuScene", Application.loadedLevelName);
+		Assert.Contains("Amount \"x100\"\n        IconBooster [ICO_JETON]\n        Price \"1.99 EUR\"", Host.Execute("show /InAppPurchases"));
+		Run("click /InAppPurchases/ContainerPack/ScrollView/Pack(Clone)", "wait 2");
+		Assert.Contains("PurchaseNotPaid", Host.Execute("show " + Popups + "PopUpOopsPanel"));
+		Assert.Equal(10, (int)ServerBalance()["BT"]);
+		CloudBuilderServer.PurchasesArePaid = true;
+		try
+		{
+			Run("click " + Popups + "PopUpOopsPanel/Container/ButtonValid", "click /InAppPurchases/ContainerPack/ScrollView/Pack(Clone)", "wait 2");
+		}
+		finally
+		{
+			CloudBuilderServer.PurchasesArePaid = false;
+		}
+		Assert.Equal(110, (int)ServerBalance()["BT"]);
+		Assert.Contains("ContainerReward\n    Label", Host.Execute("show " + Resources + "BuyingPackOverlay"));
+		Run("wait 5");
+		Assert.Contains("Label \"110\"", Host.Execute("show " + Resources + "Booster"));
+	}
+
+	// A registered player whose wait has passed gets an enerdjinn back; the HUD counts down to the next.
+	[Fact]
+	public void TheResourcesShowTheEnerdjinnBackAfterItsWaitAndTheCountdownToTheNext()
+	{
+		string directory = Path.Combine(AppContext.BaseDirectory, "boosters-data", "regen");
+		if (Directory.Exists(directory))
+			Directory.Delete(directory, true);
+		Host.Start(directory);
+		Run("wait 3", "click /UI Root/Menu/LoginPanel/Choice/RegisterButton", "type /UI Root/Menu/LoginPanel/Inscription/Email jane@example.com",
+			"type /UI Root/Menu/LoginPanel/Inscription/Password secret", "click /UI Root/Menu/LoginPanel/Inscription/ValidButton", "wait 3", "quit");
+		JsonNode state = JsonNode.Parse(File.ReadAllText(CloudBuilderServer.StatePath));
+		JsonNode domain = state["users"].AsObject().First().Value["domains"]["private"];
+		domain["balance"]["EN"] = 1;
+		domain["fs"]["lastEnerdjinnsUpdate"] = DateTime.UtcNow.AddMinutes(-61).ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
+		File.WriteAllText(CloudBuilderServer.StatePath, state.ToJsonString());
+		Host.Start(directory);
+		Run("wait 5");
+		Assert.Matches("Label \"2\"\n  Timer \"5[89]:\\d\\d\"", Host.Execute("show " + Resources + "Energy"));
+		Assert.Equal(2, (int)ServerBalance()["EN"]);
+		Run("click " + Popups + "CrystalInfosPopup/Container/ButtonClose", "wait 1");
+	}
 }

@@ -269,5 +269,11 @@ public class ProfileTests
 		Assert.Equal("Label \"2\"", Host.Execute("show /UI Root/Menu/MenuPanel/TopArea/Resources/DreamTokens/Label"));
 		Run("click /UI Root/Menu/MenuPanel/TopArea/AvatarButton", "wait 2");
 		Assert.Equal(0.6f, Host.Find(Panel + "Tab1/SocialProgressBar/Bar").GetComponent<UIProgressBar>().value, 3);
+		// The social dream popup of the score screen: the running contest and its progress.
+		Run("click " + Panel + "CloseButton", "wait 1", "click /UI Root/Menu/MenuPanel/PlayButton", "wait 8",
+			"click " + Popups + "TutorialScreenActionsPortraitPrefab/Popup/ValidateButton", "wait 100", "click " + Popups + "PopupMultiplier/OkButton", "wait 4",
+			"click " + Popups + "ScoreScreenPrefab/End/SocialDreamButton", "wait 2");
+		Assert.Equal("Contest of the month", ((TELVOVIO.Engine.Dream)Host.Find(Popups + "SocialPopUp/Container/Content/SocialDream").GetComponent<TELVOVIO.Engine.ModelView>().model).TitleLocalized);
+		Assert.Equal(0.6f, Host.Find(Popups + "SocialPopUp/Container/Content/SocialProgressBar/Bar").GetComponent<UIProgressBar>().value, 2);
 	}
 }
