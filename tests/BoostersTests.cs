@@ -11,20 +11,13 @@ using Player;
 using TELVOVIO.Engine;
 using UnityEngine;
 using Xunit;
+using static Typed;
 
 public class BoostersTests
 {
 	const string Popups = "/UnifiedUIRoot(Clone)/Camera/";
 	const string Shop = "/UI Root/Menu/ShopPanel/";
 	const string Resources = "/UI Root/Menu/MenuPanel/TopArea/Resources/";
-
-	static string Run(params string[] commands)
-	{
-		string answers = string.Empty;
-		foreach (string command in commands)
-			answers += Host.Execute(command) + "\n";
-		return answers;
-	}
 
 	// A guest who has played the games and holds the tokens, back in the menu.
 	static void LogIn(int gamesPlayed, int tokens, [CallerMemberName] string test = "")

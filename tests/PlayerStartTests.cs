@@ -9,30 +9,13 @@ using System.Text.Json.Nodes;
 using Player;
 using UnityEngine;
 using Xunit;
+using static Typed;
 
 public class PlayerStartTests
 {
 	const string Login = "/UI Root/Menu/LoginPanel/";
 	const string Popups = "/UnifiedUIRoot(Clone)/Camera/";
 	const string Resources = "/UI Root/Menu/MenuPanel/TopArea/Resources/";
-
-	// An emptied data folder of the test's own.
-	static string NewDataDirectory([CallerMemberName] string test = "")
-	{
-		string directory = Path.Combine(AppContext.BaseDirectory, "player-data", test);
-		if (Directory.Exists(directory))
-			Directory.Delete(directory, true);
-		Directory.CreateDirectory(directory);
-		return directory;
-	}
-
-	static string Run(params string[] commands)
-	{
-		string answers = string.Empty;
-		foreach (string command in commands)
-			answers += Host.Execute(command) + "\n";
-		return answers;
-	}
 
 	static string Register(string email, string password)
 	{

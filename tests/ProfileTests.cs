@@ -8,6 +8,7 @@ using System.Runtime.CompilerServices;
 using System.Text.Json.Nodes;
 using Player;
 using Xunit;
+using static Typed;
 
 public class ProfileTests
 {
@@ -15,20 +16,6 @@ public class ProfileTests
 	const string Popups = "/UnifiedUIRoot(Clone)/Camera/";
 	const string Profile = "/UI Root/Menu/Profile/";
 	const string Panel = Profile + "ProfilePanel/";
-
-	static string NewDataDirectory([CallerMemberName] string test = "")
-	{
-		string directory = Path.Combine(AppContext.BaseDirectory, "player-data", test);
-		if (Directory.Exists(directory))
-			Directory.Delete(directory, true);
-		Directory.CreateDirectory(directory);
-		return directory;
-	}
-
-	static string Run(params string[] commands)
-	{
-		return string.Concat(commands.Select(command => Host.Execute(command) + "\n"));
-	}
 
 	// Starts on the folder, registers the player, closes the dream popup and opens the profile.
 	static void StartAndOpenProfile(string directory, string email = "jane@example.com")

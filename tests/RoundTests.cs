@@ -10,19 +10,12 @@ using TELVOVIO;
 using TELVOVIO.Engine;
 using UnityEngine;
 using Xunit;
+using static Typed;
 
 public class RoundTests
 {
 	const string Popups = "/UnifiedUIRoot(Clone)/Camera/";
 	const string Result = Popups + "ScoreScreenPrefab/";
-
-	static string Run(params string[] commands)
-	{
-		string answers = string.Empty;
-		foreach (string command in commands)
-			answers += Host.Execute(command) + "\n";
-		return answers;
-	}
 
 	// A guest on a fresh data folder, in the menu.
 	static void LogIn([CallerMemberName] string test = "")

@@ -16,29 +16,13 @@ using Player;
 using TELVOVIO.Engine;
 using UnityEngine;
 using Xunit;
+using static Typed;
 
 public class ServicesTests
 {
 	const string Login = "/UI Root/Menu/LoginPanel/";
 	const string Popups = "/UnifiedUIRoot(Clone)/Camera/";
 	const string Side = "/UI Root/Menu/MenuPanel/SideButtons/";
-
-	static string NewDataDirectory([CallerMemberName] string test = "")
-	{
-		string directory = Path.Combine(AppContext.BaseDirectory, "player-data", test);
-		if (Directory.Exists(directory))
-			Directory.Delete(directory, true);
-		Directory.CreateDirectory(directory);
-		return directory;
-	}
-
-	static string Run(params string[] commands)
-	{
-		string answers = string.Empty;
-		foreach (string command in commands)
-			answers += Host.Execute(command) + "\n";
-		return answers;
-	}
 
 	// Starts the game and registers a player, who reaches the menu.
 	static void StartRegistered(string directory)
@@ -51,7 +35,7 @@ public class ServicesTests
 	// A data folder whose server seed the change has been made to.
 	static string NewDataDirectory(Action<JsonNode> change, [CallerMemberName] string test = "")
 	{
-		string directory = NewDataDirectory(test);
+		string directory = Typed.NewDataDirectory(test);
 		JsonNode seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "CloudBuilderSeed.json")));
 		change(seed["global"]);
 		File.WriteAllText(Path.Combine(directory, "CloudBuilderSeed.json"), seed.ToJsonString());
@@ -95,7 +79,7 @@ public class ServicesTests
 	[Fact]
 	public void OfflineCacheIsEncryptedAndReadsBack()
 	{
-		string directory = NewDataDirectory();
+		string directory = Typed.NewDataDirectory();
 		Host.Start(directory);
 		Run("wait 1");
 		Assert.Null(OfflineModeManager.SetStringToFile("private", "picturesDictionary", "{\"avatar_1.png\":\"12\"}").error);
@@ -109,7 +93,7 @@ public class ServicesTests
 	[Fact]
 	public void DetectedCheatIsRecordedOnTheProfileAndTheRewardRefused()
 	{
-		StartRegistered(NewDataDirectory());
+		StartRegistered(Typed.NewDataDirectory());
 		SpeedHackDetector.TriggerForTests();
 		Run("wait 2");
 		Assert.True(AntiCheatManager.Instance.PlayerHasCheated);
@@ -125,7 +109,7 @@ public class ServicesTests
 	[Fact]
 	public void UnansweredPingsTurnTheGameOfflineUntilTheServerAnswersAgain()
 	{
-		StartRegistered(NewDataDirectory());
+		StartRegistered(Typed.NewDataDirectory());
 		try
 		{
 			CloudBuilderServer.PingsUnanswered = true;
@@ -179,7 +163,7 @@ public class ServicesTests
 	[Fact]
 	public void RateAppPopupShowsAfterTheGamesCountAndRatingIsRecorded()
 	{
-		string directory = NewDataDirectory();
+		string directory = Typed.NewDataDirectory();
 		StartRegistered(directory);
 		Run("quit");
 		ChangeServer(domains => domains["private"]["fs"]["gamesPlayedToShowBoosters"] = "20");
@@ -211,7 +195,7 @@ public class ServicesTests
 	[Fact]
 	public void PauseWithEnerdjinnsMissingSchedulesTheNotificationAndResumeCancelsIt()
 	{
-		string directory = NewDataDirectory();
+		string directory = Typed.NewDataDirectory();
 		StartRegistered(directory);
 		Run("quit");
 		ChangeServer(domains => domains["private"]["balance"]["EN"] = 1);
@@ -233,7 +217,7 @@ public class ServicesTests
 	[Fact]
 	public void ReportsArePostedToTheConfiguredUrlAndTheFailureLeavesTheGameRunning()
 	{
-		StartRegistered(NewDataDirectory());
+		StartRegistered(Typed.NewDataDirectory());
 		Assert.Contains("WWW: no network for https://www.example.com/logs", Log(delegate { }, "click " + Side + "DiscoveryButton", "wait 1"));
 		ErrorHandler.AddErrorData(ErrorHandler.ERROR_KEY, "The score was refused");
 		string log = Log(delegate { ErrorHandler.DisplayMaskedMessage("Score", "The score was refused"); }, "wait 1");
@@ -248,7 +232,7 @@ public class ServicesTests
 	{
 		AppsFlyer.calls.Clear();
 		GoogleAnalyticsV4.calls.Clear();
-		string directory = NewDataDirectory();
+		string directory = Typed.NewDataDirectory();
 		StartRegistered(directory);
 		Assert.Contains("setAppsFlyerKey(appsflyer-dev-key)", AppsFlyer.calls);
 		Assert.Contains("trackAppLaunch()", AppsFlyer.calls);
@@ -316,7 +300,7 @@ public class ServicesTests
 	[Fact]
 	public void DebugToolsTweakSaveReloadMailAndMeasure()
 	{
-		string directory = NewDataDirectory();
+		string directory = Typed.NewDataDirectory();
 		Host.Start(directory);
 		Run("wait 3");
 		Tweak speed = new Tweak { value = 3 };

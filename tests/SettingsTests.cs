@@ -7,6 +7,7 @@ using Player;
 using TELVOVIO.Engine;
 using UnityEngine;
 using Xunit;
+using static Typed;
 
 public class SettingsTests
 {
@@ -14,15 +15,6 @@ public class SettingsTests
 	const string Settings = Popups + "PopUpPanel/Container/";
 	const string Options = Settings + "OptionMenu(Clone)/Options/";
 	const string Tutorial = Popups + "TutorialScreenActionsPortraitPrefab/Popup/";
-
-	static string NewDataDirectory([CallerMemberName] string test = "")
-	{
-		string directory = Path.Combine(AppContext.BaseDirectory, "player-data", test);
-		if (Directory.Exists(directory))
-			Directory.Delete(directory, true);
-		Directory.CreateDirectory(directory);
-		return directory;
-	}
 
 	// What the game prints while the commands run (the URLs, the movie).
 	static string Run(params string[] commands)
