@@ -194,6 +194,7 @@ namespace Player
 			Set(menu, "buttonDiscovery", Button(side, "DiscoveryButton", "Discovery", menu.ToggleDiscovery).gameObject);
 			Set(menu, "buttonLeaderboard", Button(side, "LeaderboardButton", "Leaderboard", menu.ToggleLeaderboard).gameObject);
 			Set(menu, "buttonSettings", Button(side, "SettingsButton", "Settings", menu.ToggleSettings).gameObject);
+			Button(side, "ScoresButton", "Scores", LeaderboardScores.Toggle);
 			GameObject djinnhouse = Button(side, "DjinnhouseButton", "Djinnhouse", menu.OpenDjinnhouse).gameObject;
 			Add(djinnhouse, "Pastille");
 			Set(menu, "buttonDjinnHouse", djinnhouse);

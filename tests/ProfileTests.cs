@@ -225,8 +225,20 @@ public class ProfileTests
 			Assert.Equal(1, log.ToString().Split("CGame.CenteredScore() EXECUTING").Length - 1);
 			Run("click " + Popups + "GameLeaderboardPanel/CloseButton", "wait 30", "click /UI Root/Menu/MenuPanel/SideButtons/LeaderboardButton", "wait 2");
 			Assert.Equal(2, log.ToString().Split("CGame.CenteredScore() EXECUTING").Length - 1);
+			// The paged panel, five a page, opens on Jane's page (ranks 6 to 10); above it the top page, Jane pinned at the bottom.
+			const string Scores = Popups + "LeaderboardPanel/";
+			Run("click " + Popups + "GameLeaderboardPanel/CloseButton", "wait 1", "click /UI Root/Menu/MenuPanel/SideButtons/ScoresButton", "wait 3");
+			TELVOVIO.Engine.LeaderboardScores board = Host.Find(Popups + "LeaderboardPanel").GetComponent<TELVOVIO.Engine.LeaderboardScores>();
+			Assert.Equal((2, 6), (board.GetIndexPage(), (int)board.lastScore.rank));
+			board.leaderboard.GetComponent<UIScrollView>().Scroll(-250);
+			Run("wait 1");
+			Assert.Equal((1, 1), (board.GetIndexPage(), (int)board.lastScore.rank));
+			Assert.Contains("Janie\n    Frame [rank_bar_SNAP]\n    Rank Label \"10\"\n    Pseudo Label \"JANIE\"", Host.Execute("show " + Scores + "SpanBottom"));
+			Run("click " + Scores + "MyRankButton", "wait 1");
+			Assert.Equal((2, 6), (board.GetIndexPage(), (int)board.lastScore.rank));
+			Assert.Equal("SpanBottom", Host.Execute("show " + Scores + "SpanBottom"));
 			// From the score screen after a round, where Jane's best score stays 350.
-			Run("click " + Popups + "GameLeaderboardPanel/CloseButton", "wait 1", "click /UI Root/Menu/MenuPanel/PlayButton", "wait 8",
+			Run("click " + Scores + "CloseButton", "wait 1", "click /UI Root/Menu/MenuPanel/PlayButton", "wait 8",
 				"click " + Popups + "TutorialScreenActionsPortraitPrefab/Popup/ValidateButton", "wait 100", "click " + Popups + "PopupMultiplier/OkButton", "wait 4",
 				"click " + Popups + "ScoreScreenPrefab/End/LeaderboardButton", "wait 2");
 			Assert.Contains("Item7\n    Rank \"10\"\n    Pseudo \"Janie\"\n    Score \"350\"", Host.Execute("show " + Popups + "GameLeaderboardPanel/Items"));
