@@ -98,7 +98,8 @@ namespace Player
 				Component manager = Add(managers, type.Name, type).GetComponent(type);
 				Set(manager, "m_dontDestroyOnLoad", type != typeof(AndroidKeysManager) && type != typeof(AnalyticsManager));
 			}
-			Null(managers.GetComponentInChildren<AccountManager>(), "profileMenu", "prefabEndOfContestPopup");
+			Null(managers.GetComponentInChildren<AccountManager>(), "profileMenu");
+			Set(managers.GetComponentInChildren<AccountManager>(), "prefabEndOfContestPopup", "EndOfContestPopup");
 			Null(managers.GetComponentInChildren<OfflineModeManager>(), "ping_sprite", "ping_label");
 			Set(managers.GetComponentInChildren<LocalizationManager>(), "m_localizationFiles", new List<TextAsset> { (TextAsset)Resources.Load("Localization", typeof(TextAsset)) });
 			return managers;

@@ -275,4 +275,24 @@ public class ProfileTests
 		Assert.Equal("Contest of the month", ((TELVOVIO.Engine.Dream)Host.Find(Popups + "SocialPopUp/Container/Content/SocialDream").GetComponent<TELVOVIO.Engine.ModelView>().model).TitleLocalized);
 		Assert.Equal(0.6f, Host.Find(Popups + "SocialPopUp/Container/Content/SocialProgressBar/Bar").GetComponent<UIProgressBar>().value, 2);
 	}
+
+	[Fact]
+	public void TheEndOfContestPopupCountsFromThePreviousContestsCrystalsToTheServersReward()
+	{
+		string directory = NewDataDirectory();
+		StartAndOpenProfile(directory);
+		Run("quit");
+		EditState(directory, state =>
+		{
+			JsonNode domain = state["users"].AsObject().First().Value["domains"]["com.ralverex.ralverex.YOUR_DOMAIN_ID"];
+			domain["fs"]["lastContestKnown"] = "Contest1";
+			domain["balance"] = new JsonObject { ["JCContest1"] = 1000 };
+		});
+		Host.Start(directory);
+		Run("wait 3");
+		const string Popup = Popups + "EndOfContestPopup/Container/";
+		Assert.Equal("Crystals \"1000\"", Host.Execute("show " + Popup + "Crystals"));
+		Run("click " + Popup + "ButtonValid", "wait 11");
+		Assert.Equal("Crystals \"100\"", Host.Execute("show " + Popup + "Crystals"));
+	}
 }

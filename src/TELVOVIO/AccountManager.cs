@@ -1995,6 +1995,7 @@ namespace TELVOVIO
 					{
 						previousJC = _previousJC;
 						rewardJC = _rewardJC;
+						UnifiedUIRootTools.AddChild(prefabEndOfContestPopup);
 					},
 					delegate(string _errorMessage)
 					{
