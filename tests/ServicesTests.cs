@@ -166,10 +166,12 @@ public class ServicesTests
 		string directory = Typed.NewDataDirectory();
 		StartRegistered(directory);
 		Run("quit");
-		ChangeServer(domains => domains["private"]["fs"]["gamesPlayedToShowBoosters"] = "20");
+		ChangeServer(domains => domains["private"]["fs"]["gamesPlayedToShowBoosters"] = "19");
 		Host.Start(directory);
-		GlobalGameSettingsManager.Instance.m_hasPlayed = true;
-		Run("wait 3");
+		Run("wait 3", "click " + Popups + "CrystalInfosPopup/Container/ButtonClose", "wait 1", "click /UI Root/Menu/MenuPanel/PlayButton", "wait 2",
+			"click /UI Root/Menu/ShopPanel/OkButton", "wait 8", "click " + Popups + "TutorialScreenActionsPortraitPrefab/Popup/ValidateButton", "wait 95",
+			"click " + Popups + "PopupBoosterFailure/CancelButton", "wait 8", "click " + Popups + "PopupMultiplier/OkButton", "wait 4",
+			"click " + Popups + "ScoreScreenPrefab/End/MenuButton", "wait 5");
 		Assert.Contains("Do you like the game?", Host.Execute("show " + Popups + "PopupRateAppPanel"));
 		string log = Log(delegate { }, "click " + Popups + "PopupRateAppPanel/PopupRateApp/RateButton", "wait 2");
 		Assert.Contains("market://details?id=com.example.detective", log);
