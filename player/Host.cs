@@ -1,7 +1,10 @@
 // The host: does Unity's part for the game. It fixes the screen, starts the backend stand-in,
 // registers the scenes and loads the first one, then runs the commands that a player types:
 //   wait SECONDS | call Type.Method [args] | click PATH | click gui:TEXT | type PATH TEXT
-//   tap X Y | key NAME | show [PATH] | quit
+//   tap X Y | key NAME | show [PATH] | pause | resume | backend off|on | quit
+// pause and resume: the application goes to the background and comes back, as when the player
+// switches apps; backend off and on: the backend stops answering its pings, as when the network
+// drops, and answers again.
 // A PATH is "/Root/Child/..." from a root object of the running game.
 using System;
 using System.Globalization;
@@ -66,6 +69,16 @@ namespace Player
 						return string.Empty;
 					case "show":
 						return Show(rest);
+					case "pause":
+					case "resume":
+						UnityHost.Pause(verb == "pause");
+						UnityHost.RunFrames(1);
+						return string.Empty;
+					case "backend":
+						if (rest != "off" && rest != "on")
+							return "backend off|on";
+						CloudBuilderServer.PingsUnanswered = rest == "off";
+						return string.Empty;
 					case "quit":
 						UnityHost.Quit();
 						s_quit = true;

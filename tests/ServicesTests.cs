@@ -110,29 +110,20 @@ public class ServicesTests
 	public void UnansweredPingsTurnTheGameOfflineUntilTheServerAnswersAgain()
 	{
 		StartRegistered(Typed.NewDataDirectory());
-		try
-		{
-			CloudBuilderServer.PingsUnanswered = true;
-			Run("wait 50");
-			Assert.True(OfflineModeManager.IsOffline());
-			Assert.Contains("[ico_hors_connexion]", Host.Execute("show /UI Root/Menu/MenuPanel/TopArea/Ping"));
-			Assert.Contains("(disabled)", Host.Execute("show " + Side + "DiscoveryButton"));
-			Assert.Contains("(disabled)", Host.Execute("show " + Side + "LeaderboardButton"));
-			Run("click /UI Root/Menu/MenuPanel/PlayButton", "wait 1");
-			string popups = Host.Execute("show " + Popups);
-			Assert.Contains("OFFLINE", popups);
-			Assert.Contains("Title \"OPERATION FAILED\"\n      Message \"No network connection", popups);
-			Run("click " + Popups + "PopUpPanel/Container/ButtonValid", "wait 1", "click " + Popups + "PopUpPanel/Container/ButtonValid", "wait 1");
-			CloudBuilderServer.PingsUnanswered = false;
-			Run("wait 50");
-			Assert.False(OfflineModeManager.IsOffline());
-			Assert.DoesNotContain("(disabled)", Host.Execute("show " + Side + "DiscoveryButton"));
-			Assert.Contains("[ico_connexion]", Host.Execute("show /UI Root/Menu/MenuPanel/TopArea/Ping"));
-		}
-		finally
-		{
-			CloudBuilderServer.PingsUnanswered = false;
-		}
+		Run("backend off", "wait 50");
+		Assert.True(OfflineModeManager.IsOffline());
+		Assert.Contains("[ico_hors_connexion]", Host.Execute("show /UI Root/Menu/MenuPanel/TopArea/Ping"));
+		Assert.Contains("(disabled)", Host.Execute("show " + Side + "DiscoveryButton"));
+		Assert.Contains("(disabled)", Host.Execute("show " + Side + "LeaderboardButton"));
+		Run("click /UI Root/Menu/MenuPanel/PlayButton", "wait 1");
+		string popups = Host.Execute("show " + Popups);
+		Assert.Contains("OFFLINE", popups);
+		Assert.Contains("Title \"OPERATION FAILED\"\n      Message \"No network connection", popups);
+		Run("click " + Popups + "PopUpPanel/Container/ButtonValid", "wait 1", "click " + Popups + "PopUpPanel/Container/ButtonValid", "wait 1");
+		Run("backend on", "wait 50");
+		Assert.False(OfflineModeManager.IsOffline());
+		Assert.DoesNotContain("(disabled)", Host.Execute("show " + Side + "DiscoveryButton"));
+		Assert.Contains("[ico_connexion]", Host.Execute("show /UI Root/Menu/MenuPanel/TopArea/Ping"));
 	}
 
 	[Fact]
@@ -204,7 +195,7 @@ public class ServicesTests
 		Host.Start(directory);
 		Run("wait 3");
 		LocalNotificationAndroid.calls.Clear();
-		UnityHost.Pause(true);
+		Run("pause");
 		// The pause comes as a pause and as a loss of focus: the notification is replaced, not doubled.
 		Assert.Equal(LocalNotificationAndroid.calls.Count / 2, LocalNotificationAndroid.calls.Count(c => c == "Cancel(EnerdjinnsRegenMax)"));
 		string schedule = LocalNotificationAndroid.calls.Last();
@@ -212,7 +203,7 @@ public class ServicesTests
 		// Two enerdjinns at an hour each, and the hour of the current one: about three hours.
 		int delay = int.Parse(schedule.Split(' ').Last().TrimEnd(')'));
 		Assert.InRange(delay, 10700000, 10810000);
-		UnityHost.Pause(false);
+		Run("resume");
 		Assert.Equal("Cancel(EnerdjinnsRegenMax)", LocalNotificationAndroid.calls.Last());
 	}
 

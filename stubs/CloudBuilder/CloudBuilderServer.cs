@@ -32,7 +32,7 @@ namespace CloudBuilderStub
 		/// <summary>For tests only: when true, CStoreManager_LaunchPurchase answers paid instead of cancelled.</summary>
 		public static bool PurchasesArePaid = false;
 
-		/// <summary>For tests only: when true, CClan_Ping fails as it does when the server cannot be reached.</summary>
+		/// <summary>When true (the host's "backend off"), CClan_Ping fails as it does when the server cannot be reached.</summary>
 		public static bool PingsUnanswered = false;
 
 		/// <summary>The state file of the running server.</summary>
@@ -63,6 +63,7 @@ namespace CloudBuilderStub
 		public static void Start(string dataDirectory)
 		{
 			Directory.CreateDirectory(dataDirectory);
+			PingsUnanswered = false;
 			StatePath = Path.Combine(dataDirectory, "CloudBuilderState.json");
 			state = File.Exists(StatePath) ? JsonMapper.ToObject(File.ReadAllText(StatePath)) : Obj();
 			foreach (string part in new[] { "users", "global", "scores" })
