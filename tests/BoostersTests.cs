@@ -22,16 +22,15 @@ public class BoostersTests
 	// A guest who has played the games and holds the tokens, back in the menu.
 	static void LogIn(int gamesPlayed, int tokens, [CallerMemberName] string test = "")
 	{
-		string directory = Path.Combine(AppContext.BaseDirectory, "boosters-data", test);
-		if (Directory.Exists(directory))
-			Directory.Delete(directory, true);
+		string directory = NewDataDirectory(test);
 		Host.Start(directory);
 		Run("wait 3", "click /UI Root/Menu/LoginPanel/Choice/GuestButton", "wait 5", "quit");
-		JsonNode state = JsonNode.Parse(File.ReadAllText(CloudBuilderServer.StatePath));
-		JsonNode domain = state["users"].AsObject().First().Value["domains"]["private"];
-		domain["fs"]["gamesPlayedToShowBoosters"] = gamesPlayed.ToString();
-		domain["balance"]["BT"] = tokens;
-		File.WriteAllText(CloudBuilderServer.StatePath, state.ToJsonString());
+		EditState(directory, state =>
+		{
+			JsonNode domain = state["users"].AsObject().First().Value["domains"]["private"];
+			domain["fs"]["gamesPlayedToShowBoosters"] = gamesPlayed.ToString();
+			domain["balance"]["BT"] = tokens;
+		});
 		Host.Start(directory);
 		Run("wait 5");
 	}
@@ -220,17 +219,17 @@ public class BoostersTests
 	[Fact]
 	public void TheResourcesShowTheEnerdjinnBackAfterItsWaitAndTheCountdownToTheNext()
 	{
-		string directory = Path.Combine(AppContext.BaseDirectory, "boosters-data", "regen");
-		if (Directory.Exists(directory))
-			Directory.Delete(directory, true);
+		string directory = NewDataDirectory();
 		Host.Start(directory);
-		Run("wait 3", "click /UI Root/Menu/LoginPanel/Choice/RegisterButton", "type /UI Root/Menu/LoginPanel/Inscription/Email jane@example.com",
-			"type /UI Root/Menu/LoginPanel/Inscription/Password secret", "click /UI Root/Menu/LoginPanel/Inscription/ValidButton", "wait 3", "quit");
-		JsonNode state = JsonNode.Parse(File.ReadAllText(CloudBuilderServer.StatePath));
-		JsonNode domain = state["users"].AsObject().First().Value["domains"]["private"];
-		domain["balance"]["EN"] = 1;
-		domain["fs"]["lastEnerdjinnsUpdate"] = DateTime.UtcNow.AddMinutes(-61).ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
-		File.WriteAllText(CloudBuilderServer.StatePath, state.ToJsonString());
+		Run("wait 3");
+		Register("jane@example.com");
+		Run("quit");
+		EditState(directory, state =>
+		{
+			JsonNode domain = state["users"].AsObject().First().Value["domains"]["private"];
+			domain["balance"]["EN"] = 1;
+			domain["fs"]["lastEnerdjinnsUpdate"] = DateTime.UtcNow.AddMinutes(-61).ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
+		});
 		Host.Start(directory);
 		Run("wait 5");
 		Assert.Matches("Label \"2\"\n  Timer \"5[89]:\\d\\d\"", Host.Execute("show " + Resources + "Energy"));

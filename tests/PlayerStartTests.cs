@@ -1,10 +1,7 @@
 // The start of the game as the player host runs it: the boot scene's version check, the login
 // screen, the second start, the main menu. Each test starts the host on a fresh data folder and
 // types the commands a player would.
-using System;
-using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text.Json.Nodes;
 using Player;
 using UnityEngine;
@@ -16,12 +13,6 @@ public class PlayerStartTests
 	const string Login = "/UI Root/Menu/LoginPanel/";
 	const string Popups = "/UnifiedUIRoot(Clone)/Camera/";
 	const string Resources = "/UI Root/Menu/MenuPanel/TopArea/Resources/";
-
-	static string Register(string email, string password)
-	{
-		return Run("click " + Login + "Choice/RegisterButton", "type " + Login + "Inscription/Email " + email,
-			"type " + Login + "Inscription/Password " + password, "click " + Login + "Inscription/ValidButton", "wait 3");
-	}
 
 	[Fact]
 	public void BootChecksTheVersionAndMovesOnToTheLoginScreen()
@@ -37,8 +28,7 @@ public class PlayerStartTests
 	public void NewerVersionMinShowsTheInstallPopupAndStays()
 	{
 		string directory = NewDataDirectory();
-		string seed = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "CloudBuilderSeed.json"));
-		File.WriteAllText(Path.Combine(directory, "CloudBuilderSeed.json"), seed.Replace("\"versionMin\": \"0\"", "\"versionMin\": \"2.0\""));
+		WriteSeed(directory, global => global["private"]["versionMin"] = "2.0");
 		Host.Start(directory);
 		Run("wait 5");
 		Assert.Equal("LogoScreen", Application.loadedLevelName);
@@ -106,12 +96,12 @@ public class PlayerStartTests
 		Register("jane@example.com", "secret");
 		Run("quit");
 		// The player has played two games and won crystals.
-		string path = Path.Combine(directory, "CloudBuilderState.json");
-		JsonNode state = JsonNode.Parse(File.ReadAllText(path));
-		JsonNode domains = state["users"].AsObject().First().Value["domains"];
-		domains["private"]["fs"]["gamesPlayedToShowBoosters"] = "2";
-		domains["com.ralverex.ralverex.YOUR_DOMAIN_ID"]["balance"] = new JsonObject { ["JC"] = 1200 };
-		File.WriteAllText(path, state.ToJsonString());
+		EditState(directory, state =>
+		{
+			JsonNode domains = state["users"].AsObject().First().Value["domains"];
+			domains["private"]["fs"]["gamesPlayedToShowBoosters"] = "2";
+			domains["com.ralverex.ralverex.YOUR_DOMAIN_ID"]["balance"] = new JsonObject { ["JC"] = 1200 };
+		});
 		Host.Start(directory);
 		Run("wait 3");
 		Assert.Equal("Label \"1 200\"", Host.Execute("show " + Resources + "Crystal/Label"));

@@ -4,7 +4,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text.Json.Nodes;
 using Player;
 using Xunit;
@@ -40,27 +39,9 @@ public class ProfileTests
 	// Registers a new player when the login screen shows, and opens the profile.
 	static void RegisterAndOpenProfile(string email)
 	{
-		Run("click " + Login + "Choice/RegisterButton", "type " + Login + "Inscription/Email " + email,
-			"type " + Login + "Inscription/Password secret", "click " + Login + "Inscription/ValidButton", "wait 3",
-			"click " + Popups + "CrystalInfosPopup/Container/ButtonClose", "wait 1",
+		Register(email);
+		Run("click " + Popups + "CrystalInfosPopup/Container/ButtonClose", "wait 1",
 			"click /UI Root/Menu/MenuPanel/TopArea/AvatarButton", "wait 2");
-	}
-
-	// The backend stand-in's seed, changed, as the folder's own.
-	static void WriteSeed(string directory, Action<JsonNode> edit)
-	{
-		JsonNode seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "CloudBuilderSeed.json")));
-		edit(seed["global"]);
-		File.WriteAllText(Path.Combine(directory, "CloudBuilderSeed.json"), seed.ToJsonString());
-	}
-
-	// The state of the backend stand-in, changed and written back.
-	static void EditState(string directory, Action<JsonNode> edit)
-	{
-		string path = Path.Combine(directory, "CloudBuilderState.json");
-		JsonNode state = JsonNode.Parse(File.ReadAllText(path));
-		edit(state);
-		File.WriteAllText(path, state.ToJsonString());
 	}
 
 	[Fact]

@@ -20,10 +20,7 @@ public class RoundTests
 	// A guest on a fresh data folder, in the menu.
 	static void LogIn([CallerMemberName] string test = "")
 	{
-		string directory = Path.Combine(AppContext.BaseDirectory, "round-data", test);
-		if (Directory.Exists(directory))
-			Directory.Delete(directory, true);
-		Host.Start(directory);
+		Host.Start(NewDataDirectory(test));
 		Run("wait 3", "click /UI Root/Menu/LoginPanel/Choice/GuestButton", "wait 5");
 	}
 

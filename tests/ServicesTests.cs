@@ -20,7 +20,6 @@ using static Typed;
 
 public class ServicesTests
 {
-	const string Login = "/UI Root/Menu/LoginPanel/";
 	const string Popups = "/UnifiedUIRoot(Clone)/Camera/";
 	const string Side = "/UI Root/Menu/MenuPanel/SideButtons/";
 
@@ -28,26 +27,22 @@ public class ServicesTests
 	static void StartRegistered(string directory)
 	{
 		Host.Start(directory);
-		Run("wait 3", "click " + Login + "Choice/RegisterButton", "type " + Login + "Inscription/Email jane@example.com",
-			"type " + Login + "Inscription/Password secret", "click " + Login + "Inscription/ValidButton", "wait 3");
+		Run("wait 3");
+		Register("jane@example.com");
 	}
 
 	// A data folder whose server seed the change has been made to.
 	static string NewDataDirectory(Action<JsonNode> change, [CallerMemberName] string test = "")
 	{
 		string directory = Typed.NewDataDirectory(test);
-		JsonNode seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "CloudBuilderSeed.json")));
-		change(seed["global"]);
-		File.WriteAllText(Path.Combine(directory, "CloudBuilderSeed.json"), seed.ToJsonString());
+		WriteSeed(directory, change);
 		return directory;
 	}
 
 	// Changes the state of the stopped server.
 	static void ChangeServer(Action<JsonNode> change)
 	{
-		JsonNode state = JsonNode.Parse(File.ReadAllText(CloudBuilderServer.StatePath));
-		change(state["users"].AsObject().First().Value["domains"]);
-		File.WriteAllText(CloudBuilderServer.StatePath, state.ToJsonString());
+		EditState(Path.GetDirectoryName(CloudBuilderServer.StatePath), state => change(state["users"].AsObject().First().Value["domains"]));
 	}
 
 	// What the game logs while the action and the commands run.

@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
+using System.Text.Json.Nodes;
 using Player;
 
 static class Typed
@@ -23,5 +24,30 @@ static class Typed
 		foreach (string command in commands)
 			answers += Host.Execute(command) + "\n";
 		return answers;
+	}
+
+	// Registers a new player from the login screen.
+	public static string Register(string email, string password = "secret")
+	{
+		const string Login = "/UI Root/Menu/LoginPanel/";
+		return Run("click " + Login + "Choice/RegisterButton", "type " + Login + "Inscription/Email " + email,
+			"type " + Login + "Inscription/Password " + password, "click " + Login + "Inscription/ValidButton", "wait 3");
+	}
+
+	// The backend stand-in's seed, changed, as the folder's own.
+	public static void WriteSeed(string directory, Action<JsonNode> edit)
+	{
+		JsonNode seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "CloudBuilderSeed.json")));
+		edit(seed["global"]);
+		File.WriteAllText(Path.Combine(directory, "CloudBuilderSeed.json"), seed.ToJsonString());
+	}
+
+	// The state of the stopped backend stand-in, changed and written back.
+	public static void EditState(string directory, Action<JsonNode> edit)
+	{
+		string path = Path.Combine(directory, "CloudBuilderState.json");
+		JsonNode state = JsonNode.Parse(File.ReadAllText(path));
+		edit(state);
+		File.WriteAllText(path, state.ToJsonString());
 	}
 }
