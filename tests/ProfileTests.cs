@@ -155,7 +155,7 @@ public class ProfileTests
 	}
 
 	[Fact]
-	public void LogoutFromTheProfileReturnsToTheLoginScreenAndClearsAutologin()
+	public void LogoutFromTheProfileOrTheGuestAccountReturnsToTheLoginScreenAndClearsAutologin()
 	{
 		string directory = NewDataDirectory();
 		StartAndOpenProfile(directory);
@@ -165,6 +165,18 @@ public class ProfileTests
 		Host.Start(directory);
 		Run("wait 3");
 		Assert.Contains("GuestButton", Host.Execute("show " + Login + "Choice"));
+		// A guest who leaves stays out too, and "Play as a guest" comes back to the same account.
+		Run("click " + Login + "Choice/GuestButton", "wait 3", "key Escape", "wait 1", "click /UI Root/Menu/MenuPanel/TopArea/AvatarButton", "wait 1",
+			"click " + Popups + "YesNoPopUpPanel/Container/ButtonValid", "wait 2", "quit");
+		Host.Start(directory);
+		Run("wait 3");
+		Assert.Contains("GuestButton", Host.Execute("show " + Login + "Choice"));
+		Run("click " + Login + "Choice/GuestButton", "wait 3", "quit");
+		Host.Start(directory);
+		Run("wait 3", "key Escape", "wait 1", "click /UI Root/Menu/MenuPanel/TopArea/AvatarButton", "wait 1");
+		Assert.Contains("Do you want to leave the guest account?", Host.Execute("show " + Popups + "YesNoPopUpPanel"));
+		Run("quit");
+		Assert.Equal(2, JsonNode.Parse(File.ReadAllText(Path.Combine(directory, "CloudBuilderState.json")))["users"].AsObject().Count);
 	}
 
 	[Fact]

@@ -109,20 +109,15 @@ namespace TELVOVIO.Engine
 
 		#region Login
 		/// <summary>
-		/// Resumes the session of the last account, else the last guest's; with neither, the player chooses.
+		/// Resumes the session of the last account, a guest's too, until it logs out; else the player chooses.
 		/// </summary>
 		public void TryAutoLogin()
 		{
 			AccountManager accountManager = AccountManager.Instance;
 			if (HasPlayerPrefs(accountManager.playerPrefsAutologinId, accountManager.playerPrefsAutologinSecret))
 			{
-				StartLogin(false);
+				StartLogin(ObscuredPrefs.GetString(accountManager.playerPrefsAutologinId) == ObscuredPrefs.GetString(accountManager.playerPrefsAnonymousId));
 				accountManager.Autologin(OnLoginSuccess, OnAutologinError);
-			}
-			else if (HasPlayerPrefs(accountManager.playerPrefsAnonymousId, accountManager.playerPrefsAnonymousSecret))
-			{
-				StartLogin(true);
-				accountManager.AutologinAnonymous(OnLoginSuccess, OnAutologinError);
 			}
 			else
 			{
@@ -251,11 +246,8 @@ namespace TELVOVIO.Engine
 					ObscuredPrefs.SetString(accountManager.playerPrefsAnonymousId, _gamerId);
 					ObscuredPrefs.SetString(accountManager.playerPrefsAnonymousSecret, _gamerSecret);
 				}
-				else
-				{
-					ObscuredPrefs.SetString(accountManager.playerPrefsAutologinId, _gamerId);
-					ObscuredPrefs.SetString(accountManager.playerPrefsAutologinSecret, _gamerSecret);
-				}
+				ObscuredPrefs.SetString(accountManager.playerPrefsAutologinId, _gamerId);
+				ObscuredPrefs.SetString(accountManager.playerPrefsAutologinSecret, _gamerSecret);
 				if (!string.IsNullOrEmpty(m_loginEmail))
 				{
 					ObscuredPrefs.SetString(accountManager.playerPrefsLoginEmail, m_loginEmail);
