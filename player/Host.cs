@@ -1,13 +1,16 @@
 // The host: does Unity's part for the game. It fixes the screen, starts the backend stand-in,
 // registers the scenes and loads the first one, then runs the commands that a player types:
 //   wait SECONDS | call Type.Method [args] | click PATH | click gui:TEXT | type PATH TEXT
-//   tap X Y | key NAME | show [PATH] | pause | resume | backend off|on | quit
+//   tap X Y | key NAME | show [PATH] | scroll PATH DELTA | pause | resume | backend off|on | quit
 // pause and resume: the application goes to the background and comes back, as when the player
 // switches apps; backend off and on: the backend stops answering its pings, as when the network
 // drops, and answers again.
-// A PATH is "/Root/Child/..." from a root object of the running game.
+// A PATH is "/Root/Child/..." from a root object of the running game; a segment NAME[N] is the Nth
+// active object of that name among its siblings (from 1), as show prints it where a name repeats.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using CloudBuilderStub;
@@ -69,6 +72,8 @@ namespace Player
 						return string.Empty;
 					case "show":
 						return Show(rest);
+					case "scroll":
+						return Scroll(rest);
 					case "pause":
 					case "resume":
 						UnityHost.Pause(verb == "pause");
@@ -95,15 +100,35 @@ namespace Player
 		// The active object at the path, else null.
 		public static GameObject Find(string path)
 		{
-			string[] parts = path.Trim('/').Split(new char[] { '/' }, 2);
-			foreach (GameObject root in UnityHost.RootObjects())
-				if (root.name == parts[0] && root.activeInHierarchy)
+			GameObject found = null;
+			foreach (string segment in path.Trim('/').Split('/'))
+			{
+				string name = segment;
+				int n = 1, open = segment.LastIndexOf('['), index;
+				if (segment.EndsWith("]") && open > 0 && int.TryParse(segment.Substring(open + 1, segment.Length - open - 2), out index))
 				{
-					Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
-					if (t != null && t.gameObject.activeInHierarchy)
-						return t.gameObject;
+					name = segment.Substring(0, open);
+					n = index;
 				}
-			return null;
+				found = ActiveSiblings(found).Where(go => go.name == name).Skip(n - 1).FirstOrDefault();
+				if (found == null)
+					return null;
+			}
+			return found;
+		}
+
+		// The active children of the object, or the active roots.
+		static IEnumerable<GameObject> ActiveSiblings(GameObject parent)
+		{
+			IEnumerable<GameObject> objects = parent == null ? UnityHost.RootObjects() : parent.transform.Cast<Transform>().Select(t => t.gameObject);
+			return objects.Where(go => go.activeInHierarchy);
+		}
+
+		// The object's path segment: NAME[N] where active siblings share its name.
+		static string Segment(GameObject go)
+		{
+			List<GameObject> named = ActiveSiblings(go.transform.parent != null ? go.transform.parent.gameObject : null).Where(other => other.name == go.name).ToList();
+			return named.Count > 1 ? go.name + "[" + (named.IndexOf(go) + 1) + "]" : go.name;
 		}
 
 		static string Click(string path)
@@ -120,6 +145,19 @@ namespace Player
 			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			UnityHost.RunFrames(1);
+			return string.Empty;
+		}
+
+		// scroll PATH DELTA: the scroll view at the path moves by DELTA, as NGUI's mouse wheel moves it.
+		static string Scroll(string rest)
+		{
+			int space = rest.LastIndexOf(' ');
+			GameObject go = space > 0 ? Find(rest.Substring(0, space)) : null;
+			UIScrollView view = go != null ? go.GetComponent<UIScrollView>() : null;
+			if (view == null)
+				return "no active scroll view at " + (space > 0 ? rest.Substring(0, space) : rest);
+			view.Scroll(float.Parse(rest.Substring(space + 1), CultureInfo.InvariantCulture));
 			UnityHost.RunFrames(1);
 			return string.Empty;
 		}
@@ -223,7 +261,7 @@ namespace Player
 
 		static void Show(GameObject go, int depth, StringBuilder text)
 		{
-			text.Append(' ', depth * 2).Append(go.name);
+			text.Append(' ', depth * 2).Append(Segment(go));
 			UILabel label = go.GetComponent<UILabel>();
 			if (label != null && label.enabled)
 				text.Append(" \"").Append(label.text).Append('"');

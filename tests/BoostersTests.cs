@@ -40,33 +40,16 @@ public class BoostersTests
 		return JsonNode.Parse(File.ReadAllText(CloudBuilderServer.StatePath))["users"].AsObject().First().Value["domains"]["private"]["balance"];
 	}
 
-	// Clicks the active object of that name under the path that shows the text, as `click` does.
-	static void Click(string parent, string name, string text)
-	{
-		foreach (Transform child in Host.Find(parent).transform)
-			if (child.name == name && child.gameObject.activeInHierarchy && child.GetComponentsInChildren<UILabel>().Concat<Component>(child.GetComponentsInChildren<UISprite>()).Any(c => c is UILabel ? ((UILabel)c).text == text : ((UISprite)c).spriteName == text))
-			{
-				child.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-				Run("wait 0.1");
-				return;
-			}
-		throw new InvalidOperationException("no " + name + " with " + text);
-	}
-
-	// The shop button that the round's bar shows beside an unselected booster.
-	static void ClickShopButton(string type)
-	{
-		AHBoosterUI booster = Host.Find("/UI Root/BoosterListUI").GetComponentsInChildren<AHBoosterUI>().First(ui => ui.boosterType == type);
-		booster.m_shopButton.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-		Run("wait 0.1");
-	}
+	// The shop and the round's bar list the boosters in this order: Clue, Joker, Max combo, Reset.
+	const string Joker = "Booster(Clone)[2]";
+	const string Bar = "/UI Root/BoosterListUI/";
 
 	// Play shows the shop; the boosters named are selected and the round starts past its tutorial.
 	static void PlayWith(params string[] boosters)
 	{
 		Run("click /UI Root/Menu/MenuPanel/PlayButton", "wait 3");
 		foreach (string booster in boosters)
-			Click(Shop + "Boosters", "Booster(Clone)", booster);
+			Run("click " + Shop + "Boosters/" + booster);
 		Run("call MenuActions.LaunchGame", "wait 8", "click " + Popups + "TutorialScreenActionsPortraitPrefab/Popup/ValidateButton", "wait 5");
 	}
 
@@ -78,15 +61,14 @@ public class BoostersTests
 		string shop = Host.Execute("show " + Shop + "Boosters");
 		Assert.Contains("Name \"Clue\"\n    Price \"10\"", shop);
 		Assert.Contains("Name \"Joker\"\n    Price \"20\"", shop);
-		Click(Shop + "Boosters", "Booster(Clone)", "Joker");
+		Run("click " + Shop + "Boosters/" + Joker);
 		Assert.Contains("Finds the wanted items for you.", Host.Execute("show " + Shop + "BoosterDescription"));
 		Assert.True(BoosterManager.Instance.IsSelected("Joker"));
-		Click(Shop + "Boosters", "Booster(Clone)", "Joker");
+		Run("click " + Shop + "Boosters/" + Joker);
 		Assert.Equal("BoosterDescription \"Pick boosters for your next game.\"", Host.Execute("show " + Shop + "BoosterDescription"));
-		Click(Shop + "Boosters", "Booster(Clone)", "Clue");
-		Run("call MenuActions.LaunchGame", "wait 8");
+		Run("click " + Shop + "Boosters/" + Joker, "click " + Shop + "Boosters/Booster(Clone)[4]", "call MenuActions.LaunchGame", "wait 8");
 		Assert.Equal("gameScene", Application.loadedLevelName);
-		Assert.Equal(20, (int)ServerBalance()["BT"]);
+		Assert.Equal(0, (int)ServerBalance()["BT"]);
 		Assert.Equal(2, (int)ServerBalance()["EN"]);
 	}
 
@@ -94,21 +76,19 @@ public class BoostersTests
 	public void InTheRoundTheSelectedBoostersWorkAndTheOthersAreInactive()
 	{
 		LogIn(3, 60);
-		PlayWith("Clue", "Joker", "Max combo", "Reset");
+		PlayWith("Booster(Clone)[1]", Joker, "Booster(Clone)[3]");
 		string bar = Host.Execute("show /UI Root/BoosterListUI");
-		Assert.Contains("Icon [Booster_Chrono]\n  ShopButton", bar);
-		Assert.Contains("Icon [Booster_Joker]\n  BoosterUI", bar);
+		Assert.Contains("Icon [Booster_MaxCombo]\n  BoosterUI[4] [Booster_Reset]\n    Reset(Clone)\n    Icon [Booster_Reset]\n  ShopButton", bar);
 		Run("wait 3.5");
 		Assert.Contains(Grid.Instance.GetAllItemsOfType(Detective.CurrentItemType), item => item.gameObject.GetComponent(Effect.Identify(EffectID.Blink)) != null);
-		Click("/UI Root/BoosterListUI", "BoosterUI", "Booster_MaxCombo");
+		Run("click " + Bar + "BoosterUI[3]", "wait 0.1");
 		Assert.Equal(1f, (float)Combo.Ratio, 3);
 		int remaining = Detective.RemainingToFind;
-		Click("/UI Root/BoosterListUI", "BoosterUI", "Booster_Joker");
-		Run("wait 2");
+		Run("click " + Bar + "BoosterUI[2]", "wait 2");
 		Assert.True(Detective.RemainingToFind < remaining || Score.Value > 0);
 		Run("wait 10");
 		Assert.True(Grid.Instance.FillRatio > 0.5f);
-		Click("/UI Root/BoosterListUI", "BoosterUI", "Booster_Reset");
+		Run("click " + Bar + "ShopButton", "click " + Popups + "BoosterPopup/Container/ButtonValid", "wait 2", "click " + Bar + "BoosterUI[4]");
 		Run("wait 2");
 		float start = GameManager.Instance.Settings.Grid.StartFillPercentage;
 		Assert.InRange(Grid.Instance.FillRatio, start - 1f / 81, start);
@@ -119,7 +99,7 @@ public class BoostersTests
 	{
 		LogIn(3, 25);
 		PlayWith();
-		ClickShopButton("Joker");
+		Run("click " + Bar + "ShopButton[2]", "wait 0.1");
 		Assert.Contains("Joker", Host.Execute("show " + Popups + "BoosterPopup"));
 		Run("click " + Popups + "BoosterPopup/Container/ButtonValid", "wait 2");
 		Assert.Equal(5, (int)ServerBalance()["BT"]);
@@ -146,10 +126,9 @@ public class BoostersTests
 	[Fact]
 	public void TheScoreScreenDoublesTheCrystalsForTokensThenShowsTheMultiplier()
 	{
-		LogIn(3, 30);
+		LogIn(3, 50);
 		PlayWith();
-		GameManager.Instance.BoostersManager.Boosters.Find(b => b.m_type == "Joker").Inactive = false;
-		Click("/UI Root/BoosterListUI", "BoosterUI", "Booster_Joker");
+		Run("click " + Bar + "ShopButton[2]", "click " + Popups + "BoosterPopup/Container/ButtonValid", "wait 2", "click " + Bar + "BoosterUI[2]", "wait 0.1");
 		Run("wait 92", "click " + Popups + "PopupBoosterFailure/CancelButton", "wait 12");
 		int crystals = AccountManager.Instance.userAccount.dorrolixCrystals;
 		Assert.True(crystals > 0);
@@ -166,7 +145,7 @@ public class BoostersTests
 	{
 		LogIn(3, 5);
 		PlayWith();
-		ClickShopButton("Joker");
+		Run("click " + Bar + "ShopButton[2]", "wait 0.1");
 		Run("click " + Popups + "BoosterPopup/Container/ButtonValid", "wait 3");
 		Assert.Contains("Amount \"x100\"", Host.Execute("show " + Popups + "PacksPanel/ContainerPack"));
 		Assert.Equal(5, (int)ServerBalance()["BT"]);
@@ -193,11 +172,10 @@ public class BoostersTests
 	{
 		LogIn(3, 10);
 		Run("click /UI Root/Menu/MenuPanel/PlayButton", "wait 3");
-		Click(Shop + "Boosters", "Booster(Clone)", "Joker");
-		Run("call MenuActions.LaunchGame", "wait 5");
+		Run("click " + Shop + "Boosters/" + Joker, "call MenuActions.LaunchGame", "wait 5");
 		Assert.Equal("MenuScene", Application.loadedLevelName);
 		Assert.Contains("Amount \"x100\"\n        IconBooster [ICO_JETON]\n        Price \"1.99 EUR\"", Host.Execute("show /InAppPurchases"));
-		Run("click /InAppPurchases/ContainerPack/ScrollView/Pack(Clone)", "wait 2");
+		Run("click /InAppPurchases/ContainerPack/ScrollView/Pack(Clone)[2]", "wait 2");
 		Assert.Contains("PurchaseNotPaid", Host.Execute("show " + Popups + "PopUpOopsPanel"));
 		Assert.Equal(10, (int)ServerBalance()["BT"]);
 		CloudBuilderServer.PurchasesArePaid = true;

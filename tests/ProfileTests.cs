@@ -98,8 +98,7 @@ public class ProfileTests
 			"type " + Profile + "GodfatherPanel/Code WRONG1", "click " + Profile + "GodfatherPanel/ValidButton", "wait 2");
 		Assert.Contains("This sponsor code is unknown.", Host.Execute("show " + Popups + "PopUpPanel"));
 		// The popup's buttons are "No" then "Yes", both named after their view: "Yes" shows the form again.
-		Host.Find(Popups + "PopUpPanel/Container/Buttons").transform.GetChild(1).gameObject.SendMessage("OnClick");
-		Run("wait 1", "type " + Profile + "GodfatherPanel/Code " + code, "click " + Profile + "GodfatherPanel/ValidButton", "wait 2");
+		Run("click " + Popups + "PopUpPanel/Container/Buttons/PopUpButton[2]", "wait 1", "type " + Profile + "GodfatherPanel/Code " + code, "click " + Profile + "GodfatherPanel/ValidButton", "wait 2");
 		Logout();
 		Run("click " + Login + "Choice/LoginButton", "type " + Login + "Login/Email a@example.com", "type " + Login + "Login/Password secret",
 			"click " + Login + "Login/ValidButton", "wait 3", "click /UI Root/Menu/MenuPanel/TopArea/AvatarButton", "wait 2", "click " + Panel + "TabButton2", "wait 2");
@@ -223,8 +222,7 @@ public class ProfileTests
 			Run("click " + Popups + "GameLeaderboardPanel/CloseButton", "wait 1", "click /UI Root/Menu/MenuPanel/SideButtons/ScoresButton", "wait 3");
 			TELVOVIO.Engine.LeaderboardScores board = Host.Find(Popups + "LeaderboardPanel").GetComponent<TELVOVIO.Engine.LeaderboardScores>();
 			Assert.Equal((2, 6), (board.GetIndexPage(), (int)board.lastScore.rank));
-			board.leaderboard.GetComponent<UIScrollView>().Scroll(-250);
-			Run("wait 1");
+			Run("scroll " + Scores + "Leaderboard -250", "wait 1");
 			Assert.Equal((1, 1), (board.GetIndexPage(), (int)board.lastScore.rank));
 			Assert.Contains("Janie\n    Frame [rank_bar_SNAP]\n    Rank Label \"10\"\n    Pseudo Label \"JANIE\"", Host.Execute("show " + Scores + "SpanBottom"));
 			Run("click " + Scores + "MyRankButton", "wait 1");

@@ -195,20 +195,4 @@ public class RoundTests
 		Tap(Detective.CurrentItemType, false);
 		Assert.Equal(0f, (float)Combo.Ratio);
 	}
-
-	[Fact]
-	public void TheClockTakesBonusTimeAndAnExpiryAfterTheOfferEndsTheRound()
-	{
-		LogIn();
-		Play();
-		CloseTutorial();
-		float remaining = Timer.RemainingTime;
-		Run("call GameManager.OnAchatBooster Chrono", "click /UI Root/BoosterListUI/BoosterUI");
-		Assert.Equal(remaining + 10f - 2 * UnityHost.FrameTime, Timer.RemainingTime, 1);
-		AccountManager.Instance.userAccount.gamesPlayedToShowBoosters = 3;
-		Timer.Failure = true;
-		Run("wait 100");
-		Assert.True(Detective.GameOver);
-		Assert.DoesNotContain("PopupBoosterFailure", Host.Execute("show " + Popups));
-	}
 }

@@ -91,17 +91,13 @@ public class SettingsTests
 			OpenSettings(NewDataDirectory());
 			Run("click " + Settings + "MainMenu(Clone)/Grid/TutorialButton", "wait 2");
 			Assert.Contains("Text \"Find the items before the clock runs out.\"", Host.Execute("show " + Tutorial + "Pages/Page 1"));
-			Transform dots = Host.Find(Tutorial + "Pagination").transform;
-			Assert.Equal("Pagination\n  Point(Clone) [point_on]\n  Point(Clone) [point_off]\n  Point(Clone) [point_off]", Host.Execute("show " + Tutorial + "Pagination"));
+			Assert.Equal("Pagination\n  Point(Clone)[1] [point_on]\n  Point(Clone)[2] [point_off]\n  Point(Clone)[3] [point_off]", Host.Execute("show " + Tutorial + "Pagination"));
 			Assert.StartsWith("nothing active", Host.Execute("show " + Tutorial + "ValidateButton"));
-			dots.GetChild(3).SendMessage("OnClick");
-			Run("wait 1");
-			Assert.Equal("Pagination\n  Point(Clone) [point_off]\n  Point(Clone) [point_off]\n  Point(Clone) [point_on]", Host.Execute("show " + Tutorial + "Pagination"));
-			dots.GetChild(2).SendMessage("OnClick");
-			Run("wait 1");
-			Assert.Equal("Pagination\n  Point(Clone) [point_off]\n  Point(Clone) [point_on]\n  Point(Clone) [point_off]", Host.Execute("show " + Tutorial + "Pagination"));
-			dots.GetChild(3).SendMessage("OnClick");
-			Run("wait 1", "click " + Tutorial + "ValidateButton", "wait 2");
+			Run("click " + Tutorial + "Pagination/Point(Clone)[3]", "wait 1");
+			Assert.Equal("Pagination\n  Point(Clone)[1] [point_off]\n  Point(Clone)[2] [point_off]\n  Point(Clone)[3] [point_on]", Host.Execute("show " + Tutorial + "Pagination"));
+			Run("click " + Tutorial + "Pagination/Point(Clone)[2]", "wait 1");
+			Assert.Equal("Pagination\n  Point(Clone)[1] [point_off]\n  Point(Clone)[2] [point_on]\n  Point(Clone)[3] [point_off]", Host.Execute("show " + Tutorial + "Pagination"));
+			Run("click " + Tutorial + "Pagination/Point(Clone)[3]", "wait 1", "click " + Tutorial + "ValidateButton", "wait 2");
 			Assert.StartsWith("nothing active", Host.Execute("show " + Tutorial));
 			Assert.Contains("OptionsButton", Host.Execute("show " + Settings + "MainMenu(Clone)"));
 		}
