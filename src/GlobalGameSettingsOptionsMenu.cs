@@ -25,6 +25,7 @@ public class GlobalGameSettingsOptionsMenu : BaseMonoBehaviour
                 GameObject go = GameObject.Instantiate(prefabOption) as GameObject;
 
                 NGUITools.AddChildNoPrefab(prefabOption.transform.parent.gameObject, go);
+                go.SetActive(true);
 
                 GameObject.Destroy(go.transform.Find("Label").GetComponent<UILocalize>());
                 go.transform.Find("Label").GetComponent<UILabel>().text = LocalizationManager.Get(option.title);

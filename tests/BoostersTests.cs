@@ -50,7 +50,7 @@ public class BoostersTests
 		Run("click /UI Root/Menu/MenuPanel/PlayButton", "wait 3");
 		foreach (string booster in boosters)
 			Run("click " + Shop + "Boosters/" + booster);
-		Run("call MenuActions.LaunchGame", "wait 8", "click " + Popups + "TutorialScreenActionsPortraitPrefab/Popup/ValidateButton", "wait 5");
+		Run("call MenuActions.LaunchGame", "wait 8", TutorialLastPage, "wait 1", "click " + Popups + "TutorialScreenActionsPortraitPrefab/Popup/ValidateButton", "wait 5");
 	}
 
 	[Fact]

@@ -230,7 +230,7 @@ public class ProfileTests
 			Assert.Equal("SpanBottom", Host.Execute("show " + Scores + "SpanBottom"));
 			// From the score screen after a round, where Jane's best score stays 350.
 			Run("click " + Scores + "CloseButton", "wait 1", "click /UI Root/Menu/MenuPanel/PlayButton", "wait 8",
-				"click " + Popups + "TutorialScreenActionsPortraitPrefab/Popup/ValidateButton", "wait 100", "click " + Popups + "PopupMultiplier/OkButton", "wait 4",
+				TutorialLastPage, "wait 1", "click " + Popups + "TutorialScreenActionsPortraitPrefab/Popup/ValidateButton", "wait 100", "click " + Popups + "PopupMultiplier/OkButton", "wait 4",
 				"click " + Popups + "ScoreScreenPrefab/End/LeaderboardButton", "wait 2");
 			Assert.Contains("Item7\n    Rank \"10\"\n    Pseudo \"Janie\"\n    Score \"350\"", Host.Execute("show " + Popups + "GameLeaderboardPanel/Items"));
 		}
@@ -257,13 +257,18 @@ public class ProfileTests
 		Run("wait 3");
 		Assert.Equal("Label \"200 / 500\"", Host.Execute("show /UI Root/Menu/MenuPanel/TopArea/Resources/Crystal/Label"));
 		Assert.Equal("Label \"2\"", Host.Execute("show /UI Root/Menu/MenuPanel/TopArea/Resources/DreamTokens/Label"));
+		Run("click /UI Root/Menu/MenuPanel/TopArea/Resources/Crystal/CrystalCollider", "wait 1");
+		string popup = Host.Execute("show " + Popups + "CrystalInfosPopup/Container");
+		Assert.Contains("Crystals \"200 / 500\"", popup);
+		Assert.Contains("Title \"A week in Paris\"", popup);
+		Run("click " + Popups + "CrystalInfosPopup/Container/ButtonClose", "wait 1");
 		Run("click /UI Root/Menu/MenuPanel/TopArea/AvatarButton", "wait 2");
 		Assert.Equal(0.6f, Host.Find(Panel + "Tab1/SocialProgressBar/Bar").GetComponent<UIProgressBar>().value, 3);
 		// The social dream popup of the score screen: the running contest and its progress.
 		Run("click " + Panel + "CloseButton", "wait 1", "click /UI Root/Menu/MenuPanel/PlayButton", "wait 8",
-			"click " + Popups + "TutorialScreenActionsPortraitPrefab/Popup/ValidateButton", "wait 100", "click " + Popups + "PopupMultiplier/OkButton", "wait 4",
+			TutorialLastPage, "wait 1", "click " + Popups + "TutorialScreenActionsPortraitPrefab/Popup/ValidateButton", "wait 100", "click " + Popups + "PopupMultiplier/OkButton", "wait 4",
 			"click " + Popups + "ScoreScreenPrefab/End/SocialDreamButton", "wait 2");
-		Assert.Equal("Contest of the month", ((TELVOVIO.Engine.Dream)Host.Find(Popups + "SocialPopUp/Container/Content/SocialDream").GetComponent<TELVOVIO.Engine.ModelView>().model).TitleLocalized);
+		Assert.Contains("Title \"Contest of the month\"", Host.Execute("show " + Popups + "SocialPopUp/Container/Content"));
 		Assert.Equal(0.6f, Host.Find(Popups + "SocialPopUp/Container/Content/SocialProgressBar/Bar").GetComponent<UIProgressBar>().value, 2);
 	}
 

@@ -33,7 +33,7 @@ public class RoundTests
 	// Closes the tutorial and waits for the end of the countdown.
 	static void CloseTutorial()
 	{
-		Run("click " + Popups + "TutorialScreenActionsPortraitPrefab/Popup/ValidateButton", "wait 5");
+		Run(TutorialLastPage, "wait 1", "click " + Popups + "TutorialScreenActionsPortraitPrefab/Popup/ValidateButton", "wait 5");
 	}
 
 	// Taps the first item of the type, or of another type, where `show` puts it; answers its type.
@@ -94,7 +94,7 @@ public class RoundTests
 		LogIn();
 		Play();
 		Assert.Equal(40, Regex.Matches(Host.Execute("show /Grid"), " item ").Count);
-		Run("click " + Popups + "TutorialScreenActionsPortraitPrefab/Popup/ValidateButton", "wait 0.5");
+		Run(TutorialLastPage, "wait 1", "click " + Popups + "TutorialScreenActionsPortraitPrefab/Popup/ValidateButton", "wait 0.5");
 		Assert.Contains("CountDown \"3\"", Host.Execute("show /UI Root/ChronoUI"));
 		Assert.False(Detective.GameRunning);
 		Run("wait 4.5");

@@ -155,7 +155,7 @@ public class ServicesTests
 		ChangeServer(domains => domains["private"]["fs"]["gamesPlayedToShowBoosters"] = "19");
 		Host.Start(directory);
 		Run("wait 3", "click " + Popups + "CrystalInfosPopup/Container/ButtonClose", "wait 1", "click /UI Root/Menu/MenuPanel/PlayButton", "wait 2",
-			"click /UI Root/Menu/ShopPanel/OkButton", "wait 8", "click " + Popups + "TutorialScreenActionsPortraitPrefab/Popup/ValidateButton", "wait 95",
+			"click /UI Root/Menu/ShopPanel/OkButton", "wait 8", TutorialLastPage, "wait 1", "click " + Popups + "TutorialScreenActionsPortraitPrefab/Popup/ValidateButton", "wait 95",
 			"click " + Popups + "PopupBoosterFailure/CancelButton", "wait 8", "click " + Popups + "PopupMultiplier/OkButton", "wait 4",
 			"click " + Popups + "ScoreScreenPrefab/End/MenuButton", "wait 5");
 		Assert.Contains("Do you like the game?", Host.Execute("show " + Popups + "PopupRateAppPanel"));
@@ -168,8 +168,7 @@ public class ServicesTests
 	[Fact]
 	public void OtherGamesLeaveThisOneOutAndProposeTheInstall()
 	{
-		StartRegistered(NewDataDirectory(global => global["YOUR_GAME_COLLECTION_ID"]["games"] = new JsonArray(
-			new JsonObject { ["id"] = 1, ["name"] = "Detective", ["bundle_id"] = "com.example.detective", ["enabled"] = true },
+		StartRegistered(NewDataDirectory(global => global["YOUR_GAME_COLLECTION_ID"]["games"].AsArray().Add(
 			new JsonObject { ["id"] = 2, ["name"] = "Garden", ["bundle_id"] = "com.example.garden", ["enabled"] = true })));
 		Run("click " + Side + "DiscoveryButton", "wait 2");
 		string list = Host.Execute("show /UI Root/Menu/DiscoveryPanel/Games");

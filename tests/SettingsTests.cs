@@ -75,36 +75,19 @@ public class SettingsTests
 	[Fact]
 	public void TutorialPagesMoveWithTheDotsAndClosingReturnsToTheSettings()
 	{
-		// The game's data with a tutorial of three pages.
-		string resources = UnityHost.ResourcesDirectory, copy = NewDataDirectory() + "-resources";
-		foreach (string file in Directory.GetFiles(resources, "*", SearchOption.AllDirectories))
-		{
-			string target = Path.Combine(copy, Path.GetRelativePath(resources, file));
-			Directory.CreateDirectory(Path.GetDirectoryName(target));
-			File.Copy(file, target, true);
-		}
-		File.WriteAllText(Path.Combine(copy, "DreamcatcherParameters", "TutorialScreenParameters.json"), "{ \"type\": \"TutorialScreenParameters\", \"m_content\": [ "
-			+ "{ \"m_textLocalizationKey\": \"TutorialPageFind\" }, { \"m_textLocalizationKey\": \"SettingsHelpText\" }, { \"m_textLocalizationKey\": \"SettingsMusic\" } ] }");
-		UnityHost.ResourcesDirectory = copy;
-		try
-		{
-			OpenSettings(NewDataDirectory());
-			Run("click " + Settings + "MainMenu(Clone)/Grid/TutorialButton", "wait 2");
-			Assert.Contains("Text \"Find the items before the clock runs out.\"", Host.Execute("show " + Tutorial + "Pages/Page 1"));
-			Assert.Equal("Pagination\n  Point(Clone)[1] [point_on]\n  Point(Clone)[2] [point_off]\n  Point(Clone)[3] [point_off]", Host.Execute("show " + Tutorial + "Pagination"));
-			Assert.StartsWith("nothing active", Host.Execute("show " + Tutorial + "ValidateButton"));
-			Run("click " + Tutorial + "Pagination/Point(Clone)[3]", "wait 1");
-			Assert.Equal("Pagination\n  Point(Clone)[1] [point_off]\n  Point(Clone)[2] [point_off]\n  Point(Clone)[3] [point_on]", Host.Execute("show " + Tutorial + "Pagination"));
-			Run("click " + Tutorial + "Pagination/Point(Clone)[2]", "wait 1");
-			Assert.Equal("Pagination\n  Point(Clone)[1] [point_off]\n  Point(Clone)[2] [point_on]\n  Point(Clone)[3] [point_off]", Host.Execute("show " + Tutorial + "Pagination"));
-			Run("click " + Tutorial + "Pagination/Point(Clone)[3]", "wait 1", "click " + Tutorial + "ValidateButton", "wait 2");
-			Assert.StartsWith("nothing active", Host.Execute("show " + Tutorial));
-			Assert.Contains("OptionsButton", Host.Execute("show " + Settings + "MainMenu(Clone)"));
-		}
-		finally
-		{
-			UnityHost.ResourcesDirectory = resources;
-		}
+		OpenSettings(NewDataDirectory());
+		Run("click " + Settings + "MainMenu(Clone)/Grid/TutorialButton", "wait 2");
+		Assert.Contains("Text \"Find the items named at the top", Host.Execute("show " + Tutorial + "Pages/Page 0"));
+		Assert.Equal("Pagination\n  Point(Clone)[1] [point_on]\n  Point(Clone)[2] [point_off]\n  Point(Clone)[3] [point_off]", Host.Execute("show " + Tutorial + "Pagination"));
+		Assert.StartsWith("nothing active", Host.Execute("show " + Tutorial + "ValidateButton"));
+		Run("click " + Tutorial + "Pagination/Point(Clone)[3]", "wait 1");
+		Assert.Equal("Pagination\n  Point(Clone)[1] [point_off]\n  Point(Clone)[2] [point_off]\n  Point(Clone)[3] [point_on]", Host.Execute("show " + Tutorial + "Pagination"));
+		Run("click " + Tutorial + "Pagination/Point(Clone)[2]", "wait 1");
+		Assert.Equal("Pagination\n  Point(Clone)[1] [point_off]\n  Point(Clone)[2] [point_on]\n  Point(Clone)[3] [point_off]", Host.Execute("show " + Tutorial + "Pagination"));
+		Run("click " + Tutorial + "Pagination/Point(Clone)[3]", "wait 1", "click " + Tutorial + "ValidateButton", "wait 2");
+		Assert.StartsWith("nothing active", Host.Execute("show " + Tutorial));
+		Run("click " + Settings + "MainMenu(Clone)/Grid/HelpButton", "wait 2");
+		Assert.Contains("A wrong tap breaks your combo.", Host.Execute("show " + Settings + "ShortHelp(Clone)"));
 	}
 
 	[Fact]
@@ -142,7 +125,7 @@ public class SettingsTests
 		Host.Start(NewDataDirectory());
 		Run("wait 3", "click /UI Root/Menu/LoginPanel/Choice/GuestButton", "wait 5", "click /UI Root/Menu/MenuPanel/PlayButton", "wait 8");
 		Assert.Contains("How to play", Host.Execute("show " + Tutorial));
-		Run("click " + Tutorial + "ValidateButton", "wait 100", "click " + Popups + "PopupMultiplier/OkButton", "wait 4",
+		Run(TutorialLastPage, "wait 1", "click " + Tutorial + "ValidateButton", "wait 100", "click " + Popups + "PopupMultiplier/OkButton", "wait 4",
 			"click " + Popups + "ScoreScreenPrefab/End/ReplayButtonIOS", "wait 4", "click /UI Root/Menu/MenuPanel/PlayButton", "wait 8");
 		Assert.Equal("gameScene", Application.loadedLevelName);
 		Assert.StartsWith("nothing active", Host.Execute("show " + Popups + "TutorialScreenActionsPortraitPrefab"));

@@ -7,6 +7,9 @@ using Player;
 
 static class Typed
 {
+	// The round's tutorial shows its OK button on its last page.
+	public const string TutorialLastPage = "click /UnifiedUIRoot(Clone)/Camera/TutorialScreenActionsPortraitPrefab/Popup/Pagination/Point(Clone)[3]";
+
 	// An emptied data folder of the test's own.
 	public static string NewDataDirectory([CallerMemberName] string test = "")
 	{

@@ -11,7 +11,8 @@
  *   "global": { domain: { key: value } }  the key-values the game reads with CGame_KeyValueRead;
  *       an object or array value is stored as its JSON text (the game parses the string it reads),
  *       a number or string as it is; a string "@days:N" anywhere in it becomes the ISO date of
- *       today (UTC midnight, at start) plus N days, so that the running contest covers now.
+ *       today (UTC midnight, at start) plus N days, so that the running contest covers now; a string
+ *       "@file:NAME" becomes the file:// URL of the file NAME beside this assembly (the art the server hosts).
  *   "store": { "products": [ { productId, internalProductId, price, currency, reward: { currency: amount } } ] }
  *   "hooks": { "EndGameMultiplier": { "multipliers": [...], "boosterDoubleCrystals": N } }
  */
@@ -99,6 +100,8 @@ namespace CloudBuilderStub
 				return null;
 			if (value.IsString && ((string)value).StartsWith("@days:"))
 				return new JsonData(Iso(startDay.AddDays(int.Parse(((string)value).Substring(6), CultureInfo.InvariantCulture))));
+			if (value.IsString && ((string)value).StartsWith("@file:"))
+				return new JsonData(new Uri(Path.Combine(Path.GetDirectoryName(typeof(CloudBuilderServer).Assembly.Location), ((string)value).Substring(6))).AbsoluteUri);
 			if (value.IsArray)
 				for (int i = 0; i < value.Count; i++)
 					value[i] = Dates(value[i]);

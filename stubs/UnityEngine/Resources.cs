@@ -53,6 +53,9 @@ namespace UnityEngine
 			foreach (string file in files)
 			{
 				Object asset = LoadFile(file, systemTypeInstance);
+				// As Unity loads a prefab for a component type: the component of its root.
+				if (asset is GameObject && typeof(Component).IsAssignableFrom(systemTypeInstance))
+					asset = ((GameObject)asset).GetComponent(systemTypeInstance);
 				if (asset != null && systemTypeInstance.IsInstanceOfType(asset))
 					return asset;
 			}

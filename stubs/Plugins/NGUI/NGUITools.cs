@@ -149,9 +149,17 @@ public class PropertyReference
 		property = null;
 		if (target == null || string.IsNullOrEmpty(name))
 			return;
+		// A view names the target by its object: the component is the object's first that has the member.
 		const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-		field = target.GetType().GetField(name, flags);
-		if (field == null)
-			property = target.GetType().GetProperty(name, flags);
+		foreach (Component component in target.GetComponents<Component>())
+		{
+			field = component.GetType().GetField(name, flags);
+			property = field == null ? component.GetType().GetProperty(name, flags) : null;
+			if (field != null || property != null)
+			{
+				target = component;
+				return;
+			}
+		}
 	}
 }
