@@ -4,6 +4,7 @@
  * Each applies the plainest rule that uses its inputs, said above it; nothing more is computed.
  */
 using System;
+using System.Globalization;
 using LitJson;
 
 namespace CloudBuilderStub
@@ -87,8 +88,14 @@ namespace CloudBuilderStub
 				// (where the game reads its leaderboards) and converts it to crystals with the
 				// dorrolixCrystalsRate of the game named gameName in the games key-value (gamesKeyDomain,
 				// gamesKeyName); the crystals are added to each currency of transactionFields in transactionDomain.
-				// EndGameMultiplier does the same and applies no multiplier: its table and the price of
-				// doubling the crystals are the seed's "hooks" settings.
+				// EndGameMultiplier also keeps the gamer's multiplier in the key-value playerCrystalMultiplier of
+				// the "private" domain (where the game reads it): a round ended before its endBonusMultiplierTime
+				// moves multiplierIndex one slot on (at most the last slot of the seed's "hooks" multipliers), any
+				// other round (or the first) puts it back to slot 0. multiplier is that slot's value,
+				// crystalsWonWithMultiplier = floor(crystals x multiplier), and crystalsWonTotal = crystals + that
+				// is what the balance gets; endBonusMultiplierTime becomes now + the hooks' bonusSeconds and
+				// lastEndGameTimestamp now. boosterDoubleCrystals is the doubleCrystals price of the "private"
+				// boosters key-value.
 				case "EndGame":
 				case "EndGameMultiplier":
 				{
@@ -100,26 +107,39 @@ namespace CloudBuilderStub
 					RecordScore("private", Str(Get(p, "scoreLeaderboard")), score, Str(Get(p, "scoreSort")), Str(Get(p, "scoreInfo")), force != null && force.IsBoolean && (bool)force);
 					long crystals = (long)Math.Floor(score * Num(Get(game, "dorrolixCrystalsRate")));
 					string fields = Str(Get(p, "transactionFields"));
-					AddToBalance(user, Str(Get(p, "transactionDomain")), string.IsNullOrEmpty(fields) ? null : JsonMapper.ToObject(fields), crystals);
+					JsonData transaction = string.IsNullOrEmpty(fields) ? null : JsonMapper.ToObject(fields);
 					if (name == "EndGame")
 					{
+						AddToBalance(user, Str(Get(p, "transactionDomain")), transaction, crystals);
 						result["crystalsWon"] = Number(crystals);
 						return result;
 					}
 					JsonData settings = Get(Get(seed, "hooks"), "EndGameMultiplier");
+					JsonData multipliers = Get(settings, "multipliers") ?? Arr();
+					JsonData fs = Child(Domain(user, "private"), "fs");
+					JsonData multiplier = Get(fs, "playerCrystalMultiplier") ?? Obj();
+					DateTime now = DateTime.UtcNow;
+					string end = Str(Get(multiplier, "endBonusMultiplierTime"));
+					int index = 0;
+					if (!string.IsNullOrEmpty(end) && now < DateTime.Parse(end, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal))
+						index = (int)Math.Min(Long(Get(multiplier, "multiplierIndex")) + 1, Math.Max(multipliers.Count - 1, 0));
+					double factor = index < multipliers.Count ? Num(multipliers[index]) : 0;
+					long bonus = (long)Math.Floor(crystals * factor);
+					AddToBalance(user, Str(Get(p, "transactionDomain")), transaction, crystals + bonus);
+					multiplier["multiplierIndex"] = index;
+					multiplier["lastEndGameTimestamp"] = Iso(now);
+					multiplier["endBonusMultiplierTime"] = Iso(now.AddSeconds(Num(Get(settings, "bonusSeconds"))));
+					fs["playerCrystalMultiplier"] = multiplier;
 					result["crystalsWonBase"] = Number(crystals);
-					result["crystalsWonWithMultiplier"] = 0;
-					result["crystalsWonTotal"] = Number(crystals);
-					result["multiplier"] = 0.0;
-					result["multipliers"] = Get(settings, "multipliers") ?? Arr();
-					result["endBonusMultiplierTime"] = string.Empty;
-					result["boosterDoubleCrystals"] = Number(Long(Get(settings, "boosterDoubleCrystals")));
-					JsonData multiplier = Obj();
-					multiplier["multiplierIndex"] = 0;
-					multiplier["lastEndGameTimestamp"] = Now();
-					multiplier["endBonusMultiplierTime"] = string.Empty;
+					result["crystalsWonWithMultiplier"] = Number(bonus);
+					result["crystalsWonTotal"] = Number(crystals + bonus);
+					result["multiplier"] = factor;
+					result["multipliers"] = multipliers;
+					result["endBonusMultiplierTime"] = multiplier["endBonusMultiplierTime"];
+					string boosters = Str(GlobalValue("private", "boosters"));
+					result["boosterDoubleCrystals"] = Number(boosters == null ? 0 : Long(Get(JsonMapper.ToObject(boosters), "doubleCrystals")));
 					result["playerCrystalMultiplier"] = multiplier;
-					result["servertime"] = Now();
+					result["servertime"] = Iso(now);
 					return result;
 				}
 			}

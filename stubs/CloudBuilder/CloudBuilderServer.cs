@@ -13,7 +13,7 @@
  *       a number or string as it is; a string "@days:N" anywhere in it becomes the ISO date of
  *       today (UTC midnight, at start) plus N days, so that the running contest covers now.
  *   "store": { "products": [ { productId, internalProductId, price, currency, reward: { currency: amount } } ] }
- *   "hooks": { "EndGameMultiplier": { "multipliers": [...], "boosterDoubleCrystals": N } }
+ *   "hooks": { "EndGameMultiplier": { "multipliers": [...], "bonusSeconds": N } }
  */
 using System;
 using System.Collections.Generic;
