@@ -3,7 +3,9 @@
 // Each test starts the host on a fresh data folder of its own.
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Player;
 using TELVOVIO;
@@ -177,6 +179,34 @@ public class RoundTests
 		Play();
 		Assert.Equal("gameScene", Application.loadedLevelName);
 		Assert.Equal(1, (int)AccountManager.Instance.userAccount.enerdjinns);
+	}
+
+	// The end-of-game hook moves the multiplier one slot on for a round ended within its window:
+	// GAME 2, +10% in the seed, adds its crystals on the score screen and to the server's balance.
+	[Fact]
+	public void ASecondRoundInARowGetsTheMultipliersCrystalsOnTheScoreScreen()
+	{
+		LogIn();
+		Play();
+		CloseTutorial();
+		Run("wait 95", "click " + Popups + "PopupMultiplier/OkButton", "wait 4", "click " + Result + "End/ReplayButtonIOS", "wait 4");
+		long before = ServerCrystals();
+		Play();
+		CloseTutorial();
+		while (Score.Value < 1000)
+			FindAll();
+		int crystals = Score.Value / 100, bonus = crystals / 10;
+		Run("wait 95");
+		Assert.Contains("Slot1\n  Title \"[b]GAME 2[/b]\"\n  Reward \"[b]+10%[/b]\"\n  Enabled", Host.Execute("show " + Popups + "PopupMultiplier/Slots/Slot1"));
+		Run("click " + Popups + "PopupMultiplier/OkButton", "wait 1");
+		Assert.Contains("Label \"+ " + bonus + "\"", Host.Execute("show " + Popups + "PopupMultiplier/Animations/Crystals1"));
+		Assert.Equal(before + crystals + bonus, ServerCrystals());
+
+		static long ServerCrystals()
+		{
+			JsonNode balance = JsonNode.Parse(File.ReadAllText(CloudBuilderStub.CloudBuilderServer.StatePath))["users"].AsObject().First().Value["domains"]["com.ralverex.ralverex.YOUR_DOMAIN_ID"]["balance"];
+			return balance == null ? 0 : (long)balance[AccountManager.ContestDorrolixCrystalsName];
+		}
 	}
 
 	[Fact]
