@@ -14,7 +14,7 @@
  *       today (UTC midnight, at start) plus N days, so that the running contest covers now; a string
  *       "@file:NAME" becomes the file:// URL of the file NAME beside this assembly (the art the server hosts).
  *   "store": { "products": [ { productId, internalProductId, price, currency, reward: { currency: amount } } ] }
- *   "hooks": { "EndGameMultiplier": { "multipliers": [...], "boosterDoubleCrystals": N } }
+ *   "hooks": { "EndGameMultiplier": { "multipliers": [...], "bonusSeconds": N } }
  */
 using System;
 using System.Collections.Generic;
