@@ -237,7 +237,7 @@ namespace TELVOVIO.Engine
 
 			if (AccountManager.Instance != null)
 			{
-				m_startCrystalCount = AccountManager.Instance.userAccount.dorrolixCrystals - m_finalDorrolixCristalCount;
+				m_startCrystalCount = AccountManager.Instance.userAccount.dorrolixCrystals - pEndGameMultiplierJson.crystalsWonTotal;
 				this.SetJadcrystalProgress(0);
 			}
 				
