@@ -55,7 +55,8 @@ public class AvatarChooseLoading : Singleton<AvatarChooseLoading>
         },
             delegate(string _errorMessage)
         {
-
+            Debug.LogWarning(_errorMessage);
+            loading = false;
         }
         );
     }
