@@ -34,7 +34,10 @@ namespace CasualUtilities
         /// </summary>
         private void Awake()
         {
-            m_animationToNextKeyPoint = new AnimationCurve();
+            if (m_animationToNextKeyPoint == null)
+            {
+                m_animationToNextKeyPoint = new AnimationCurve();
+            }
         }
     }
 }
