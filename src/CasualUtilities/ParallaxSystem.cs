@@ -110,7 +110,7 @@ namespace CasualUtilities
             {
                 // If renderer is currently not in this block's sorting range, we should assign corect sorting order
                 if (renderer.sortingOrder < p_sortingOrder
-                    || renderer.sortingOrder > p_sortingOrder + this.HierarchyBuildSortingRangePerLayer)
+                    || renderer.sortingOrder >= p_sortingOrder + this.HierarchyBuildSortingRangePerLayer)
                 {
                     renderer.sortingOrder = p_sortingOrder;
                 }
