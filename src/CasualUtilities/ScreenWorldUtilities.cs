@@ -18,6 +18,15 @@ namespace CasualUtilities
         private static bool m_bInitialized;
 
         /// <summary>
+        /// The camera, view-projection matrix and pixel rect the cached rect was computed for.
+        /// </summary>
+        private static Camera m_lastCamera;
+
+        private static Matrix4x4 m_lastViewProjection;
+
+        private static Rect m_lastPixelRect;
+
+        /// <summary>
         /// Returns a rectangle which is the absolute vertices (corners) of the main camera viewport
         /// </summary>
         /// <returns>
@@ -25,8 +34,14 @@ namespace CasualUtilities
         /// </returns>
         public static Rect Rect()
         {
-            if (!m_bInitialized)
+            var camera = Camera.main;
+            var viewProjection = camera.projectionMatrix * camera.worldToCameraMatrix;
+            if (!m_bInitialized || camera != m_lastCamera || viewProjection != m_lastViewProjection
+                || camera.pixelRect != m_lastPixelRect)
             {
+                m_lastCamera = camera;
+                m_lastViewProjection = viewProjection;
+                m_lastPixelRect = camera.pixelRect;
                 var leftmost = Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0));
                 var width = Camera.main.ScreenToWorldPoint(new Vector3(Camera.main.pixelWidth, 0, 0)).x
                             - leftmost.x;

@@ -27,6 +27,11 @@ namespace UnityEngine
 
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
+		public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } }
+
+		// The orthographic view's half width and half height map to 1.
+		public Matrix4x4 projectionMatrix { get { return Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1f / (orthographicSize * aspect), 1f / orthographicSize, 1f)); } }
+		public Matrix4x4 worldToCameraMatrix { get { return transform.worldToLocalMatrix; } }
 
 		public float aspect
 		{
