@@ -68,9 +68,12 @@ namespace CasualUtilities
                 if (this.m_muteSoundsOnly != value)
                 {
                     this.m_muteSoundsOnly = value;
-                    foreach (var src in this.m_audioSources)
+                    if (this.m_audioSources != null)
                     {
-                        src.mute = this.SoundsOnlyMuted;
+                        foreach (var src in this.m_audioSources)
+                        {
+                            src.mute = this.SoundsOnlyMuted;
+                        }
                     }
                 }
             }
@@ -299,15 +302,24 @@ namespace CasualUtilities
         /// </returns>
         public AudioSource GetAudioSource(string p_soundTypeName)
         {
+            AudioSource match = null;
             foreach (var src in this.m_audioSources)
             {
                 if (this.m_collectionFromSource[src] == this.m_soundsCollections[p_soundTypeName])
                 {
-                    return src;
+                    if (src.isPlaying)
+                    {
+                        return src;
+                    }
+
+                    if (match == null)
+                    {
+                        match = src;
+                    }
                 }
             }
 
-            return null;
+            return match;
         }
 
         /// <summary>
@@ -338,6 +350,7 @@ namespace CasualUtilities
             catch (KeyNotFoundException)
             {
                 // Ignore
+                return;
             }
 
             this.UpdateSourceSettings(selectedSound);
