@@ -12,6 +12,8 @@ namespace CloudBuilderUnity
 		static bool sInitDone = false;
 		static CloudBuilderDelegate SetupDone;
 		static CloudBuilderDelegate PingDone;
+		static CloudBuilderDelegate sSetupDoneNative = CClan_SetupDone;
+		static CloudBuilderDelegate sPingDoneNative = CClan_PingDone;
 
 		// -- Internals methods --
 		[DllImport(CloudBuilderDllName, EntryPoint = "CClan_ProcessIdleTasks")]
@@ -52,8 +54,8 @@ namespace CloudBuilderUnity
 
 		static CClan()
 		{
-			Register_CClan_SetupDone(CClan_SetupDone);
-			Register_CClan_PingDone(CClan_PingDone);
+			Register_CClan_SetupDone(sSetupDoneNative);
+			Register_CClan_PingDone(sPingDoneNative);
 		}
 
 		/// <summary>
