@@ -12,6 +12,12 @@ namespace CloudBuilderUnity {
 
         public IntPtr mNativeMatch;
         static Dictionary<IntPtr, CMatch> mMatchsMap;
+
+        // Delegates handed to native are kept referenced so they are never collected
+        static MatchResultInternalDelegate mPostMoveDoneCallback;
+        static MatchResultInternalDelegate mDrawFromShoeDoneCallback;
+        static MatchResultInternalDelegate mLeaveDoneCallback;
+        static MatchResultInternalDelegate mFinishDoneCallback;
         
         MatchResultDelegate PostMoveDone;
         MatchResultDelegate DrawFromShoeDone;
@@ -79,10 +85,14 @@ namespace CloudBuilderUnity {
         }
 
         static CMatch() {
-            Register_CMatch_PostMoveDone(CMatch_PostMoveDone);
-            Register_CMatch_DrawFromShoeDone(CMatch_DrawFromShoeDone);
-            Register_CMatch_LeaveDone(CMatch_LeaveDone);
-            Register_CMatch_FinishDone(CMatch_FinishDone);
+            mPostMoveDoneCallback = CMatch_PostMoveDone;
+            mDrawFromShoeDoneCallback = CMatch_DrawFromShoeDone;
+            mLeaveDoneCallback = CMatch_LeaveDone;
+            mFinishDoneCallback = CMatch_FinishDone;
+            Register_CMatch_PostMoveDone(mPostMoveDoneCallback);
+            Register_CMatch_DrawFromShoeDone(mDrawFromShoeDoneCallback);
+            Register_CMatch_LeaveDone(mLeaveDoneCallback);
+            Register_CMatch_FinishDone(mFinishDoneCallback);
 
             mMatchsMap = new Dictionary<IntPtr, CMatch>();
         }
