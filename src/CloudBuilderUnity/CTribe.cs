@@ -172,15 +172,26 @@ namespace CloudBuilderUnity
                 FindOpponentsDone( aErrorCode, aJSONResult );
         }
         
+        private static readonly CloudBuilderDelegate[] RegisteredCallbacks = new CloudBuilderDelegate[]
+        {
+            CTribe_ListUsersDone,
+            CTribe_ListFriendsDone,
+            CTribe_BlacklistFriendsDone,
+            CTribe_ChangeRelationshipStatusDone,
+            CTribe_FriendsBestHighScoreDone,
+            CTribe_ListNetworkFriendsDone,
+            CTribe_FindOpponentsDone
+        };
+
         static CTribe()
         {
-            Register_CTribe_ListUsersDone( CTribe_ListUsersDone );
-            Register_CTribe_ListFriendsDone( CTribe_ListFriendsDone );
-            Register_CTribe_BlacklistFriendsDone( CTribe_BlacklistFriendsDone );
-            Register_CTribe_ChangeRelationshipStatusDone( CTribe_ChangeRelationshipStatusDone );
-            Register_CTribe_FriendsBestHighScoreDone( CTribe_FriendsBestHighScoreDone );
-            Register_CTribe_ListNetworkFriendsDone( CTribe_ListNetworkFriendsDone );
-            Register_CTribe_FindOpponentsDone( CTribe_FindOpponentsDone );
+            Register_CTribe_ListUsersDone( RegisteredCallbacks[0] );
+            Register_CTribe_ListFriendsDone( RegisteredCallbacks[1] );
+            Register_CTribe_BlacklistFriendsDone( RegisteredCallbacks[2] );
+            Register_CTribe_ChangeRelationshipStatusDone( RegisteredCallbacks[3] );
+            Register_CTribe_FriendsBestHighScoreDone( RegisteredCallbacks[4] );
+            Register_CTribe_ListNetworkFriendsDone( RegisteredCallbacks[5] );
+            Register_CTribe_FindOpponentsDone( RegisteredCallbacks[6] );
         }
 #endregion
     }
