@@ -328,53 +328,60 @@ namespace CloudBuilderUnity
 		private static CloudBuilderDelegate SetAchievementDataDone;
 		private static Dictionary<string, CloudBuilderDelegate> BatchDoneMap;
 		private static Dictionary<string, CEventListener> EventListenerMap;
+		private static List<System.Delegate> NativeCallbacks = new List<System.Delegate>();
+
+		private static T Keep<T>(T aCallback) where T : class
+		{
+			NativeCallbacks.Add(aCallback as System.Delegate);
+			return aCallback;
+		}
 		
 		#endregion
 		
 		static CUser()
 		{
 			// Init all delegates
-			Register_CUser_LoginAnonymousDone(CUser_LoginAnonymousDone);
-			Register_CUser_LoginNetworkDone(CUser_LoginNetworkDone);
-			Register_CUser_ResumeSessionDone(CUser_ResumeSessionDone);
-			Register_CUser_LogoutDone(CUser_LogoutDone);
-			Register_CUser_LinkDone(CUser_LinkDone);
-			Register_CUser_UnlinkDone(CUser_UnlinkDone);
-			Register_CUser_ConvertDone(CUser_ConvertDone);
-			Register_CUser_UserExistDone(CUser_UserExistDone);
-			Register_CUser_MailPasswordDone(CUser_MailPasswordDone);
-			Register_CUser_ChangePasswordDone(CUser_ChangePasswordDone);
-			Register_CUser_ChangeEmailDone(CUser_ChangeEmailDone);
-			Register_CUser_SetProfileDone(CUser_SetProfileDone);
-			Register_CUser_GetProfileDone(CUser_GetProfileDone);
-			Register_CUser_SetPropertiesDone (CUser_SetPropertiesDone);
-			Register_CUser_GetPropertiesDone (CUser_GetPropertiesDone);
-			Register_CUser_SetPropertyDone(CUser_SetPropertyDone);
-			Register_CUser_GetPropertyDone(CUser_GetPropertyDone);
-			Register_CUser_DeletePropertyDone(CUser_DeletePropertyDone);
-			Register_CUser_BalanceDone(CUser_BalanceDone);
-			Register_CUser_TransactionDone(CUser_TransactionDone);
-			Register_CUser_TxHistoryDone(CUser_TxHistoryDone);
-			Register_CUser_KeyValueReadDone (CUser_KeyValueReadDone);
-			Register_CUser_KeyValueWriteDone (CUser_KeyValueWriteDone);
-			Register_CUser_KeyValueDeleteDone (CUser_KeyValueDeleteDone);
-			Register_CUser_BinaryReadDone (CUser_BinaryReadDone);
-			Register_CUser_BinaryWriteDone (CUser_BinaryWriteDone);
-			Register_CUser_BinaryDeleteDone (CUser_BinaryDeleteDone);
-			Register_CUser_PushEventDone (CUser_PushEventDone);
-			Register_CUser_PublishDone (CUser_PublishDone);
-			Register_CUser_GetGodfatherCodeDone(CUser_GetGodfatherCodeDone);
-			Register_CUser_GetGodfatherDone(CUser_GetGodfatherDone);
-			Register_CUser_SetGodfatherDone(CUser_SetGodfatherDone);
-			Register_CUser_GetGodchildrenDone(CUser_GetGodchildrenDone);
-			Register_CUser_OutlineDone(CUser_OutlineDone);
-			Register_CUser_ListAchievementsDone (CUser_ListAchievementsDone);
-			Register_CUser_EarnAchievementDone (CUser_EarnAchievementDone);
-			Register_CUser_TransactionExtendedDone (CUser_TransactionExtendedDone);
-			Register_CUser_SetAchievementDataDone (CUser_SetAchievementDataDone);
-			Register_CUser_BatchDone(CUser_BatchDone);
-			Register_CUser_EventReceived(CUser_EventReceived);
-			Register_CUser_EventError(CUser_EventError);
+			Register_CUser_LoginAnonymousDone(Keep<CloudBuilderDelegate>(CUser_LoginAnonymousDone));
+			Register_CUser_LoginNetworkDone(Keep<CloudBuilderDelegate>(CUser_LoginNetworkDone));
+			Register_CUser_ResumeSessionDone(Keep<CloudBuilderDelegate>(CUser_ResumeSessionDone));
+			Register_CUser_LogoutDone(Keep<CloudBuilderDelegate>(CUser_LogoutDone));
+			Register_CUser_LinkDone(Keep<CloudBuilderDelegate>(CUser_LinkDone));
+			Register_CUser_UnlinkDone(Keep<CloudBuilderDelegate>(CUser_UnlinkDone));
+			Register_CUser_ConvertDone(Keep<CloudBuilderDelegate>(CUser_ConvertDone));
+			Register_CUser_UserExistDone(Keep<CloudBuilderDelegate>(CUser_UserExistDone));
+			Register_CUser_MailPasswordDone(Keep<CloudBuilderDelegate>(CUser_MailPasswordDone));
+			Register_CUser_ChangePasswordDone(Keep<CloudBuilderDelegate>(CUser_ChangePasswordDone));
+			Register_CUser_ChangeEmailDone(Keep<CloudBuilderDelegate>(CUser_ChangeEmailDone));
+			Register_CUser_SetProfileDone(Keep<CloudBuilderDelegate>(CUser_SetProfileDone));
+			Register_CUser_GetProfileDone(Keep<CloudBuilderDelegate>(CUser_GetProfileDone));
+			Register_CUser_SetPropertiesDone (Keep<CloudBuilderDelegate>(CUser_SetPropertiesDone));
+			Register_CUser_GetPropertiesDone (Keep<CloudBuilderDelegate>(CUser_GetPropertiesDone));
+			Register_CUser_SetPropertyDone(Keep<CloudBuilderDelegate>(CUser_SetPropertyDone));
+			Register_CUser_GetPropertyDone(Keep<CloudBuilderDelegate>(CUser_GetPropertyDone));
+			Register_CUser_DeletePropertyDone(Keep<CloudBuilderDelegate>(CUser_DeletePropertyDone));
+			Register_CUser_BalanceDone(Keep<CloudBuilderDelegate>(CUser_BalanceDone));
+			Register_CUser_TransactionDone(Keep<CloudBuilderDelegate>(CUser_TransactionDone));
+			Register_CUser_TxHistoryDone(Keep<CloudBuilderDelegate>(CUser_TxHistoryDone));
+			Register_CUser_KeyValueReadDone (Keep<CloudBuilderDelegateWithString>(CUser_KeyValueReadDone));
+			Register_CUser_KeyValueWriteDone (Keep<CloudBuilderDelegateWithString>(CUser_KeyValueWriteDone));
+			Register_CUser_KeyValueDeleteDone (Keep<CloudBuilderDelegate>(CUser_KeyValueDeleteDone));
+			Register_CUser_BinaryReadDone (Keep<CloudBuilderDelegateBinaryWithString>(CUser_BinaryReadDone));
+			Register_CUser_BinaryWriteDone (Keep<CloudBuilderDelegateWithString>(CUser_BinaryWriteDone));
+			Register_CUser_BinaryDeleteDone (Keep<CloudBuilderDelegate>(CUser_BinaryDeleteDone));
+			Register_CUser_PushEventDone (Keep<CloudBuilderDelegate>(CUser_PushEventDone));
+			Register_CUser_PublishDone (Keep<CloudBuilderDelegate>(CUser_PublishDone));
+			Register_CUser_GetGodfatherCodeDone(Keep<CloudBuilderDelegate>(CUser_GetGodfatherCodeDone));
+			Register_CUser_GetGodfatherDone(Keep<CloudBuilderDelegate>(CUser_GetGodfatherDone));
+			Register_CUser_SetGodfatherDone(Keep<CloudBuilderDelegate>(CUser_SetGodfatherDone));
+			Register_CUser_GetGodchildrenDone(Keep<CloudBuilderDelegate>(CUser_GetGodchildrenDone));
+			Register_CUser_OutlineDone(Keep<CloudBuilderDelegate>(CUser_OutlineDone));
+			Register_CUser_ListAchievementsDone (Keep<CloudBuilderDelegate>(CUser_ListAchievementsDone));
+			Register_CUser_EarnAchievementDone (Keep<CloudBuilderDelegate>(CUser_EarnAchievementDone));
+			Register_CUser_TransactionExtendedDone (Keep<CloudBuilderDelegate>(CUser_TransactionExtendedDone));
+			Register_CUser_SetAchievementDataDone (Keep<CloudBuilderDelegate>(CUser_SetAchievementDataDone));
+			Register_CUser_BatchDone(Keep<CloudBuilderDelegateWithString>(CUser_BatchDone));
+			Register_CUser_EventReceived(Keep<EventReceivedDelegate>(CUser_EventReceived));
+			Register_CUser_EventError(Keep<EventErrorDelegate>(CUser_EventError));
 			// Handle map initializations
 			KeyValueReadDoneMap = new Dictionary<string, CloudBuilderDelegate>();
 			KeyValueWriteDoneMap = new Dictionary<string, CloudBuilderDelegate>();
@@ -1084,7 +1091,7 @@ namespace CloudBuilderUnity
 		[MonoPInvokeCallback(typeof(EventReceivedDelegate))]
 		private static void CUser_EventReceived(string aDomain, string aJSONEvent)
 		{
-			if (EventListenerMap[aDomain] != null)
+			if (EventListenerMap.ContainsKey(aDomain) && EventListenerMap[aDomain] != null)
 			{
 				EventListenerMap[aDomain].onEventReceived(aDomain, aJSONEvent);
 			}
@@ -1093,7 +1100,7 @@ namespace CloudBuilderUnity
 		[MonoPInvokeCallback(typeof(EventErrorDelegate))]
 		private static void CUser_EventError(eErrorCode aErrorCode, string aDomain, string aJSONResult)
 		{
-			if (EventListenerMap[aDomain] != null)
+			if (EventListenerMap.ContainsKey(aDomain) && EventListenerMap[aDomain] != null)
 			{
 				EventListenerMap[aDomain].onEventError(aErrorCode, aDomain, aJSONResult);
 			}
