@@ -53,7 +53,6 @@ public class ClueBooster : Booster
 					clueEffect = targetItem.gameObject.AddComponent(m_clueEffectName) as Effect;
 					if(!clueEffect){return;}
 				}
-				else
 				{
 					clueEffect.Play();
 					
