@@ -55,7 +55,7 @@ public class Combo : MonoBehaviour
 
         m_streak = Mathf.Min(m_streak + 1, GameManager.Instance.Settings.Combo.MaxStreak);
     
-        float speedPer = dt <= GameManager.Instance.Settings.Combo.FullAtSec ? 1.0f : 1.0f - (dt - GameManager.Instance.Settings.Combo.FullAtSec) / (GameManager.Instance.Settings.Combo.BreakDelaySec - GameManager.Instance.Settings.Combo.FullAtSec);
+        float speedPer = dt <= GameManager.Instance.Settings.Combo.FullAtSec ? 1.0f : Mathf.Max(0.0f, 1.0f - (dt - GameManager.Instance.Settings.Combo.FullAtSec) / (GameManager.Instance.Settings.Combo.BreakDelaySec - GameManager.Instance.Settings.Combo.FullAtSec));
         Increment(speedPer * m_streak * GameManager.Instance.Settings.Combo.PerStreakBonusPercentage);
     }
 
