@@ -155,7 +155,7 @@ public class CrashInEffect : Effect
 		AnimationCurve curve = GameManager.Instance.Settings.Effects.EasingCurves.getCurve("CrashInCurve");
 		
 		if(curve == null)
-			curve = AnimationCurve.EaseInOut(0, startVal, duration, endVal);
+			curve = AnimationCurve.EaseInOut(0, startVal, 1, endVal);
 		
 		return curve.Evaluate(time / duration);
 	}
@@ -167,7 +167,7 @@ public class CrashInEffect : Effect
 		float percTime = time/duration;
 		percTime = 2.0f * percTime - 1.0f;
 		returnValue = -(percTime*percTime*percTime*percTime) + 1.0f;
-		return startVal + returnValue;
+		return startVal + returnValue * (endVal - startVal);
 	}
 	
 	private static float getIdealRotationSpeed(float wantedSpeed, float duration)
