@@ -158,6 +158,7 @@ public class CrystalInfosPopup : BaseMonoBehaviour
             m_delegateOnClickOnPopupOnIOS += () => OnClickOnPopupIOS(data, suffixe);
         }), new ErrorDelegate(error =>
         {
+            Close();
         }));
     }
 
