@@ -91,6 +91,7 @@ public class Detective : TELVOVIO.Engine.Singleton<Detective>
 		if(GameInitialized)
 			return;
 
+		m_gridReady = false;
 		NextStep(init:true);
 		Item.AllLocked = true;
 		Score.Reset();
@@ -153,7 +154,7 @@ public class Detective : TELVOVIO.Engine.Singleton<Detective>
 			dt = !Mathf.Approximately(dt, 0.0f) ? dt : 1.0f;
 			
 			Combo.GoodClick(dt);
-			Score.Add(dt, RemainingToFind == 0, p_item.transform.position);
+			Score.Add(dt, RemainingToFind == 1, p_item.transform.position);
 			RaiseItemClickedEvent(p_item, true);
 			p_item.Remove(true);
 			RemainingToFind--;
