@@ -22,9 +22,10 @@ public class FallOutOfScreenEffect : Effect
         // move in the wind
 		transform.Rotate(new Vector3(0f, 0f, m_rotationSpeed * Time.deltaTime), Space.World);
         transform.Translate(m_velocity, Space.World);
+        float previousVerticalVelocity = m_velocity.y;
         m_velocity.y -= 2.5f;
 
-        if(Mathf.Abs(m_velocity.y) <= float.Epsilon)
+        if(previousVerticalVelocity > 0f && m_velocity.y <= 0f)
         {
             m_velocity.x -= 0.5f;
         }
@@ -44,6 +45,7 @@ public class FallOutOfScreenEffect : Effect
         var pos = transform.position;
         pos.z = Item.ZLayer - 1;
         transform.position = pos;
+        m_safetyTimer = 1f;
         IsPlaying = true;
         enabled = true;
         OnEffectStarted(this);
