@@ -51,12 +51,12 @@ public class FindSprite : MonoBehaviour {
 	{
 		objects = new List<GameObject>();
 		
-		object[] tmp = GameObject.FindObjectsOfType(typeof(UIAtlas));
+		object[] tmp = GameObject.FindObjectsOfType(typeof(UISprite));
 		
-		foreach(UIAtlas uiAtlas in tmp)
+		foreach(UISprite uisprite in tmp)
 		{			
-			if(uiAtlas == atlas)
-				objects.Add(uiAtlas.gameObject);
+			if(uisprite.atlas == atlas)
+				objects.Add(uisprite.gameObject);
 		}
 	}
 }
