@@ -100,6 +100,8 @@ public class Grid : Singleton<Grid>
     public Item RandomItem(ItemType exclude = ItemType.None)
     {
         Item result;
+        if (Count - CountItemType(exclude) <= 0)
+            return null;
         do
         {
            result = m_matrix[UnityEngine.Random.Range(0, m_width)][UnityEngine.Random.Range(0, m_height)];
@@ -224,7 +226,10 @@ public class Grid : Singleton<Grid>
         {
             while (FillRatio > newFillRatio)
             {
-                RandomItem(Detective.CurrentItemType).Remove();
+                Item item = RandomItem(Detective.CurrentItemType);
+                if (item == null)
+                    break;
+                item.Remove();
             }
         }
     }
