@@ -29,7 +29,12 @@ public class Logger : TELVOVIO.Engine.Singleton<Logger>
 			key = k;
 			value = (v==null) ? string.Empty : v.ToString();
 			
-			toString = "{\"time\":\""+time+"\",\"date\":\""+date+"\",\"key\":\""+key+"\",\"value\":\""+value+"\"}";
+			toString = "{\"time\":\""+Escape(time)+"\",\"date\":\""+Escape(date)+"\",\"key\":\""+Escape(key)+"\",\"value\":\""+Escape(value)+"\"}";
+		}
+		
+		public static string Escape(string s)
+		{
+			return (s == null) ? s : s.Replace("\\", "\\\\").Replace("\"", "\\\"");
 		}
 		
 		public override string ToString()
@@ -172,7 +177,7 @@ public class Logger : TELVOVIO.Engine.Singleton<Logger>
 		
 		List<string> all = new List<string>();
 		foreach(string k in logsByKey.Keys)
-			all.Add("\""+k+"\":"+allLogsByKeyToString[k]);
+			all.Add("\""+Value.Escape(k)+"\":"+allLogsByKeyToString[k]);
 		
 		toString = "{"+string.Join(",", all.ToArray())+"}";
 	}
@@ -227,6 +232,9 @@ public class Logger : TELVOVIO.Engine.Singleton<Logger>
 		}
 
 		logsByID.Remove(id);
+		
+		UpdateAllLogsToString(val.key);
+		UpdateAllLogsByDateToString(val.date);
 	}
 	
 	public static string GetDate()
