@@ -378,9 +378,15 @@ public class PlayerResources : Singleton<PlayerResources>
 	public override void OnDestroy()
 	{
 		base.OnDestroy();
+		EventDelegate.Remove(Singleton<AccountManager>.Instance.OnLoginComplete, new EventDelegate.Callback(ResetAlreadyGaveBaseBalanceBoosters));
 		EventDelegate.Remove(Singleton<AccountManager>.Instance.OnLoginComplete, new EventDelegate.Callback(StartUpdateLabels));
 		EventDelegate.Remove(Singleton<AccountManager>.Instance.OnLoginComplete, new EventDelegate.Callback(DisplayBoosterBar));
 		EventDelegate.Remove(Singleton<AccountManager>.Instance.OnLogoutComplete, new EventDelegate.Callback(StopUpdateLabels));
+		Tweener parentTweener = (transform.parent != null) ? transform.parent.GetComponent<Tweener>() : null;
+		if (parentTweener != null)
+		{
+			EventDelegate.Remove(parentTweener.callbackOnShown, new EventDelegate.Callback(OnCrystalsChanged));
+		}
 		m_instance = null;
 	}
 
