@@ -793,7 +793,6 @@ public class Profile : MonoBehaviour
             if (LoginFormManager.Instance.IsValidMailAddress(ProfileEmail.text.ToLowerInvariant()))
             {
                 SetNewEmail(ProfileEmail.text.ToLowerInvariant());
-                SetProfileField("UE", ProfileEmail.text.ToLowerInvariant(), label);
             }
             else
             {
@@ -827,10 +826,11 @@ public class Profile : MonoBehaviour
         {
             AccountManager.Instance.SetNewEmail(emailValue, delegate ()
             {
-
+                SetProfileField("UE", emailValue, ProfileEmail);
             }, delegate (string _errorMessage)
             {
-
+                ErrorHandler.AddErrorData("errmsg", _errorMessage);
+                ErrorHandler.DisplayMaskedMessage(LocalizationManager.Get(AccountManager.Instance.localizationKeys.CantUpdateProfileTitle), _errorMessage);
             });
         }
     }
