@@ -14,6 +14,9 @@ public class RedTintShakeEffect : Effect
 
     private void Update()
     {
+        if (!IsPlaying)
+            return;
+
         m_elapsed += Time.deltaTime;
 
         if (Completed)
