@@ -32,6 +32,9 @@ public class SwitchUITextureToUISprite : MonoBehaviour
 		newWidget.bottomAnchor = widget.bottomAnchor;
 		newWidget.pivot = widget.pivot;
 		newWidget.depth = widget.depth;
+		newWidget.width = widget.width;
+		newWidget.height = widget.height;
+		newWidget.color = widget.color;
 
 		DestroyImmediate(this);
 	}
