@@ -173,7 +173,8 @@ public class PlayerResources : Singleton<PlayerResources>
 			alreadyGaveBaseBalanceBoosters = true;
 			Singleton<AccountManager>.Instance.SetBaseBalanceFirstBoosterShopEnabled(delegate(int _boosterTokensWon)
 			{
-				PopUpTools.CreateHelpBox(LocalizationManager.Get("TryBoostersTitle"), string.Format(LocalizationManager.Get("TryBoostersMessage"), _boosterTokensWon), Singleton<PlayerResources>.Instance.resourceAtlas, "ICO_JETON", true, Resources.Load("ShortPopUpPanel") as GameObject);
+				if (_boosterTokensWon > 0)
+					PopUpTools.CreateHelpBox(LocalizationManager.Get("TryBoostersTitle"), string.Format(LocalizationManager.Get("TryBoostersMessage"), _boosterTokensWon), Singleton<PlayerResources>.Instance.resourceAtlas, "ICO_JETON", true, Resources.Load("ShortPopUpPanel") as GameObject);
 				boosterObject.SetActive(value: true);
 			}, delegate(string _errorMessage)
 			{

@@ -521,7 +521,7 @@ namespace TELVOVIO
 					delegate(ClanOfTheCloud.CloudBuilder_GameObjects.KeyValueReadResult _keyValueReadResult)
 					{
 						urlConfig = JsonMapper.ToObject<ClanOfTheCloud.CloudBuilder_Models.UrlConfigKey>((string)_keyValueReadResult.value);
-						ExecuteServerPingCallbacks(true);
+						ExecuteUrlConfigCallbacks(true);
 						if (onSuccess != null)
 							onSuccess(urlConfig);
 					},
@@ -885,7 +885,7 @@ namespace TELVOVIO
 						for (int i = 0; i < currentVersionSplit.Length; i++)
 						{
 							int v1 = int.Parse(currentVersionSplit[i]);
-							int v2 = int.Parse(serverVersionSplit[i]);
+							int v2 = i < serverVersionSplit.Length ? int.Parse(serverVersionSplit[i]) : 0;
 							if (v1 > v2)
 							{
 								if (onNewVersionFound != null)
@@ -1578,6 +1578,10 @@ namespace TELVOVIO
 								onError(_errorMessage);
 							});
 						}
+						else
+						{
+							onSuccess(0);
+						}
 					},
 					delegate(string _errorMessage)
 					{
@@ -1619,6 +1623,10 @@ namespace TELVOVIO
 							{
 								onError(_errorMessage);
 							});
+						}
+						else
+						{
+							onSuccess(0);
 						}
 					},
 					delegate(string _errorMessage)
@@ -2224,12 +2232,14 @@ namespace TELVOVIO
 						                                                {
 						                                                    ErrorHandler.AddErrorData("errmsg", "_batchResult bad type");
 						                                                    ErrorHandler.DisplayMaskedMessage(LocalizationManager.Get(localizationKeys.CantGetContestTitle), LocalizationManager.Get(localizationKeys.ServerScriptError));
+						                                                    onError(LocalizationManager.Get(localizationKeys.ServerScriptError));
 						                                                }
 						                                            }
 						                                            else
 						                                            {
 						                                                ErrorHandler.AddErrorData("errmsg", "_batchResult is null");
 						                                                ErrorHandler.DisplayMaskedMessage(LocalizationManager.Get(localizationKeys.CantGetContestTitle), LocalizationManager.Get(localizationKeys.ServerScriptError));
+						                                                onError(LocalizationManager.Get(localizationKeys.ServerScriptError));
 						                                            }
 						                                       },
 						                                       delegate(string _errorMessage)
@@ -2246,6 +2256,7 @@ namespace TELVOVIO
 				{
 					ErrorHandler.AddErrorData("errmsg", _errorMessage);
 					ErrorHandler.DisplayMaskedMessage(LocalizationManager.Get(localizationKeys.CantGetContestTitle), _errorMessage);
+					onError(_errorMessage);
 				});
 			}
 
@@ -2277,10 +2288,12 @@ namespace TELVOVIO
             
 			private bool pendingCheckEnerdjinnsRegen = false;
 			private SuccessDelegate onCheckEnerdjinnsRegenComplete = null;
+			private ErrorDelegate onCheckEnerdjinnsRegenError = null;
 
 			private void CheckEnerdjinnsRegenComplete()
 			{
 				pendingCheckEnerdjinnsRegen = false;
+				onCheckEnerdjinnsRegenError = null;
 				if (onCheckEnerdjinnsRegenComplete != null)
 				{
 					onCheckEnerdjinnsRegenComplete();
@@ -2300,10 +2313,22 @@ namespace TELVOVIO
 				if (pendingCheckEnerdjinnsRegen)
 				{
 					onCheckEnerdjinnsRegenComplete += onSuccess;
+					onCheckEnerdjinnsRegenError += onError;
 				}
 				else
 				{
 					pendingCheckEnerdjinnsRegen = true;
+					ErrorDelegate callerOnError = onError;
+					onError = delegate(string _errorMessage)
+					{
+						ErrorDelegate queuedOnError = onCheckEnerdjinnsRegenError;
+						onCheckEnerdjinnsRegenComplete = null;
+						onCheckEnerdjinnsRegenError = null;
+						if (callerOnError != null)
+							callerOnError(_errorMessage);
+						if (queuedOnError != null)
+							queuedOnError(_errorMessage);
+					};
 					CheckCurrentContest(delegate()
 					{
 						ServerTime(delegate(DateTime _serverTime)
@@ -3657,8 +3682,28 @@ namespace TELVOVIO
 					}
 					string reviewVersionMax = Application.platform == RuntimePlatform.Android ? reviewMode.versionMaxAndroid : reviewMode.versionMaxIOS;
 					string currentVersion = gameVersionParameters.bundleVersion;
-					return string.CompareOrdinal(currentVersion, reviewVersionMax) > 0;
+					return CompareVersionStrings(currentVersion, reviewVersionMax) > 0;
 				}
+			}
+
+			private static int CompareVersionStrings(string _a, string _b)
+			{
+				if (_a == null || _b == null)
+					return string.CompareOrdinal(_a, _b);
+				string[] a = _a.Split('.');
+				string[] b = _b.Split('.');
+				for (int i = 0; i < Mathf.Max(a.Length, b.Length); i++)
+				{
+					int va = 0;
+					int vb = 0;
+					if (i < a.Length)
+						int.TryParse(a[i], out va);
+					if (i < b.Length)
+						int.TryParse(b[i], out vb);
+					if (va != vb)
+						return va.CompareTo(vb);
+				}
+				return 0;
 			}
 			#endregion ReviewMode
 
