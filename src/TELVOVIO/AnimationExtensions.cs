@@ -53,7 +53,8 @@ namespace TELVOVIO
 				else
 				{
 					_this.playAutomatically = true;
-					_this.Blend(_this.clip.name);
+					if (_this.clip != null)
+						_this.Blend(_this.clip.name);
 					_this[_animation].normalizedTime = 0f;
 					_this[_animation].speed = 1.0f;
 					_this.Play(_animation);
