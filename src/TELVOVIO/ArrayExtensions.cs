@@ -240,7 +240,7 @@ namespace TELVOVIO
 		// removes the values from a_index to the end
 		public static void RemoveAtUntilTheEnd<T>(this List<T> a_this, int a_index)
 		{
-			if (a_index > 0 && a_index < a_this.Count)
+			if (a_index >= 0 && a_index < a_this.Count)
 			{
 				a_this.RemoveRange(a_index, a_this.Count - a_index);
 			}
