@@ -625,6 +625,7 @@ namespace TELVOVIO.ClanOfTheCloud {
 				returnDictionary["publishDreamTicketsImage"] = publishDreamTicketsImage.ToString();
 				returnDictionary["publishGodfatherCodeImage"] = publishGodfatherCodeImage.ToString();
 				returnDictionary["ralverexWebsite"] = ralverexWebsite.ToString();
+				returnDictionary["webaccount"] = webaccount.ToString();
 				returnDictionary["ralverexWebsiteFAQ"] = ralverexWebsiteFAQ.ToString();
 				returnDictionary["ralverexWebsiteGodfatherCode"] = ralverexWebsiteGodfatherCode.ToString();
 				returnDictionary["ralverexWebsitePrivacyPolicy"] = ralverexWebsitePrivacyPolicy.ToString();
