@@ -519,7 +519,10 @@ namespace TELVOVIO.ClanOfTheCloud
       {
         string _str = "timestamp: " + timestamp + " (" + CloudBuilderManager.IsoStringToDateTime(timestamp) + ")";
         _str += ", score: " + score;
-        _str += ", ScoreInfo {" + JsonMapper.ToObject<CloudBuilder_Models.ScoreInfo>(info) + "}";
+        string _info;
+        try { _info = "" + JsonMapper.ToObject<CloudBuilder_Models.ScoreInfo>(info); }
+        catch (Exception) { _info = "" + info; }
+        _str += ", ScoreInfo {" + _info + "}";
         _str += ", order: " + order;
         _str += ", rank: " + rank;
         return _str;
