@@ -50,7 +50,9 @@ namespace TELVOVIO.Engine
 					try{
 						_method.method();
 					}
-					catch(Exception){}
+					catch(Exception e){
+						Debug.LogException(e);
+					}
 
 					if(_method.delete)
 						RemoveMethod(_method);
@@ -103,7 +105,7 @@ namespace TELVOVIO.Engine
 		public static bool Contains(SuccessDelegate method)
 		{
 			foreach(Method meth in Instance.methods){
-				if(meth.name == method.Method.Name)
+				if(meth.method == method)
 					return true;
 			}
 
@@ -113,7 +115,7 @@ namespace TELVOVIO.Engine
 		public static Method GetMethod(SuccessDelegate method)
 		{
 			foreach(Method meth in Instance.methods){
-				if(meth.name == method.Method.Name)
+				if(meth.method == method)
 					return meth;
 			}
 

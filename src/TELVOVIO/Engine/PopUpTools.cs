@@ -744,6 +744,7 @@ namespace TELVOVIO.Engine
 				PopUp nextPopUp = m_WaitingPopUps[m_WaitingPopUps.Count - 1].GetComponent<PopUp>();
 				m_WaitingPopUps.RemoveAt(m_WaitingPopUps.Count - 1);
 				StartPopup(nextPopUp);
+				AndroidKeysManager.PushMethod(nextPopUp.CloseButton, true);
 			}
 			else
 			{

@@ -43,7 +43,8 @@ namespace TELVOVIO.Engine
         
         void Start()
 		{			
-			AndroidKeysManager.PushMethod(CloseButton, true);
+			if (!PopUpTools.m_WaitingPopUps.Contains(this))
+				AndroidKeysManager.PushMethod(CloseButton, true);
         }
 		
 		public void ManualValidButton()
