@@ -183,6 +183,7 @@ namespace TELVOVIO.Engine
 						);
 				}
 			}, (string _errorMessage)=>{
+				alteredOrForeignPlayerPrefs = true;
 
 			});
 		}
@@ -225,6 +226,7 @@ namespace TELVOVIO.Engine
 					);
 				}
 			}, (string _errorMessage)=>{
+				alteredOrForeignPlayerPrefs = true;
 				
 			});
 		}
