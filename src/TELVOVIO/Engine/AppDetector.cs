@@ -34,7 +34,7 @@ namespace TELVOVIO.Engine
             }
             else
             {
-                Install(appIdentifier, installURLAndroid);
+                Install(appIdentifier, Application.platform == RuntimePlatform.IPhonePlayer ? installURLIOS : installURLAndroid);
             }
         }
 
