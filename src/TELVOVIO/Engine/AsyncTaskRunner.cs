@@ -32,6 +32,7 @@ namespace TELVOVIO.Engine
 			}
 			
 			this.workerThread = new Thread(this.RunThreaded);
+			this.workerThread.IsBackground = true;
 			this.workerThread.Start();
 			
 			CoroutineRunner.Run(this.RunFinalizers());
@@ -103,7 +104,16 @@ namespace TELVOVIO.Engine
 					lock (this.sleepLock)
 					{
 						// Sleeps until AddTask pulses the lock after queuing work.
-						Monitor.Wait(this.sleepLock);
+						bool isEmpty;
+						lock (this.executableTasksLock)
+						{
+							isEmpty = this.executableTasks.Count == 0;
+						}
+						
+						if (isEmpty)
+						{
+							Monitor.Wait(this.sleepLock);
+						}
 					}
 					
 					continue;
