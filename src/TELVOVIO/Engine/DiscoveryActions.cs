@@ -51,9 +51,10 @@ namespace TELVOVIO.Engine
 			{
 				if (game.bundle_id != AccountManager.Instance.gameVersionParameters.bundleIdentifier)
 				{
+					GameObject newGame = null;
 					try
 					{
-						GameObject newGame = Instantiate(prefabGame) as GameObject;
+						newGame = Instantiate(prefabGame) as GameObject;
 						newGame.transform.parent = gameListView.transform;
 						newGame.transform.localScale = Vector3.one;
 						newGame.transform.localPosition = Vector3.zero;
@@ -67,8 +68,11 @@ namespace TELVOVIO.Engine
 						if(gridDynamicSize != null)
 							gridDynamicSize.m_item = newGame.GetComponent<UIWidget>();
 					}
-					catch (System.Exception)
+					catch (System.Exception e)
 					{
+						Debug.LogException(e);
+						if (newGame != null)
+							Destroy(newGame);
 					}
 				}
 			}
