@@ -143,6 +143,7 @@ namespace TELVOVIO.Engine
 				},
 				(string a_errorMessage) =>
 				{			
+					LoadDreamUniverseFailedRetry(a_errorMessage);
 				}
 			);		        
         }
@@ -234,6 +235,7 @@ namespace TELVOVIO.Engine
 				//-----------------------------------------------------   
 				(string _errorMessage) => 
 				{
+					LoadDreamUniverseFailedRetry(_errorMessage);
 				}
 			);			
 		}
