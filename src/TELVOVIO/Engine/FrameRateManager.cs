@@ -41,7 +41,7 @@ namespace TELVOVIO.Engine
             }
             else
             {
-                Application.targetFrameRate = 60;
+                Application.targetFrameRate = _minFPS;
             }
         }
 
