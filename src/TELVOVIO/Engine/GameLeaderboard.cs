@@ -30,6 +30,7 @@ namespace TELVOVIO.Engine
         public Tweener m_tweener;
 
         float m_lastRequestTime = -9000.0f;
+        bool m_requestPending;
 
         static public bool IsHidden
         {
@@ -92,10 +93,11 @@ namespace TELVOVIO.Engine
 
             if ((Time.time - m_lastRequestTime) > TIME_BETWEEN_REQUESTS)
             {
+                m_requestPending = true;
                 m_data.GetLeaderboard();
                 m_lastRequestTime = Time.time;
             }
-            else
+            else if (!m_requestPending)
             {
                 EventDelegate.Execute(m_data.m_onLeaderboardUpdated);
             }
@@ -114,6 +116,7 @@ namespace TELVOVIO.Engine
 
         void UpdateLeaderboard()
         {
+            m_requestPending = false;
             m_loading.SetActive(false);
 
             List<GameLeaderboardData.PlayerData> data = m_data.FinalLeaderboard;
@@ -147,6 +150,8 @@ namespace TELVOVIO.Engine
 
         void UpdateLeaderboardFailed()
         {                        
+            m_requestPending = false;
+            ResetRequestTime();
             m_message.text = m_data.FailedMessage;
             m_loading.SetActive(false);
             m_message.gameObject.SetActive(true);
