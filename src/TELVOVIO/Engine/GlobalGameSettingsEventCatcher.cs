@@ -112,7 +112,7 @@ namespace TELVOVIO.Engine
 
             m_validButton.onClick = new List<EventDelegate>() { new EventDelegate(GoToMainMenu), new EventDelegate(GlobalGameSettingsManager.Instance.SaveSettings), oldDelegate };
 
-            PopUpTools.SetValidText(m_instance.m_mainPopup, localizationKeys.Back);
+            PopUpTools.SetValidText(m_instance.m_mainPopup, LocalizationManager.Get(localizationKeys.Back));
         }
 
         public void GoToHelpMenu()
@@ -149,7 +149,7 @@ namespace TELVOVIO.Engine
                 }
             }
             m_validButton.onClick = new List<EventDelegate>() { new EventDelegate(GoToMainMenu), oldDelegate };
-            PopUpTools.SetValidText(m_instance.m_mainPopup, localizationKeys.Back);
+            PopUpTools.SetValidText(m_instance.m_mainPopup, LocalizationManager.Get(localizationKeys.Back));
         }
 
         public void GoToOrShowTermsOfService()
