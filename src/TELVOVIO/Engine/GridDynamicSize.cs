@@ -47,7 +47,7 @@ public class GridDynamicSize : BaseMonoBehaviour
     public void UpdateGridOffset()
     {
         UIPanel panel = m_grid.GetComponent<UIPanel>();
-        if (panel == null)
+        if (panel == null || m_item == null)
             return;
         panel.clipOffset = new Vector2(m_item.width, 0);
         m_grid.transform.localPosition = new Vector3(-panel.clipOffset.x, m_grid.transform.localPosition.y, m_grid.transform.localPosition.z);
