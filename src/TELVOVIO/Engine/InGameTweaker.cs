@@ -194,9 +194,9 @@ namespace TELVOVIO.Engine
 				// Destroyed or unset entries are skipped.
 				if(go!= null)
 				{
-					// The toggle starts from activeInHierarchy, and SetActive is applied with its
+					// The toggle starts from activeSelf, and SetActive is applied with its
 					// result every frame.
-					bool bActif = GUILayout.Toggle(go.activeInHierarchy, go.name );
+					bool bActif = GUILayout.Toggle(go.activeSelf, go.name );
                     go.SetActive(bActif);
 				}
 			}
