@@ -168,7 +168,6 @@ namespace TELVOVIO.Engine {
 
 		void StartLoadPages() {
 			loadingPages = false;
-			getLeaderboardFailed = false;
 			if (queueLoadingPages.Count > 0) {
 				int p = queueLoadingPages[0];
 				queueLoadingPages.RemoveAt(0);
@@ -181,8 +180,10 @@ namespace TELVOVIO.Engine {
 		}
 
 		void GetPage(int page) {
-			if (pagesLoaded.Contains(page))
+			if (pagesLoaded.Contains(page)) {
+				StartLoadPages();
 				return;
+			}
 			loadingPages = true;
 
 			Singleton<AccountManager>.Instance.GetLeaderboardScores(page, nbItemsByPage,
@@ -199,9 +200,12 @@ namespace TELVOVIO.Engine {
 				emptyLeaderboardLabel.text = LocalizationManager.Get(localizationKeys.LeaderboardBeTheFirst);
 			}
 			else {
-				getLeaderboardFailed = true;
 				ErrorHandler.AddErrorData("errmsg", _errorMessage);
-				ErrorHandler.DisplayMaskedMessage(LocalizationManager.Get(localizationKeys.LeaderboardGetFailTitle), LocalizationManager.Get(localizationKeys.LeaderboardGetFailMessage), null);
+				if (!getLeaderboardFailed)
+					ErrorHandler.DisplayMaskedMessage(LocalizationManager.Get(localizationKeys.LeaderboardGetFailTitle), LocalizationManager.Get(localizationKeys.LeaderboardGetFailMessage), null);
+				getLeaderboardFailed = true;
+				loading.SetActive(false);
+				Invoke("StartLoadPages", timerLoadingPage);
 			}
 		}
 
@@ -246,7 +250,7 @@ namespace TELVOVIO.Engine {
 				int idx = (int)referenceScore.rank - rank - 1;
 				goItem.transform.localPosition = new Vector3(0, (idx * itemHeight) + (247), 0);
 				FillData(goItem, score);
-				pageByGamerID.Add(score.gamer_id, (int)_json.page);
+				pageByGamerID[score.gamer_id] = (int)_json.page;
 
 				if (!allItemsbyPage.ContainsKey((int)_json.page)) {
 					allItemsbyPage[(int)_json.page] = new List<GameObject>();
@@ -275,6 +279,7 @@ namespace TELVOVIO.Engine {
 			else {
 				emptyLeaderboardLabel.gameObject.SetActive(false);
 			}
+			getLeaderboardFailed = false;
 
 			loading.SetActive(false);
 			leaderboard.GetComponent<UIScrollView>().ResetPosition();
@@ -422,6 +427,9 @@ namespace TELVOVIO.Engine {
 		}
 
 		public void GoToMyRank() {
+			if (myScore == null || !pageByGamerID.ContainsKey(myScore.gamer_id)) {
+				return;
+			}
 			lastScore = null;
 			currentPage = pageByGamerID[myScore.gamer_id];
 			int idx = allScores.IndexOf(myScore);
