@@ -194,9 +194,9 @@ public class ServicesTests
 		Assert.Equal(LocalNotificationAndroid.calls.Count / 2, LocalNotificationAndroid.calls.Count(c => c == "Cancel(EnerdjinnsRegenMax)"));
 		string schedule = LocalNotificationAndroid.calls.Last();
 		Assert.StartsWith("ScheduleNotif(EnerdjinnsRegenMax, Your enerdjinns are back, All your enerdjinns are ready: come and play!, ", schedule);
-		// Two enerdjinns at an hour each, and the hour of the current one: about three hours.
+		// Two enerdjinns at an hour each, the first of them under way: about two hours.
 		int delay = int.Parse(schedule.Split(' ').Last().TrimEnd(')'));
-		Assert.InRange(delay, 10700000, 10810000);
+		Assert.InRange(delay, 7100000, 7210000);
 		Run("resume");
 		Assert.Equal("Cancel(EnerdjinnsRegenMax)", LocalNotificationAndroid.calls.Last());
 	}

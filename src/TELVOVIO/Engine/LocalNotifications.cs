@@ -38,7 +38,7 @@ public class LocalNotificationsManager : TELVOVIO.Engine.Singleton<LocalNotifica
 		TimeSpan enerdjinnsRegenTimeSpan = new TimeSpan (0, (int)AccountManager.Instance.enerdjinnsRegenWaitMinutes, 0); 
 		TimeSpan timeBoundaryMax = currentTime + enerdjinnsRegenTimeSpan - DateTime.UtcNow;
 		int missingEnerdjinns = (int)AccountManager.Instance.enerdjinnsMaxNumber - (int)AccountManager.Instance.userAccount.enerdjinns;
-		int secToRegenMax = (int)AccountManager.Instance.enerdjinnsRegenWaitMinutes * 60 * missingEnerdjinns + (int)Math.Floor(timeBoundaryMax.TotalSeconds);
+		int secToRegenMax = (int)AccountManager.Instance.enerdjinnsRegenWaitMinutes * 60 * (missingEnerdjinns - 1) + (int)Math.Floor(timeBoundaryMax.TotalSeconds);
 		if (secToRegenMax > 1 && missingEnerdjinns > 0) {
             LocalNotifications.CancelNotif(EnerdjinnsRegenMax);
             LocalNotifications.ScheduleNotif (EnerdjinnsRegenMax, LocalizationManager.Get (localizationKeys.NotifEnerdjinnsMaxTitle), LocalizationManager.Get (localizationKeys.NotifEnerdjinnsMaxBody), secToRegenMax + 10);
