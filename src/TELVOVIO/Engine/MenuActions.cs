@@ -742,7 +742,8 @@ namespace TELVOVIO.Engine
 
 		public void HideLoader()
 		{
-			loaderTween.Hide(false);
+			if (loaderTween != null)
+				loaderTween.Hide(false);
 		}
 		
 		public void LaunchGameFromShop()
