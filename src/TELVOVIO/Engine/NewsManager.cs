@@ -92,7 +92,7 @@ namespace TELVOVIO.Engine
 		public void DisplayNews(){
 			foreach(News a in newsList){
 
-				if(a.isValid){			
+				if(a.isValid && a.lastCheckTime == default(DateTime)){			
 
 					JsonData json = JsonMapper.ToObject(a.json);
 
@@ -112,6 +112,7 @@ namespace TELVOVIO.Engine
 
 		private void OnClosePopup(News a_news){
 			a_news.lastCheckTime = System.DateTime.Now;
+			newsCheckedList[a_news.id] = CloudBuilderManager.DateTimeToIsoString(a_news.lastCheckTime);
 			SaveNewsChecked();
 		}
 
