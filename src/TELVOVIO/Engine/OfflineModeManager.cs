@@ -280,15 +280,18 @@ namespace TELVOVIO.Engine
 				string filename_version = GetPictureVersion(filename);
 				filename = GetPictureFilename(filename);
 
-				if(filename_version != picturesDictionary[filename].ToString()){
+				if(filename_version != GetPicturesDictionary()[filename].ToString()){
 					return new ResultError(ERROR_OUTDATED_PICTURE);
 				}					
 
 				string protocol = "file://";	
 				path = path.Replace("C:", string.Empty);
 
-				WWW www = new WWW(protocol + path + filename);
-				texture = www.textureNonReadable;
+				using(WWW www = new WWW(protocol + path + filename))
+				{
+					while(!www.isDone){}
+					texture = www.textureNonReadable;
+				}
 			}
 			catch(Exception e)
 			{
@@ -305,8 +308,11 @@ namespace TELVOVIO.Engine
 
 			if(FileExists(GameId, "picturesDictionary"))
 			{
-				string json = GetStringFromFile(GameId, "picturesDictionary").value.ToString();
-				picturesDictionary = JsonMapper.ToObject(json);
+				Result json = GetStringFromFile(GameId, "picturesDictionary");
+				if(json.error == null)
+					picturesDictionary = JsonMapper.ToObject(json.value.ToString());
+				else
+					picturesDictionary = new JsonData();
 			}
 			else{
 				picturesDictionary = new JsonData();
@@ -317,7 +323,7 @@ namespace TELVOVIO.Engine
 
 		private static void SetPictureInDictionary(string pictureFilename, string timestamp){
 
-			picturesDictionary[pictureFilename] = timestamp;
+			GetPicturesDictionary()[pictureFilename] = timestamp;
 
 			SetStringToFile(GameId, "picturesDictionary", JsonMapper.ToJson(picturesDictionary));
 
@@ -583,6 +589,7 @@ namespace TELVOVIO.Engine
 			if(OfflineModeManager.Instance == null){
 				return;
 			}			
+			Instance.training = value;
 
 			if(Instance.OnSetTraining != null){
 				Instance.OnSetTraining();
@@ -652,6 +659,9 @@ namespace TELVOVIO.Engine
 			
 			if(IsAnonymous())	
 			{
+				if(IsOffline())
+					SetOffline(false);
+				nbOfflinePing = 0;
 				EventDelegate.Execute(OnPingComplete);
 				return;
 			}
