@@ -122,6 +122,7 @@ namespace TELVOVIO.Engine
 			if(loader!=null && loader.error != null)
 			{
 				EventDelegate.Execute (onLoadFailed);
+				loader.Dispose();
 
 			}
 			else if(loadingPictureUrl == pictureUrl)
@@ -138,6 +139,10 @@ namespace TELVOVIO.Engine
 	
 				loader.Dispose();
 				loader = null;
+			}
+			else if(loader != null)
+			{
+				loader.Dispose();
 			}
 		}
 
