@@ -33,11 +33,14 @@ namespace TELVOVIO.Engine
 
 			#if  UNITY_IPHONE ||  UNITY_ANDROID || UNITY_BLACKBERRY || UNITY_WP8
 			enforceTouchOnMobile = true;
-			#endif
-
 			if(enforceTouchOnMobile && (pointerType == EPointerType.mouse)) {
 				pointerType = EPointerType.touch;
 			}
+			#else
+			if(enforceMouseOnDesktop && (pointerType == EPointerType.touch)) {
+				pointerType = EPointerType.mouse;
+			}
+			#endif
 			switch (pointerType) {
 			case EPointerType.mouse:
 				gameObject.AddComponent<MousePointerManager>();
