@@ -58,7 +58,7 @@ namespace TELVOVIO.Engine
 		public static void StartPopup(PopUp pItem)
 		{
 			GameObject go = pItem.gameObject;
-			if (PopUpTools.m_instance != null && PopUpTools.m_instance != go)
+			if (PopUpTools.m_instance != null && PopUpTools.m_instance != pItem)
 			{
 				StopPopup(pItem);
 				PopUpTools.m_WaitingPopUps.Insert(0, go.GetComponent<PopUp>());
@@ -668,14 +668,14 @@ namespace TELVOVIO.Engine
 
 		public static PopUp CreateErrorHelpBox(string aTitle, string aMessage, bool aErrorOverlay = false, GameObject aPrefab = null)
 		{
-			GameObject prefab = Resources.Load(m_oopsPrefabPath) as GameObject;
+			GameObject prefab = aPrefab != null ? aPrefab : Resources.Load(m_oopsPrefabPath) as GameObject;
 			PopUp box = CreateHelpBox(aTitle, aMessage, aErrorOverlay, prefab);
 			return box;
 		}
 
 		public static PopUp CreateErrorActionBox(string aTitle, string aMessage, List<EventDelegate> aActions, string aValidText = "", GameObject aPrefab = null)
 		{
-			GameObject prefab = Resources.Load(m_oopsPrefabPath) as GameObject;
+			GameObject prefab = aPrefab != null ? aPrefab : Resources.Load(m_oopsPrefabPath) as GameObject;
 			PopUp box = CreateActionBox(aTitle, aMessage, aActions, aValidText, prefab);
 			return box;
 		}
@@ -691,7 +691,7 @@ namespace TELVOVIO.Engine
 
 		public static PopUp CreateErrorDialogBox(string aTitle, string aMessage, List<EventDelegate> aActions, List<EventDelegate> aOnCloseActions = null, string aValidText = "", bool aErrorOverlay = false, GameObject aPrefab = null)
 		{
-			GameObject prefab = Resources.Load(m_oopsPrefabPath) as GameObject;
+			GameObject prefab = aPrefab != null ? aPrefab : Resources.Load(m_oopsPrefabPath) as GameObject;
 			PopUp box = CreateDialogBox(aTitle, aMessage, aActions, aOnCloseActions, null, aValidText, aErrorOverlay, prefab);
 			return box;
 		}
