@@ -106,7 +106,11 @@ namespace TELVOVIO.Engine
 				}
 				else
 				{
+					AndroidKeysManager.RemoveMethod(m_instance.Cancel);
 					DestroyPause();
+					if(_onCancel != null)
+						_onCancel();
+					return;
 				}
 
 				if(OfflineModeManager.IsTraining())
@@ -171,6 +175,7 @@ namespace TELVOVIO.Engine
 
 		void OnErrorUserSpendBoosterTokens(string _errorMessage)
 		{
+			onTransaction = false;
 			ShowErrorBuyBoosters("ERROR SPEND BOOSTER TOKENS : " + _errorMessage);
 			ErrorHandler.AddErrorData("errmsg", _errorMessage);
 
