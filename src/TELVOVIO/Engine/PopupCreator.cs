@@ -157,7 +157,7 @@ public class PopupCreator
 					gameObject = Effect(args, popup.m_container);
 				}
 
-				if(args.Keys.Contains("actions"))
+				if(gameObject != null && args.Keys.Contains("actions"))
 				{
 					JsonData actions = args["actions"];
 
@@ -178,7 +178,7 @@ public class PopupCreator
 								MethodInfo theMethod = theType.GetMethod((string) action["methodName"], BindingFlags.Public | BindingFlags.Static);
 								if(theMethod != null) {
 									ParameterInfo[] parameters = theMethod.GetParameters();
-									JsonData actionArgs = action["args"];
+									JsonData actionArgs = action.Keys.Contains("args") ? action["args"] : null;
 
 									List<object> methodArgs = new List<object>();
 									for (var i = 0; i < parameters.Length; ++i) {
