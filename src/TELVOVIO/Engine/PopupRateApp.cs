@@ -122,7 +122,7 @@ namespace TELVOVIO.Engine
 
         private static void _Show()
         {
-            if (alreadyRated && !m_force)
+            if ((alreadyRated || m_instance != null) && !m_force)
             {
                 return;
             }
