@@ -45,7 +45,7 @@ namespace TELVOVIO.Engine
 			for(int i = 0;i<filters.Length;i++)
 			{
 				combine[i].mesh = filters[i].sharedMesh;
-				combine[i].transform = filters[i].transform.localToWorldMatrix;
+				combine[i].transform = transform.worldToLocalMatrix * filters[i].transform.localToWorldMatrix;
 			}	
 			
 			Mesh mesh = new Mesh();
