@@ -3,7 +3,7 @@
  * exactly when the intro ends. Play, and OnStart when play-on-awake is set, set the schedule time
  * to the current dspTime and queue the intro. Each PlaySound call puts a clip on the next source
  * in the rotation, schedules it at nextEventTime and moves that time on by the clip's length.
- * Update queues the looped clip whenever the schedule time is less than 0.1 s away.
+ * Update queues the looped clip once, when the schedule time is less than 0.1 s away.
  */
 using UnityEngine;
 
@@ -40,11 +40,12 @@ namespace TELVOVIO.Engine{
 				return ;
 			double time = AudioSettings.dspTime ;
 			// Queues ahead by 0.1 s: a 4 s intro started at dspTime 10.0 sets this to 14.0, so the
-			// loop is queued once dspTime passes 13.9. Each queue adds the loop length again, so
-			// this fires again every loop length.
+			// loop is queued once dspTime passes 13.9. The looped clip then repeats on its own
+			// source, so it is queued only once.
 			if (time + 0.1f >  nextEventTime)
 			{
 				PlaySound(LoopedSound, false);
+				_bStarted = false;
 			}
 		}
 
@@ -64,11 +65,12 @@ namespace TELVOVIO.Engine{
 			if (Singleton<AudioSourceManager>.Instance)
 				Singleton<AudioSourceManager>.Instance.RegisterSound(sources[currentAudioSourceIndex]);
 
+			AudioSource scheduledSource = sources[currentAudioSourceIndex];
 			++currentAudioSourceIndex;
 			if (currentAudioSourceIndex >= channelCount)
 				currentAudioSourceIndex = 0;
 			
-			return sources[currentAudioSourceIndex];
+			return scheduledSource;
 		}
 
 		public override AudioSource Play()
