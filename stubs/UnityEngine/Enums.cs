@@ -39,7 +39,8 @@ namespace UnityEngine
 		Began,
 		Moved,
 		Stationary,
-		Ended
+		Ended,
+		Canceled
 	}
 
 	public enum SendMessageOptions

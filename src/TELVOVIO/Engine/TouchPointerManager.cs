@@ -25,6 +25,7 @@ namespace TELVOVIO.Engine
 					_sendPointerDown(id, pos);
 					break;
 				case TouchPhase.Ended:
+				case TouchPhase.Canceled:
 					_sendPointerUp(id, pos);
 					break;
 				case TouchPhase.Moved:
@@ -36,7 +37,15 @@ namespace TELVOVIO.Engine
 		
 		public override Vector2 getPointerPosition(int id) 
 		{
-			return Input.GetTouch(id).position;
+			for(int i=0; i<Input.touchCount; i++) {
+				Touch touch = Input.GetTouch(i);
+				if(touch.fingerId == id) {
+					Vector2 pos = touch.position;
+					pos.y = Screen.height - pos.y - 1;
+					return pos;
+				}
+			}
+			return Vector2.zero;
 		}
 		
 		private void _reset() {
