@@ -45,7 +45,7 @@ namespace TELVOVIO.Engine{
 		/// its active height. After that the values are reused.
 		/// </summary>
 		public static void CheckInit() {
-			if( Singleton<TweenManager>.Instance.screenWidth == 0f && Singleton<TweenManager>.Instance.screenWidth == 0f ) {
+			if( Singleton<TweenManager>.Instance.screenWidth == 0f || Singleton<TweenManager>.Instance.screenHeight == 0f ) {
 				UIPanel panel = UIRoot.list[0].GetComponent<UIPanel>();
 				Singleton<TweenManager>.Instance.screenWidth = panel.width;
 				Singleton<TweenManager>.Instance.screenHeight = UIRoot.list[0].activeHeight; 
