@@ -126,7 +126,7 @@ namespace TELVOVIO.Engine{
 
 		void Update() {
 			AddTweensIfNeeded();
-			speed = (transform.localPosition - previousPos) / Time.deltaTime;
+			speed = Time.deltaTime > 0f ? (transform.localPosition - previousPos) / Time.deltaTime : Vector3.zero;
 			previousPos = transform.localPosition;
 
 			// A request is held while a tween is in progress. A show waits m_showDelay plus
@@ -293,7 +293,9 @@ namespace TELVOVIO.Engine{
 				}
 			}
 
+			m_tweensAdded = false;
 			AddTweensIfNeeded();
+			m_UITweeners.RemoveAll( t => Array.IndexOf( currentTweeners, t ) >= 0 && ( t.tweenGroup == TweenManager.Instance.tweenInGroup || t.tweenGroup == TweenManager.Instance.tweenOutGroup ) );
 		}
 
 		public bool AutoDelay {
@@ -326,7 +328,7 @@ namespace TELVOVIO.Engine{
 				}
 			} else {
 				a_gameObject.SetActive(true);
-				if( tweener != null && !tweener.showOnEnable ) {
+				if( tweener != null ) {
 					tweener.Show( false );
 				}
 			}
@@ -341,8 +343,11 @@ namespace TELVOVIO.Engine{
 				if( a_gameObject.activeSelf && tweener.deactivateOnHidden ) {
 					tweener.Hide( false );
 				} else {
+					bool wasActive = a_gameObject.activeSelf;
 					a_gameObject.SetActive(false);
-					EventDelegate.Execute(tweener.callbackOnHidden);
+					if( wasActive ) {
+						EventDelegate.Execute(tweener.callbackOnHidden);
+					}
 				}
 			} else {
 				a_gameObject.SetActive(false);
