@@ -290,6 +290,8 @@ namespace TELVOVIO.ClanOfTheCloud
 			public override string ToString()
 			{
 				string _data = "User_OutlineResult >> ";
+				if (outline != null)
+				{
 				_data += "network: " + this.outline.network;
 				_data += ", networkid: " + this.outline.networkid;
 				_data += ", registerTime: " + this.outline.registerTime + " (" + CloudBuilderManager.IsoStringToDateTime(this.outline.registerTime) + ")";
@@ -316,6 +318,7 @@ namespace TELVOVIO.ClanOfTheCloud
 				}
 				_data += ", servertime: " + this.outline.servertime + " (" + CloudBuilderManager.IsoStringToDateTime(this.outline.servertime) + ")";
 				_data += ", gamer_id: " + this.outline.gamer_id;
+				}
 				_data += ", _error: " + this._error;
 				_data += ", _httpcode: " + _httpcode;
 				return _data;
