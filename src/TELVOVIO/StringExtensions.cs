@@ -122,6 +122,15 @@ namespace TELVOVIO
 							t_result += '\0';
 							t_i++;
 							continue;
+						case 'u':
+							ushort t_code;
+							if(t_i + 5 < inputString.Length && ushort.TryParse(inputString.Substring(t_i + 2, 4), System.Globalization.NumberStyles.AllowHexSpecifier, System.Globalization.CultureInfo.InvariantCulture, out t_code))
+							{
+								t_result += (char)t_code;
+								t_i += 5;
+								continue;
+							}
+							break;
 					}
 				}
 
