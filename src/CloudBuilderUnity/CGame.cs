@@ -82,14 +82,14 @@ namespace CloudBuilderUnity {
 
 
         static CGame() {
-            Register_CGame_ScoreDone(CGame_ScoreDone);
-            Register_CGame_GetRankDone(CGame_GetRankDone);
-            Register_CGame_BestHighScoreDone(CGame_BestHighScoreDone);
-            Register_CGame_CenteredScoreDone(CGame_CenteredScoreDone);
-            Register_CGame_UserBestScoresDone(CGame_UserBestScoresDone);
-            Register_CGame_KeyValueReadDone(CGame_KeyValueReadDone);
-            Register_CGame_BinaryReadDone(CGame_BinaryReadDone);
-            Register_CGame_BatchDone(CGame_BatchDone);
+            Register_CGame_ScoreDone(CUser.Keep<CloudBuilderDelegate>(CGame_ScoreDone));
+            Register_CGame_GetRankDone(CUser.Keep<CloudBuilderDelegate>(CGame_GetRankDone));
+            Register_CGame_BestHighScoreDone(CUser.Keep<CloudBuilderDelegate>(CGame_BestHighScoreDone));
+            Register_CGame_CenteredScoreDone(CUser.Keep<CloudBuilderDelegate>(CGame_CenteredScoreDone));
+            Register_CGame_UserBestScoresDone(CUser.Keep<CloudBuilderDelegate>(CGame_UserBestScoresDone));
+            Register_CGame_KeyValueReadDone(CUser.Keep<CloudBuilderDelegateWithString>(CGame_KeyValueReadDone));
+            Register_CGame_BinaryReadDone(CUser.Keep<CloudBuilderDelegateBinaryWithString>(CGame_BinaryReadDone));
+            Register_CGame_BatchDone(CUser.Keep<CloudBuilderDelegateWithString>(CGame_BatchDone));
 
             KeyValueReadDoneMap = new Dictionary<string, CloudBuilderDelegate>();
             BinaryReadDoneMap = new Dictionary<string, CloudBuilderDelegateBinary>();

@@ -272,20 +272,20 @@ namespace CloudBuilderUnity
         
         static CMatchManager()
         {
-            Register_CMatchManager_HLCreateMatchDone( CMatchManager_HLCreateMatchDone );
-            Register_CMatchManager_HLJoinMatchDone( CMatchManager_HLJoinMatchDone );
-            Register_CMatchManager_HLRestoreMatchDone( CMatchManager_HLRestoreMatchDone );
-            Register_CMatchManager_CreateMatchDone( CMatchManager_CreateMatchDone );
-            Register_CMatchManager_ListMatchesDone( CMatchManager_ListMatchesDone );
-            Register_CMatchManager_FetchMatchDone( CMatchManager_FetchMatchDone );
-            Register_CMatchManager_JoinMatchDone( CMatchManager_JoinMatchDone );
-            Register_CMatchManager_InvitePlayerDone( CMatchManager_InvitePlayerDone );
-            Register_CMatchManager_DismissInvitationDone( CMatchManager_DismissInvitationDone );
-            Register_CMatchManager_PostMoveDone( CMatchManager_PostMoveDone );
-            Register_CMatchManager_DrawFromShoeDone( CMatchManager_DrawFromShoeDone );
-            Register_CMatchManager_LeaveMatchDone( CMatchManager_LeaveMatchDone );
-            Register_CMatchManager_FinishMatchDone( CMatchManager_FinishMatchDone );
-            Register_CMatchManager_DeleteMatchDone( CMatchManager_DeleteMatchDone );
+            Register_CMatchManager_HLCreateMatchDone( CUser.Keep<MatchResultInternalDelegate>( CMatchManager_HLCreateMatchDone ) );
+            Register_CMatchManager_HLJoinMatchDone( CUser.Keep<MatchResultInternalDelegate>( CMatchManager_HLJoinMatchDone ) );
+            Register_CMatchManager_HLRestoreMatchDone( CUser.Keep<MatchResultInternalDelegate>( CMatchManager_HLRestoreMatchDone ) );
+            Register_CMatchManager_CreateMatchDone( CUser.Keep<CloudBuilderDelegate>( CMatchManager_CreateMatchDone ) );
+            Register_CMatchManager_ListMatchesDone( CUser.Keep<CloudBuilderDelegate>( CMatchManager_ListMatchesDone ) );
+            Register_CMatchManager_FetchMatchDone( CUser.Keep<CloudBuilderDelegate>( CMatchManager_FetchMatchDone ) );
+            Register_CMatchManager_JoinMatchDone( CUser.Keep<CloudBuilderDelegate>( CMatchManager_JoinMatchDone ) );
+            Register_CMatchManager_InvitePlayerDone( CUser.Keep<CloudBuilderDelegate>( CMatchManager_InvitePlayerDone ) );
+            Register_CMatchManager_DismissInvitationDone( CUser.Keep<CloudBuilderDelegate>( CMatchManager_DismissInvitationDone ) );
+            Register_CMatchManager_PostMoveDone( CUser.Keep<CloudBuilderDelegate>( CMatchManager_PostMoveDone ) );
+            Register_CMatchManager_DrawFromShoeDone( CUser.Keep<CloudBuilderDelegate>( CMatchManager_DrawFromShoeDone ) );
+            Register_CMatchManager_LeaveMatchDone( CUser.Keep<CloudBuilderDelegate>( CMatchManager_LeaveMatchDone ) );
+            Register_CMatchManager_FinishMatchDone( CUser.Keep<CloudBuilderDelegate>( CMatchManager_FinishMatchDone ) );
+            Register_CMatchManager_DeleteMatchDone( CUser.Keep<CloudBuilderDelegate>( CMatchManager_DeleteMatchDone ) );
         }
 #endregion
 

@@ -330,7 +330,7 @@ namespace CloudBuilderUnity
 		private static Dictionary<string, CEventListener> EventListenerMap;
 		private static List<System.Delegate> NativeCallbacks = new List<System.Delegate>();
 
-		private static T Keep<T>(T aCallback) where T : class
+		internal static T Keep<T>(T aCallback) where T : class
 		{
 			NativeCallbacks.Add(aCallback as System.Delegate);
 			return aCallback;
