@@ -27,14 +27,18 @@ public class PlayerStartTests
 	[Fact]
 	public void NewerVersionMinShowsTheInstallPopupAndStays()
 	{
-		string directory = NewDataDirectory();
-		WriteSeed(directory, global => global["private"]["versionMin"] = "2.0");
-		Host.Start(directory);
-		Run("wait 5");
-		Assert.Equal("LogoScreen", Application.loadedLevelName);
-		string popup = Host.Execute("show " + Popups + "PopUpPanel");
-		Assert.Contains("New version", popup);
-		Assert.Contains("Install", popup);
+		// A minimum with more parts than the game's own version counts the missing parts as 0.
+		foreach (string versionMin in new[] { "2.0", "1.0.1" })
+		{
+			string directory = NewDataDirectory("NewerVersionMin" + versionMin);
+			WriteSeed(directory, global => global["private"]["versionMin"] = versionMin);
+			Host.Start(directory);
+			Run("wait 5");
+			Assert.Equal("LogoScreen", Application.loadedLevelName);
+			string popup = Host.Execute("show " + Popups + "PopUpPanel");
+			Assert.Contains("New version", popup);
+			Assert.Contains("Install", popup);
+		}
 	}
 
 	[Fact]

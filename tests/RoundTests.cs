@@ -147,6 +147,20 @@ public class RoundTests
 	}
 
 	[Fact]
+	public void WithNoPriceForTheFailureBoosterTheTimeOutEndsTheRound()
+	{
+		string directory = NewDataDirectory();
+		WriteSeed(directory, global => global["private"]["boosters"].AsObject().Remove("Chrono"));
+		Host.Start(directory);
+		Run("wait 3", "click /UI Root/Menu/LoginPanel/Choice/GuestButton", "wait 5");
+		Play();
+		CloseTutorial();
+		AccountManager.Instance.userAccount.gamesPlayedToShowBoosters = 3;
+		Run("wait 92");
+		Assert.True(Detective.GameOver);
+	}
+
+	[Fact]
 	public void PauseHidesTheItemsAndStopsTheClockUntilResumedOrLeftForANewRound()
 	{
 		LogIn();

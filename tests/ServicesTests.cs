@@ -117,6 +117,10 @@ public class ServicesTests
 		Run("click " + Popups + "PopUpPanel/Container/ButtonValid", "wait 1", "click " + Popups + "PopUpPanel/Container/ButtonValid", "wait 1");
 		Run("backend on", "wait 50");
 		Assert.False(OfflineModeManager.IsOffline());
+		// Offline out of a round is the training mode: the player is asked to go back online.
+		Assert.Contains("ONLINE AGAIN", Host.Execute("show " + Popups));
+		Run("click " + Popups + "PopUpOopsPanel/Container/ButtonValid", "wait 1");
+		Assert.False(OfflineModeManager.IsTraining());
 		Assert.DoesNotContain("(disabled)", Host.Execute("show " + Side + "DiscoveryButton"));
 		Assert.Contains("[ico_connexion]", Host.Execute("show /UI Root/Menu/MenuPanel/TopArea/Ping"));
 	}
