@@ -285,8 +285,8 @@ public class Detective : TELVOVIO.Engine.Singleton<Detective>
 	{
 		Grid.OnDrainEnd -= GridDrainedListener;
 		RaiseGameStateEvent(OnGameOver);
-		float dwa = Settings.Get().Detective.WaitBeforeScoreAnim;
-		Instance.Invoke("TriggerJDScore", dwa > 0f ? dwa : 0f);
+		float waitBeforeScoreAnim = Settings.Get().Detective.WaitBeforeScoreAnim;
+		Instance.Invoke("TriggerJDScore", waitBeforeScoreAnim > 0f ? waitBeforeScoreAnim : 0f);
 	}
 
 	public static void ResetEvents()

@@ -253,10 +253,10 @@ namespace CasualUtilities
         {
             var newKeyPoint = new GameObject();
             newKeyPoint.transform.position = p_postion;
-            var akp = newKeyPoint.AddComponent<CutsceneKeyPoint>();
-            akp.Camera = this;
-            akp.IndexInKeypointsList = this.m_cutsceneKeyPoints.Count;
-            this.m_cutsceneKeyPoints.Add(akp);
+            var keyPoint = newKeyPoint.AddComponent<CutsceneKeyPoint>();
+            keyPoint.Camera = this;
+            keyPoint.IndexInKeypointsList = this.m_cutsceneKeyPoints.Count;
+            this.m_cutsceneKeyPoints.Add(keyPoint);
         }
 
         /// <summary>
