@@ -29,8 +29,7 @@ public class TutorialScreenParameters : TELVOVIO.Engine.BaseScriptableObject
 
     public static TutorialScreenParameters Get()
     {
-        TutorialScreenParameters m_parameters = Resources.Load(path) as TutorialScreenParameters;
-        return m_parameters;
+        return Resources.Load(path) as TutorialScreenParameters;
     }
 
     /*****************************************************************************

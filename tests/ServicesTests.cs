@@ -74,8 +74,7 @@ public class ServicesTests
 	[Fact]
 	public void OfflineCacheIsEncryptedAndReadsBack()
 	{
-		string directory = Typed.NewDataDirectory();
-		Host.Start(directory);
+		Host.Start(Typed.NewDataDirectory());
 		Run("wait 1");
 		Assert.Null(OfflineModeManager.SetStringToFile("private", "picturesDictionary", "{\"avatar_1.png\":\"12\"}").error);
 		string file = Directory.GetFiles(Application.persistentDataPath).Single(f => !f.EndsWith(".json") && !Path.GetFileName(f).StartsWith("PlayerPrefs"));
@@ -291,8 +290,7 @@ public class ServicesTests
 	[Fact]
 	public void DebugToolsTweakSaveReloadMailAndMeasure()
 	{
-		string directory = Typed.NewDataDirectory();
-		Host.Start(directory);
+		Host.Start(Typed.NewDataDirectory());
 		Run("wait 3");
 		Tweak speed = new Tweak { value = 3 };
 		InGameTweaker tweaker = InGameTweaker.Instance;

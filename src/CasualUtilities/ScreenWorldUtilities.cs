@@ -114,8 +114,7 @@ namespace CasualUtilities
         /// </returns>
         public static Vector3 WorldToScreen(Vector3 p_v3WorldPosition)
         {
-            var res = Camera.main.WorldToScreenPoint(p_v3WorldPosition);
-            return res;
+            return Camera.main.WorldToScreenPoint(p_v3WorldPosition);
         }
 
         /// <summary>

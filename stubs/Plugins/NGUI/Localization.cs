@@ -49,8 +49,7 @@ public static class Localization
 
 	public static string Get(string key)
 	{
-		string text = Text(key);
-		return text ?? key;
+		return Text(key) ?? key;
 	}
 
 	/// Reads a CSV asset; without merge, what was loaded before is dropped.
