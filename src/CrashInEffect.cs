@@ -134,7 +134,7 @@ public class CrashInEffect : Effect
 		if(nbOfPointsOnPath > 2)
 		{
 			int nbNonLinPoints = nbOfPointsOnPath - 2;	// random / non linearized points
-			Vector3 posOffset = (endPoint - startPoint) / (float)(nbNonLinPoints + 1);
+			Vector3 posOffset = (endPoint - startPoint) / (nbNonLinPoints + 1);
 			bool firstHalfSameSign = Random.Range(0,2) == 0;
 			Vector3 sideVec = Vector3.Cross(posOffset, Vector3.forward).normalized * (firstHalfSameSign ? 1.0f : -1.0f);
 			int halfNbPoints = Mathf.CeilToInt(nbNonLinPoints * 0.5f);
@@ -143,7 +143,7 @@ public class CrashInEffect : Effect
 			for(int i = 1; i <= nbNonLinPoints; ++i)
 			{	
 				float coeff = (float)((halfNbPoints - (i % halfNbPoints)) / (float)halfNbPoints * zLim);
-				path[i] = startPoint + posOffset * (float)i + sideVec * coeff;
+				path[i] = startPoint + posOffset * i + sideVec * coeff;
 			}
 		}
 		

@@ -92,7 +92,7 @@ public class Grid : Singleton<Grid>
     {
         get
         {
-            return (float)Count / (float)Capacity;
+            return (float)Count / Capacity;
         }
         set { FillToPercentage(value); }
     }

@@ -23,9 +23,9 @@ namespace CloudBuilderStub
 					Answer(call, Obj());
 					break;
 				case "CClan_isSetup":
-					return (IntPtr)(setup ? 1 : 0);
+					return setup ? 1 : 0;
 				case "CClan_isUserLogged":
-					return (IntPtr)(user != null ? 1 : 0);
+					return user != null ? 1 : 0;
 				case "CClan_Ping":
 					if (PingsUnanswered)
 					{

@@ -167,7 +167,7 @@ namespace CloudBuilderStub
 			public readonly int Count;
 			public Args(IntPtr* values, int count) { this.values = values; Count = count; }
 			public string S(int i) { return Marshal.PtrToStringUTF8(values[i]); }
-			public long L(int i) { return (long)values[i]; }
+			public long L(int i) { return values[i]; }
 			public int I(int i) { return (int)(long)values[i]; }
 			public bool B(int i) { return (int)(long)values[i] != 0; }
 			public JsonData J(int i) { string s = S(i); return string.IsNullOrEmpty(s) ? Obj() : JsonMapper.ToObject(s); }

@@ -29,7 +29,7 @@ public class EventDelegate
 			{
 				if (string.IsNullOrEmpty(this.field) || obj == null)
 					return obj;
-				foreach (object owner in obj is GameObject ? (object[])((GameObject)obj).GetComponents<Component>() : new object[] { obj })
+				foreach (object owner in obj is GameObject ? ((GameObject)obj).GetComponents<Component>() : new object[] { obj })
 				{
 					MemberInfo[] members = owner.GetType().GetMember(this.field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 					if (members.Length > 0)
