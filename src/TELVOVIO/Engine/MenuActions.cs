@@ -603,9 +603,9 @@ namespace TELVOVIO.Engine
 			prefab.transform.position = BoosterTokensIcon.transform.position;
 			prefab.SetActive(true);
 			
-			TweenPosition tweena = TweenPosition.Begin(prefab, 0.8f, GoOutTargetTransform.position);
-			tweena.method = UITweener.Method.EaseOut;
-			tweena.SetOnFinished(delegate
+			TweenPosition tween = TweenPosition.Begin(prefab, 0.8f, GoOutTargetTransform.position);
+			tween.method = UITweener.Method.EaseOut;
+			tween.SetOnFinished(delegate
 			{
 				Destroy(prefab);
 				if (isLast)

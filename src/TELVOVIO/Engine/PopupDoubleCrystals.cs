@@ -39,20 +39,20 @@ namespace TELVOVIO.Engine
 
 		private void Sparkling()
 		{
-			int num = 0;
-			foreach (Transform obj in sparklesPositions)
+			int index = 0;
+			foreach (Transform sparklePosition in sparklesPositions)
 			{
-				GameObject gameObject = (GameObject) Instantiate(prefabSparkles);
-				gameObject.transform.parent = prefabSparkles.transform.parent;
-				gameObject.transform.localScale = obj.localScale;
-				gameObject.transform.localPosition = obj.localPosition;
-				gameObject.transform.Find("Texture").GetComponent<TweenColor>().delay = (float) num * 0.5f;
-				gameObject.transform.Find("Texture").GetComponent<TweenScale>().delay = (float) num * 0.5f;
-				gameObject.transform.Find("Texture").GetComponent<TweenRotation>().delay = (float) num * 0.5f;
-				gameObject.transform.Find("Texture").GetComponent<TweenRotation>().to.z = -180f;
-				gameObject.SetActive(true);
-				Destroy(gameObject, 5f);
-				num++;
+				GameObject sparkle = (GameObject) Instantiate(prefabSparkles);
+				sparkle.transform.parent = prefabSparkles.transform.parent;
+				sparkle.transform.localScale = sparklePosition.localScale;
+				sparkle.transform.localPosition = sparklePosition.localPosition;
+				sparkle.transform.Find("Texture").GetComponent<TweenColor>().delay = index * 0.5f;
+				sparkle.transform.Find("Texture").GetComponent<TweenScale>().delay = index * 0.5f;
+				sparkle.transform.Find("Texture").GetComponent<TweenRotation>().delay = index * 0.5f;
+				sparkle.transform.Find("Texture").GetComponent<TweenRotation>().to.z = -180f;
+				sparkle.SetActive(true);
+				Destroy(sparkle, 5f);
+				index++;
 			}
 		}
 
@@ -189,8 +189,8 @@ namespace TELVOVIO.Engine
 				GameObject resource = ResourcesManager.Load("PlayerResources") as GameObject;
 				if (resource != null)
 				{
-					GameObject gameObject = UnifiedUIRootTools.AddChild(resource.GetComponent<PlayerResources>().panelPopupPacks);
-					UIPanel uipanel = gameObject.GetComponent<UIPanel>();
+					GameObject popupPacks = UnifiedUIRootTools.AddChild(resource.GetComponent<PlayerResources>().panelPopupPacks);
+					UIPanel uipanel = popupPacks.GetComponent<UIPanel>();
 					NGUITools.BringForward(uipanel.gameObject);
 				}
 			}

@@ -21,7 +21,7 @@ namespace TELVOVIO.Engine
 
 		protected void Start()
 		{
-			IsInitialized();
+			InitializeSources();
 			OnStart();
 		}
 
@@ -41,7 +41,7 @@ namespace TELVOVIO.Engine
 		/// <summary>
 		/// Makes sure the sources exist, adding channelCount of them when none were set.
 		/// </summary>
-		protected void IsInitialized()
+		protected void InitializeSources()
 		{
 			if (sources == null || sources.Length == 0)
 			{
@@ -100,7 +100,7 @@ namespace TELVOVIO.Engine
 
 		protected AudioSource PlayClip(AudioClip clip)
 		{
-			IsInitialized();
+			InitializeSources();
 			AudioSource source = sources[currentAudioSourceIndex];
 			source.clip = clip;
 			source.loop = false;

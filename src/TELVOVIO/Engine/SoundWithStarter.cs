@@ -51,7 +51,7 @@ namespace TELVOVIO.Engine{
 
 		AudioSource PlaySound(AudioClip p_Audio, bool p_bStarter)
 		{
-			IsInitialized();
+			InitializeSources();
 			sources[currentAudioSourceIndex].clip = p_Audio;
 			// Only active sources are scheduled, but nextEventTime still advances, so the timeline
 			// stays the same when a source is inactive.
