@@ -37,7 +37,7 @@ namespace TELVOVIO.Engine
             if (averageFPS < 45)
             {
                 _minFPS = 30;
-                Application.targetFrameRate = 30;
+                Application.targetFrameRate = _minFPS;
             }
             else
             {
