@@ -46,6 +46,12 @@ namespace TELVOVIO
 			return t_result;
 		}
 
+		// A countdown as MM:SS, the hours before them once an hour or more is left.
+		public static string ToCountdown(this TimeSpan _this)
+		{
+			return (_this.TotalHours >= 1 ? ((int)_this.TotalHours).ToString() + ":" : string.Empty) + _this.Minutes.ToString().FillWithZeros(2) + ":" + _this.Seconds.ToString().FillWithZeros(2);
+		}
+
 
 		public static string MakeThousandSeparations(this string _this)
 		{

@@ -183,7 +183,7 @@ namespace TELVOVIO.Engine
 			TimeSpan dif = endTime - currentDate;
 			if(difMinute > new TimeSpan(0))
 			{
-				string timeLeft = (dif.TotalHours >= 1 ? ((int)dif.TotalHours).ToString() + ":" : string.Empty) + StringExtensions.FillWithZeros(dif.Minutes.ToString(), 2) + ":" + StringExtensions.FillWithZeros(dif.Seconds.ToString(), 2);
+				string timeLeft = dif.ToCountdown();
 				okLabel.text = labelText + " [b][c][" + "fad500" + "]" + timeLeft + "[-][/c][/b]";
 				playLabel.text = labelText + " [b][c][" + "fad500" + "]" + timeLeft + "[-][/c][/b]";
 			}

@@ -287,7 +287,7 @@ public class PopupMultiplier : Singleton<PopupMultiplier>
         if (deltaHour > new TimeSpan(0))
         {
             string text = LocalizationManager.Get("PopupMultiplierHurryText");
-            string str = (deltaHour.TotalHours >= 1 ? ((int)deltaHour.TotalHours).ToString() + ":" : string.Empty) + deltaMinute.Minutes.ToString().FillWithZeros(2) + ":" + deltaMinute.Seconds.ToString().FillWithZeros(2);
+            string str = deltaMinute.ToCountdown();
             hurryText.text = string.Format(text, "[b][c][fad500]" + str + "[-][/c][/b]");
         }
         else

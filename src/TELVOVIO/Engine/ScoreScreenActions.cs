@@ -784,7 +784,7 @@ namespace TELVOVIO.Engine
 
 			if (diffTime > new TimeSpan(0))
 			{
-				replayLabel.text = replayText + " [b][c][fad500]" + (diffTimePrint.TotalHours >= 1 ? ((int)diffTimePrint.TotalHours).ToString() + ":" : string.Empty) + diffTimePrint.Minutes.ToString().FillWithZeros(2) + ":" + diffTimePrint.Seconds.ToString().FillWithZeros(2) + "[-][/c][/b]";
+				replayLabel.text = replayText + " [b][c][fad500]" + diffTimePrint.ToCountdown() + "[-][/c][/b]";
 			}
 			else
 			{
