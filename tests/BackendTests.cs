@@ -4,6 +4,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
+using CloudBuilderUnity;
 using CloudBuilderStub;
 using TELVOVIO.ClanOfTheCloud;
 using TELVOVIO.Engine;
@@ -150,5 +152,21 @@ public class BackendTests
 		Pump(() => result != null);
 		Assert.Equal(123, (int)result.crystalsWonTotal);
 		Assert.Equal(123, (int)account.userAccount.dorrolixCrystals);
+	}
+
+	// A match that the game no longer holds is collected, so its finalizer destroys the native match.
+	[Fact]
+	public void AMatchNobodyHoldsIsCollected()
+	{
+		StartBackend();
+		WeakReference match = NewMatch();
+		Collect();
+		Assert.False(match.IsAlive);
+	}
+
+	[MethodImpl(MethodImplOptions.NoInlining)]
+	static WeakReference NewMatch()
+	{
+		return new WeakReference(new CMatch(new IntPtr(1)));
 	}
 }

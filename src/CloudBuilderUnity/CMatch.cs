@@ -11,7 +11,7 @@ namespace CloudBuilderUnity {
         const string CloudBuilderDllName = "CloudBuilder";
 
         public IntPtr mNativeMatch;
-        static Dictionary<IntPtr, CMatch> mMatchsMap;
+        static Dictionary<IntPtr, WeakReference> mMatchsMap;
 
         // Delegates handed to native are kept referenced so they are never collected
         static MatchResultInternalDelegate mPostMoveDoneCallback;
@@ -81,7 +81,7 @@ namespace CloudBuilderUnity {
 
         public CMatch(IntPtr aNativeMatch) {
             mNativeMatch = aNativeMatch;
-            mMatchsMap.Add(aNativeMatch, this);
+            mMatchsMap.Add(aNativeMatch, new WeakReference(this));
         }
 
         static CMatch() {
@@ -94,7 +94,7 @@ namespace CloudBuilderUnity {
             Register_CMatch_LeaveDone(mLeaveDoneCallback);
             Register_CMatch_FinishDone(mFinishDoneCallback);
 
-            mMatchsMap = new Dictionary<IntPtr, CMatch>();
+            mMatchsMap = new Dictionary<IntPtr, WeakReference>();
         }
 
 
@@ -150,32 +150,32 @@ namespace CloudBuilderUnity {
         [MonoPInvokeCallback(typeof(MatchResultInternalDelegate))]
         static void CMatch_PostMoveDone(eErrorCode aErrorCode, string aJSONResult, IntPtr aMatch) {
             if(mMatchsMap.ContainsKey(aMatch)) {
-                CMatch lMatch = mMatchsMap[aMatch];
-                if(lMatch.PostMoveDone != null) lMatch.PostMoveDone(aErrorCode, aJSONResult, lMatch);
+                CMatch lMatch = (CMatch)mMatchsMap[aMatch].Target;
+                if(lMatch != null && lMatch.PostMoveDone != null) lMatch.PostMoveDone(aErrorCode, aJSONResult, lMatch);
             }
         }
 
         [MonoPInvokeCallback(typeof(MatchResultInternalDelegate))]
         static void CMatch_DrawFromShoeDone(eErrorCode aErrorCode, string aJSONResult, IntPtr aMatch) {
             if(mMatchsMap.ContainsKey(aMatch)) {
-                CMatch lMatch = mMatchsMap[aMatch];
-                if(lMatch.DrawFromShoeDone != null) lMatch.DrawFromShoeDone(aErrorCode, aJSONResult, lMatch);
+                CMatch lMatch = (CMatch)mMatchsMap[aMatch].Target;
+                if(lMatch != null && lMatch.DrawFromShoeDone != null) lMatch.DrawFromShoeDone(aErrorCode, aJSONResult, lMatch);
             }
         }
 
         [MonoPInvokeCallback(typeof(MatchResultInternalDelegate))]
         static void CMatch_LeaveDone(eErrorCode aErrorCode, string aJSONResult, IntPtr aMatch) {
             if(mMatchsMap.ContainsKey(aMatch)) {
-                CMatch lMatch = mMatchsMap[aMatch];
-                if(lMatch.LeaveDone != null) lMatch.LeaveDone(aErrorCode, aJSONResult, lMatch);
+                CMatch lMatch = (CMatch)mMatchsMap[aMatch].Target;
+                if(lMatch != null && lMatch.LeaveDone != null) lMatch.LeaveDone(aErrorCode, aJSONResult, lMatch);
             }
         }
 
         [MonoPInvokeCallback(typeof(MatchResultInternalDelegate))]
         static void CMatch_FinishDone(eErrorCode aErrorCode, string aJSONResult, IntPtr aMatch) {
             if(mMatchsMap.ContainsKey(aMatch)) {
-                CMatch lMatch = mMatchsMap[aMatch];
-                if(lMatch.FinishDone != null) lMatch.FinishDone(aErrorCode, aJSONResult, lMatch);
+                CMatch lMatch = (CMatch)mMatchsMap[aMatch].Target;
+                if(lMatch != null && lMatch.FinishDone != null) lMatch.FinishDone(aErrorCode, aJSONResult, lMatch);
             }
         }
 
