@@ -154,6 +154,15 @@ public class BackendTests
 		Assert.Equal(123, (int)account.userAccount.dorrolixCrystals);
 	}
 
+	// A contest of the list keeps its dream value when another contest is appended to the list.
+	[Fact]
+	public void AppendingAContestKeepsTheDreamValueOfTheOthers()
+	{
+		string contests = "[{\"contestName\":\"Contest1\",\"dreamValue\":250,\"dreamGoal\":1000}]";
+		contests = CloudBuilder_Models.ContestKey.AppendDictionaryToJsonString(CloudBuilder_Models.ContestKey.ToDictionary("Contest2", "", "", "1", "", "", "", 1000, "", ""), contests);
+		Assert.Equal(250, (int)CloudBuilder_Models.ContestKey.JsonStringToModelList(contests)[0].dreamValue);
+	}
+
 	// A match that the game no longer holds is collected, so its finalizer destroys the native match.
 	[Fact]
 	public void AMatchNobodyHoldsIsCollected()

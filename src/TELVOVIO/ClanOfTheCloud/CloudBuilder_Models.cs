@@ -274,6 +274,7 @@ namespace TELVOVIO.ClanOfTheCloud {
 					_initialDictionary["titleLocalization"] = (string)_modelList[i].titleLocalization;
 					_initialDictionary["descriptionLocalization"] = (string)_modelList[i].descriptionLocalization;
 					_initialDictionary["mediaURL"] = (string)_modelList[i].mediaURL;
+					_initialDictionary["dreamValue"] = (int)_modelList[i].dreamValue;
 					_initialDictionary["dreamGoal"] = (int)_modelList[i].dreamGoal;
 					_initialDictionary["assoNom"] = (string)_modelList[i].assoNom;
 					_initialDictionary["assoURL"] = (string)_modelList[i].assoURL;
