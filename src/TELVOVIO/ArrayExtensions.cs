@@ -229,7 +229,7 @@ namespace TELVOVIO
 		}
 
 		// removes the values from a_index to the end
-		public static void RemoveAtUntilTheEnd<T>(this T[] _this, int a_index)
+		public static void RemoveAtUntilTheEnd<T>(ref T[] _this, int a_index)
 		{
 			if (a_index > 0 && a_index < _this.Length)
 			{
