@@ -81,7 +81,7 @@ namespace CloudBuilderUnity {
 
         public CMatch(IntPtr aNativeMatch) {
             mNativeMatch = aNativeMatch;
-            mMatchsMap.Add(aNativeMatch, new WeakReference(this));
+            lock(mMatchsMap) mMatchsMap.Add(aNativeMatch, new WeakReference(this));
         }
 
         static CMatch() {
@@ -143,13 +143,13 @@ namespace CloudBuilderUnity {
         }
 
         ~CMatch() {
-            mMatchsMap.Remove(mNativeMatch);
+            lock(mMatchsMap) mMatchsMap.Remove(mNativeMatch);
             CMatch_DestroyMatch(mNativeMatch);
         }
 
         [MonoPInvokeCallback(typeof(MatchResultInternalDelegate))]
         static void CMatch_PostMoveDone(eErrorCode aErrorCode, string aJSONResult, IntPtr aMatch) {
-            if(mMatchsMap.ContainsKey(aMatch)) {
+            lock(mMatchsMap) if(mMatchsMap.ContainsKey(aMatch)) {
                 CMatch lMatch = (CMatch)mMatchsMap[aMatch].Target;
                 if(lMatch != null && lMatch.PostMoveDone != null) lMatch.PostMoveDone(aErrorCode, aJSONResult, lMatch);
             }
@@ -157,7 +157,7 @@ namespace CloudBuilderUnity {
 
         [MonoPInvokeCallback(typeof(MatchResultInternalDelegate))]
         static void CMatch_DrawFromShoeDone(eErrorCode aErrorCode, string aJSONResult, IntPtr aMatch) {
-            if(mMatchsMap.ContainsKey(aMatch)) {
+            lock(mMatchsMap) if(mMatchsMap.ContainsKey(aMatch)) {
                 CMatch lMatch = (CMatch)mMatchsMap[aMatch].Target;
                 if(lMatch != null && lMatch.DrawFromShoeDone != null) lMatch.DrawFromShoeDone(aErrorCode, aJSONResult, lMatch);
             }
@@ -165,7 +165,7 @@ namespace CloudBuilderUnity {
 
         [MonoPInvokeCallback(typeof(MatchResultInternalDelegate))]
         static void CMatch_LeaveDone(eErrorCode aErrorCode, string aJSONResult, IntPtr aMatch) {
-            if(mMatchsMap.ContainsKey(aMatch)) {
+            lock(mMatchsMap) if(mMatchsMap.ContainsKey(aMatch)) {
                 CMatch lMatch = (CMatch)mMatchsMap[aMatch].Target;
                 if(lMatch != null && lMatch.LeaveDone != null) lMatch.LeaveDone(aErrorCode, aJSONResult, lMatch);
             }
@@ -173,7 +173,7 @@ namespace CloudBuilderUnity {
 
         [MonoPInvokeCallback(typeof(MatchResultInternalDelegate))]
         static void CMatch_FinishDone(eErrorCode aErrorCode, string aJSONResult, IntPtr aMatch) {
-            if(mMatchsMap.ContainsKey(aMatch)) {
+            lock(mMatchsMap) if(mMatchsMap.ContainsKey(aMatch)) {
                 CMatch lMatch = (CMatch)mMatchsMap[aMatch].Target;
                 if(lMatch != null && lMatch.FinishDone != null) lMatch.FinishDone(aErrorCode, aJSONResult, lMatch);
             }
