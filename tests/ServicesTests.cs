@@ -87,6 +87,10 @@ public class ServicesTests
 	[Fact]
 	public void DetectedCheatIsRecordedOnTheProfileAndTheRewardRefused()
 	{
+		// On the login screen, before any account is loaded, the cheat is still reported.
+		Host.Start(Typed.NewDataDirectory("CheatBeforeLogin"));
+		Run("wait 3");
+		Assert.Contains("WWW: no network for https://www.example.com/logs", Log(SpeedHackDetector.TriggerForTests, "wait 3"));
 		StartRegistered(Typed.NewDataDirectory());
 		SpeedHackDetector.TriggerForTests();
 		Run("wait 2");

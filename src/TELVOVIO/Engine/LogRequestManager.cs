@@ -37,7 +37,7 @@ namespace TELVOVIO.Engine
 
             JsonData _data = a_data;
             _data["currentgame"] = Singleton<AccountManager>.Instance.gameVersionParameters.productName;
-            string _id = Singleton<AccountManager>.Instance.userAccount.gamerID.ToString();
+            string _id = (string)Singleton<AccountManager>.Instance.userAccount.gamerID;
             _data["id"] = string.IsNullOrEmpty(_id)? "log" : _id;
             _data["date"] = DateTime.UtcNow.ToString();
 
