@@ -154,13 +154,18 @@ public class BackendTests
 		Assert.Equal(123, (int)account.userAccount.dorrolixCrystals);
 	}
 
-	// A contest of the list keeps its dream value when another contest is appended to the list.
+	// The models write back the values that they hold: a contest of the list keeps its dream value when
+	// another contest is appended, and a crystal multiplier keeps its timestamp and slot.
 	[Fact]
-	public void AppendingAContestKeepsTheDreamValueOfTheOthers()
+	public void TheModelsWriteBackTheValuesThatTheyHold()
 	{
 		string contests = "[{\"contestName\":\"Contest1\",\"dreamValue\":250,\"dreamGoal\":1000}]";
 		contests = CloudBuilder_Models.ContestKey.AppendDictionaryToJsonString(CloudBuilder_Models.ContestKey.ToDictionary("Contest2", "", "", "1", "", "", "", 1000, "", ""), contests);
 		Assert.Equal(250, (int)CloudBuilder_Models.ContestKey.JsonStringToModelList(contests)[0].dreamValue);
+		CloudBuilder_Models.CrystalMultiplier multiplier = new CloudBuilder_Models.CrystalMultiplier();
+		multiplier.lastEndGameTimestamp = 1700000000L;
+		multiplier.multiplierIndex = 3;
+		Assert.Equal("{\"lastEndGameTimestamp\":1700000000,\"multiplierIndex\":3}", LitJson.JsonMapper.ToJson(multiplier.ToDictionary()));
 	}
 
 	// A match that the game no longer holds is collected, so its finalizer destroys the native match.

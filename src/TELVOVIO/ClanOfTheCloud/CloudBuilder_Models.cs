@@ -467,8 +467,8 @@ namespace TELVOVIO.ClanOfTheCloud {
 
 			public System.Collections.Generic.Dictionary<string,object> ToDictionary() {
 				System.Collections.Generic.Dictionary<string,object> returnDictionary = new System.Collections.Generic.Dictionary<string, object>();
-				returnDictionary["lastEndGameTimestamp"] = lastEndGameTimestamp;
-				returnDictionary["multiplierIndex"] = multiplierIndex;
+				returnDictionary["lastEndGameTimestamp"] = (long)lastEndGameTimestamp;
+				returnDictionary["multiplierIndex"] = (int)multiplierIndex;
 				return returnDictionary;
 			}
 
