@@ -104,6 +104,20 @@ public class ServicesTests
 		Assert.DoesNotContain("5000", File.ReadAllText(CloudBuilderServer.StatePath));
 	}
 
+	// A contest check that the lost network fails offers Log out, which closes the box without an error
+	// for a caller that gives no error handler, as the score screen's dreams do.
+	[Fact]
+	public void LogOutOnTheContestBoxOfALostNetworkRaisesNoError()
+	{
+		StartRegistered(Typed.NewDataDirectory());
+		Run("click " + Popups + "CrystalInfosPopup/Container/ButtonClose", "wait 1", "backend off");
+		AccountManager.Instance.secondsBetweenCheckCurrentContestPending = 0;
+		AccountManager.Instance.CheckCurrentContest(delegate { });
+		Run("wait 3");
+		Assert.Contains("CANNOT GET THE CONTEST", Host.Execute("show " + Popups + "PopUpPanel"));
+		Assert.DoesNotContain("Exception", Log(delegate { }, "click " + Popups + "PopUpPanel/Container/Buttons/PopUpButton[1]", "wait 1"));
+	}
+
 	[Fact]
 	public void UnansweredPingsTurnTheGameOfflineUntilTheServerAnswersAgain()
 	{

@@ -1887,7 +1887,8 @@ namespace TELVOVIO
 					new List<EventDelegate>() {
 						new EventDelegate(() => {
 							ExecuteCheckCurrentContestCallbacks(false);
-							onError(_errorMessage);
+							if (onError != null)
+								onError(_errorMessage);
 						})
 					};
 				ErrorHandler.AddErrorData("contest", _errorMessage);
